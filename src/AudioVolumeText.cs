@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+/// <summary>
+/// Has no members.
+/// </summary>
+public class AudioVolumeText : MonoBehaviour
+{
+   
+}
