@@ -10,7 +10,6 @@ using UnityEngine.UI;
 using System.Collections;
 using System.Drawing;
 using System.Collections.Generic;
-using FullSerializer;
 using System.Text;
 using UnityEngine.UIElements;
 using Screen = UnityEngine.Screen;

@@ -412,9 +412,9 @@ public class OptionManager : MonoBehaviour
             var dirs = Directory.EnumerateDirectories(file_path);
             foreach (string dir in dirs)
             {
-                // The last part after a backslash is the folder name, which is both key and
+                // The last part after a separator is the folder name, which is both key and
                 // display text.
-                string[] _dir_ = dir.Split('\\');
+                string[] _dir_ = dir.Split('\\', '/');
                 if (!reject_file.Contains(_dir_[_dir_.Length - 1]))
                 {
                     dic.Add(_dir_[_dir_.Length - 1], ".\\YOUR_RESOURCES\\" + _dir_[_dir_.Length - 1]);
@@ -432,7 +432,7 @@ public class OptionManager : MonoBehaviour
 
             foreach (string dir in dirs)
             {
-                string[] _dir_ = dir.Split('\\');
+                string[] _dir_ = dir.Split('\\', '/');
                 if (!reject_file.Contains(_dir_[_dir_.Length - 1]))
                 {
                     dic.Add(_dir_[_dir_.Length - 1], path + "\\" + _dir_[_dir_.Length - 1]);
@@ -2422,6 +2422,7 @@ public class OptionManager : MonoBehaviour
             }
 
             Debug.Log("GazeTraace_Flag::" + GazeTrace_Flag);
+            SettingRepository.Save(SettingRepository.GeneralSetting.GazeTraceEnable, GazeTrace_Flag ? "1" : "0");
 
             FindObjectOfType<GazeLinkLine_Create>().StateReset_Method();
         });

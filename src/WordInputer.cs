@@ -301,8 +301,7 @@ public class WordInputer : MonoBehaviour
 
         foreach (var item in info.EnumerateFiles("*", SearchOption.AllDirectories))
         {
-            // Splits on backslashes, so this assumes Windows-style paths.
-            string[] p = item.DirectoryName.Split('\\');
+            string[] p = item.DirectoryName.Split('\\', '/');
             string t1 = p[p.Length-1];
             folda = item.Name;
             //出力する文字列から拡張子を除く

@@ -577,7 +577,7 @@ public class _GazeView : MonoBehaviour
             gazeViewSceenShot_1Second = ".\\YOUR_RECORD\\" + playDate + ".png";
 
             // Unity writes the file at the end of the frame, not when this call returns.
-            ScreenCapture.CaptureScreenshot("..\\YOUR_RECORD\\" + playDate + ".png");
+            ScreenCapture.CaptureScreenshot(".\\YOUR_RECORD\\" + playDate + ".png");
 
     }
 

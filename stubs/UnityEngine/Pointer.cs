@@ -1,0 +1,77 @@
+// Stand-in for the Unity engine: the event system's pointer. Not Unity's code. An event reaches an object
+// only where Unity's graphic raycaster would let it: the object active with an enabled raycast-target
+// Graphic, its canvases enabled, an enabled GraphicRaycaster on its canvas, and nothing in the way: no
+// full-screen raycast target drawn above it (a later sibling on its canvas, or on a canvas of a higher
+// sortingOrder).
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace UnityEngine.StandIn
+{
+    public static class Pointer
+    {
+        /// <summary>Why the pointer can't reach the object, or null when it can.</summary>
+        public static string Blocked(GameObject go)
+        {
+            if (!go.activeInHierarchy) return "inactive";
+            var g = go.GetComponent<Graphic>();
+            if (g == null || !g.enabled || !g.raycastTarget) return "not a raycast target";
+            var canvases = go.GetComponentsInParents<Canvas>();
+            if (canvases.Count == 0 || canvases.Any(c => !c.enabled)) return "no enabled canvas";
+            var rc = canvases[0].GetComponent<GraphicRaycaster>();
+            if (rc == null || !rc.enabled) return "canvas has no enabled raycaster";
+            var mine = DrawOrder().ToList();
+            int at = mine.IndexOf(g);
+            int order = canvases[0].sortingOrder;
+            foreach (var other in mine)
+            {
+                var rt = (RectTransform)other.transform;
+                if (other == g || !rt.Stretched || !other.raycastTarget || !other.enabled) continue;
+                if (go.transform.IsChildOf(other.transform)) continue;
+                var oc = other.gameObject.GetComponentsInParents<Canvas>();
+                if (oc.Count == 0 || oc.Any(c => !c.enabled)) continue;
+                var orc = oc[0].GetComponent<GraphicRaycaster>();
+                if (orc == null || !orc.enabled) continue;
+                int o = oc[0].sortingOrder;
+                if (o > order || (o == order && oc[0] == canvases[0] && mine.IndexOf(other) > at))
+                    return "covered by " + other.transform.Path;
+            }
+            return null;
+        }
+
+        static IEnumerable<Graphic> DrawOrder()
+        {
+            return Engine.SceneObjects().Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Graphic>());
+        }
+
+        static List<T> GetComponentsInParents<T>(this GameObject go) where T : Component
+        {
+            var l = new List<T>();
+            for (var t = go.transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) l.Add(c); }
+            return l;
+        }
+        static bool IsChildOf(this Transform t, Transform p) { for (; t != null; t = t.parent) if (t == p) return true; return false; }
+
+        /// <summary>Gaze or mouse enters: the object and its parents get OnPointerEnter.</summary>
+        public static void Enter(GameObject go) { Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true); }
+        public static void Exit(GameObject go) { Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true); }
+        /// <summary>A click goes to the nearest object, up from the one hit, that handles clicks.</summary>
+        public static void Click(GameObject go)
+        {
+            Input.PressMouse(0);
+            Send<IPointerClickHandler>(go, h => h.OnPointerClick(new PointerEventData()), false);
+        }
+
+        static void Send<T>(GameObject go, System.Action<T> call, bool all)
+        {
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var hs = t.gameObject.GetComponents<T>().Where(h => !(h is Behaviour b) || b.isActiveAndEnabled).ToList();
+                foreach (var h in hs) Engine.Guard(() => call(h));
+                if (hs.Count > 0 && !all) return;
+            }
+        }
+    }
+}

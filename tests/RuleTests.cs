@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using BayatGames.SaveGameFree;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Rules that the jobs rest on, through the project's classes; run in a fresh game folder.</summary>
+public class RuleTests : IDisposable
+{
+    readonly Play play = new Play();
+    readonly string cwd = Directory.GetCurrentDirectory();
+
+    public RuleTests() { Directory.SetCurrentDirectory(play.Dir); }
+    public void Dispose() { Directory.SetCurrentDirectory(cwd); play.Dispose(); }
+
+    [Fact]
+    public void SettingsFileIsMadeWithDefaultsAndKeepsWhatIsSaved()
+    {
+        var path = play.File("YOUR_RESOURCES/Settings/GeneralSetting.xml");
+        Assert.Equal("3", SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceTime));
+        Assert.True(File.Exists(path));
+        SettingRepository.Save(SettingRepository.GeneralSetting.GazeTraceWidth, "9");
+        Assert.Equal("9", SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceWidth));
+        Assert.Equal("3", SettingRepository.Load(SettingRepository.GeneralSetting.GazeTraceTime));
+    }
+
+    [Fact]
+    public void PackerClampsAndPacksChannels()
+    {
+        Assert.Equal(16515135f, Packer.ToFloat(1f, 0f, 0f, 1f));
+        Assert.Equal(Packer.ToFloat(1f, 0f, 0f, 1f), Packer.ToFloat(new Vector4(2f, -1f, 0f, 5f)));
+        Assert.Equal(16777215f, Packer.ToFloat(1f, 1f, 1f));
+        Assert.Equal(8388607f, Packer.ToFloat(1f, 0.5f));
+    }
+
+    [Fact]
+    public void SavedValuesComeBackAfterARestartAndMissingKeysGiveTheDefault()
+    {
+        var profileType = typeof(OptionManager).GetNestedType("AudioProfile", BindingFlags.NonPublic);
+        var profile = Activator.CreateInstance(profileType, "BGMVol", -12.5f, true);
+        typeof(SaveGame).GetMethod("Save").MakeGenericMethod(profileType).Invoke(null, new[] { "AUDIO_PROFILE_BGMVol", profile });
+        SaveGame.Save<Color>("color0", new Color(0.1f, 0.2f, 0.3f, 0.4f));
+        SaveGame.Save<List<int>>("layout", new List<int> { 3, 1, 2 });
+
+        var back = typeof(SaveGame).GetMethod("Load", new[] { typeof(string) }).MakeGenericMethod(profileType).Invoke(null, new object[] { "AUDIO_PROFILE_BGMVol" });
+        Assert.Equal("BGMVol", profileType.GetProperty("mixer_name").GetValue(back));
+        Assert.Equal(-12.5f, profileType.GetProperty("mixer_volume").GetValue(back));
+        Assert.Equal(true, profileType.GetProperty("mixer_mute").GetValue(back));
+        Assert.Equal(new Color(0.1f, 0.2f, 0.3f, 0.4f), SaveGame.Load<Color>("color0", Color.white));
+        Assert.Equal(new List<int> { 3, 1, 2 }, SaveGame.Load<List<int>>("layout"));
+        Assert.Null(typeof(SaveGame).GetMethod("Load", new[] { typeof(string) }).MakeGenericMethod(profileType).Invoke(null, new object[] { "AUDIO_PROFILE_SEVol" }));
+        Assert.Equal(8f, SaveGame.Load<float>("panellength", 8));
+    }
+}
