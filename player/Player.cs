@@ -74,6 +74,7 @@ public static class Player
         Engine.Frame();
     }
 
+    /// <summary>The object at the path; a name ending in #N is the Nth (from 0) child of that name.</summary>
     static GameObject Find(string path)
     {
         var parts = path.Split('/');
@@ -81,7 +82,10 @@ public static class Player
         for (int i = 1; t != null && i < parts.Length; i++)
         {
             Transform next = null;
-            for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).name == parts[i]) { next = t.GetChild(c); break; }
+            string name = parts[i];
+            int hash = name.LastIndexOf('#'), nth;
+            if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out nth)) nth = 0; else name = name.Substring(0, hash);
+            for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).name == name && nth-- == 0) { next = t.GetChild(c); break; }
             t = next;
         }
         if (t == null) throw new ArgumentException("no object " + path);
@@ -116,6 +120,8 @@ public static class Player
                 }
                 sb.Append(" " + Hex(g.color));
             }
+            var p = go.transform.position;
+            if (sb.Length > 0 && (p.x != 0 || p.y != 0)) sb.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0},{1:0})", p.x, p.y));
             var s = go.GetComponent<Slider>();
             if (s != null) sb.Append(" value=" + s.value.ToString(CultureInfo.InvariantCulture));
             var tg = go.GetComponent<Toggle>();
@@ -130,7 +136,7 @@ public static class Player
         for (var t = go.transform; t != null; t = t.parent)
         {
             var c = t.gameObject.GetComponent<Canvas>();
-            if (c != null) { if (!c.enabled) return false; any = true; }
+            if (c != null) { if (!c.enabled || (c.worldCamera != null && !c.worldCamera.enabled)) return false; any = true; }
         }
         return any;
     }

@@ -109,10 +109,10 @@ public static partial class MainScene
     /// <summary>Fills each serialized reference that the scene left unassigned: a project type gets the
     /// scene's one instance of it; an engine type an object of that type named after the field (a child
     /// of the component's object); sounds, pictures and mixers a blank placeholder with the field's name.
-    /// Elements of arrays that the scene sized are filled the same way.</summary>
+    /// Elements of arrays that the scene sized are filled the same way. Only the fields the component's own
+    /// class declares: those of a project base class stay unassigned, as in an inspector left alone.</summary>
     static void Wire()
     {
-        var project = typeof(MainScene).Assembly;
         var scene = Engine.SceneObjects().ToList();
         foreach (var go in scene.Concat(prefabs.SelectMany(p => p.GetComponentsInChildren<Transform>(true)).Select(t => t.gameObject)).ToList())
         {
@@ -120,22 +120,22 @@ public static partial class MainScene
             foreach (var c in go.GetComponents<MonoBehaviour>())
             {
                 if (c.GetType().Assembly.GetName().Name != "Assembly-CSharp") continue;
-                for (var t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
-                    foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                var t = c.GetType();
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                    if (f.FieldType.IsArray && f.GetValue(c) is Array a)
                     {
-                        if (f.IsInitOnly || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                        if (f.FieldType.IsArray && f.GetValue(c) is Array a)
-                        {
-                            for (int i = 0; i < a.Length; i++)
-                                if (a.GetValue(i) == null || (a.GetValue(i) is Object o && o == null))
-                                    a.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, go, scene, inPrefab), i);
-                            continue;
-                        }
-                        var v = f.GetValue(c);
-                        if (v != null && !(v is Object ov && ov == null)) continue;
-                        var made = Make(f.FieldType, f.Name, go, scene, inPrefab);
-                        if (made != null) f.SetValue(c, made);
+                        for (int i = 0; i < a.Length; i++)
+                            if (a.GetValue(i) == null || (a.GetValue(i) is Object o && o == null))
+                                a.SetValue(Make(f.FieldType.GetElementType(), f.Name + i, go, scene, inPrefab), i);
+                        continue;
                     }
+                    var v = f.GetValue(c);
+                    if (v != null && !(v is Object ov && ov == null)) continue;
+                    var made = Make(f.FieldType, f.Name, go, scene, inPrefab);
+                    if (made != null) f.SetValue(c, made);
+                }
             }
         }
     }

@@ -135,7 +135,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     public void StartManager(string day_string,int res_x,int res_y)
     {
         
-        num = 0;
+        num = callback_num = 0;
         countphoto = 0;
         // Callers must set use_recording_flag before calling this, or nothing is recorded and
         // EndManager also does nothing.
@@ -155,7 +155,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     
     public void EndManager()
     {
-        if (use_recording_flag){
+        if (use_recording_flag && m_isRecording){
             RecAudio_Stop();
         }
     }
@@ -189,7 +189,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         // Clearing the flag first stops OnAudioFilterRead from queuing more writes before the
         // header is written and the stream closed.
         m_isRecording = false;
-        writeHeader();
+        StartCoroutine(waits());
         Debug.Log("rec stop", this);
     }
 
@@ -331,7 +331,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         // These four bytes are 44100 little-endian, the same value as m_outputRate.
         sampleRate = new byte[] { 68, 172, 0, 0 };
         m_stream.Write(sampleRate, 0, 4);
-        byte[] byteRate = BitConverter.GetBytes(this.m_outputRate * 2 * 2 * 8);
+        byte[] byteRate = BitConverter.GetBytes(this.m_outputRate * 2 * 2);
         m_stream.Write(byteRate, 0, 4);
         // Block align is 2 channels × 2 bytes = 4 bytes per sample frame.
         UInt16 blockAlign = 4;
@@ -342,7 +342,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
 
         byte[] dataString = System.Text.Encoding.UTF8.GetBytes("data");
         m_stream.Write(dataString, 0, 4);
-        byte[] subChunk2 = BitConverter.GetBytes(m_stream.Length - 44 - 82);
+        byte[] subChunk2 = BitConverter.GetBytes(m_stream.Length - 44);
         m_stream.Write(subChunk2, 0, 4);
         m_stream.Flush();
         m_stream.Close();
@@ -526,22 +526,22 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     //転送ができるファイルが消えたりしておかしなことになるのでこの処理を入れています。
     private void CorutineCallback(int callback)
     {
-        callback_num = callback;
+        Interlocked.Increment(ref callback_num);
     }
     
     IEnumerator WaitCallback()
     {
         // Stopping capture first fixes num, so num - 1 is the last frame index that was requested.
         StopCoroutine(screenshot_corutine);
-        yield return CountScreenShotData();
         
         for (;; )
         {
             Debug.Log(("collback_num:"+callback_num.ToString())+ (" num:" + (num - 1).ToString()));
-            // Waits until the callback for the last requested frame has come in before encoding
-            // begins.
-            if (callback_num == num - 1 )
+            // Waits until every requested frame has called back (they finish out of order) before
+            // encoding begins.
+            if (callback_num == num )
             {
+                yield return CountScreenShotData();
                 Weltalix_Converter();
                 break;
             }

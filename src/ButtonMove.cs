@@ -56,6 +56,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     void Awake()
     {
         
+        scanmode_number = tag != "ISDN" ? ScanMode.ButtonNumber_Scan() : -2;
         // Tagged "ISDN" buttons take their number from ButtonCreate.ISDN_Move and reuse it as
         // S_num, so shiritori assist and normal input give the same number for them.
         if (tag != "ISDN")
@@ -581,8 +582,8 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             }
         }
 
-        // Space or the switch clicks the hovered button in any mode, including when dwell is off.
-        if (Enter)
+        // Space or the switch clicks the hovered button in any mode but scan, including when dwell is off.
+        if (Enter && select != 3)
         {
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich"))
             {

@@ -341,13 +341,13 @@ public class ButtonWords : MonoBehaviour
                 }
                 else
                 {
-                    await Task.Run(() => WordMemory.Serch(HitWord, mynum));
+                    await Task.Run(() => WordMemory.Serch_Async(HitWord, mynum));
                     // list_num containing mynum marks the pick as a duplicate; it is removed from
                     // the pool and another is drawn.
                     if (WordMemory.list_num.Contains(mynum))
                     {
                         words.Remove(HitWord);
-                        await Task.Run(() => WordMemory.Remove(mynum));
+                        await Task.Run(() => WordMemory.Remove_Async(mynum));
                         check = 0;
                     }
                     else

@@ -151,6 +151,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         if (!first_flag && WordInputer.Download_flag && Concentration_flag)
         {
             first_flag = true;
+            check = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
             StartCoroutine(SerchWaits());
         }
 

@@ -24,7 +24,7 @@ public class ScanMode : MonoBehaviour
     /// Filled only for indices where ButtonCreate.hiragana has an entry; slots past
     /// ButtonCreate.hiragana.Length stay null.
     /// </summary>
-    private Image[] hiragana_image = new Image[50];
+    private Image[] hiragana_image = new Image[147];
 
     private bool scanmode_flag;
     private float next;

@@ -149,6 +149,7 @@ public class ShiritoriManager : MonoBehaviour
                 }
             }
             combo = -1;
+            key = null;
             Lengh = 0;
             Debug.Log("Here" + Key);
         }

@@ -74,7 +74,7 @@ public class TextMaking : MonoBehaviour
 
     public void TextReset()
     {
-        text_list = new List<string>();
+        ButtonPUSH(1004);
     }
 
     /// <summary>

@@ -11,6 +11,6 @@ namespace Coffee.UIExtensions
         public float effectFactor, width, softness;
         public EffectArea effectArea;
         public bool playing;
-        public void Play() { playing = true; effectFactor = 0f; }
+        public void Play() { playing = true; effectFactor = 0f; Debug.Log("UIDissolve " + transform.Path + ": Play"); }
     }
 }

@@ -21,6 +21,7 @@ namespace UnityEngine.StandIn
             var copy = Shell(src, map);
             foreach (var pair in map.ToList())
                 if (pair.Key is Component c) CopyFields(c, (Component)pair.Value, map);
+            copy.transform.parentField = null; // the copied field names the original's parent: a clone starts as a root
             place?.Invoke(copy.transform);
             copy.activeSelfField = src.activeSelf;
             Engine.Activated(copy);

@@ -35,6 +35,7 @@ namespace UnityEngine.StandIn
         {
             mainThread = Thread.CurrentThread;
             SynchronizationContext.SetSynchronizationContext(Context);
+            EndOfFrame += AudioOutput.Mix;
         }
         public static bool IsMainThread { get { return Thread.CurrentThread == mainThread; } }
 
@@ -139,8 +140,10 @@ namespace UnityEngine.StandIn
             while (fixedAccumulator >= Time.fixedDeltaTime && Time.timeScale > 0)
             {
                 fixedAccumulator -= Time.fixedDeltaTime;
-                foreach (var mb in LiveBehaviours()) Call(mb, "FixedUpdate");
+                Time.deltaTime = Time.fixedDeltaTime; // as Unity gives inside FixedUpdate
+                foreach (var mb in LiveBehaviours()) if (mb.started) Call(mb, "FixedUpdate"); // Start comes first, as in Unity
             }
+            Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             foreach (var mb in LiveBehaviours().ToList())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
             foreach (var mb in LiveBehaviours()) if (mb.started) Call(mb, "Update");

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: cameras, textures, sprites, audio and WWW. Not Unity's code. Nothing is
 // rendered or heard: textures go through System.Drawing, WAV clips are read with their samples, and an
-// AudioSource writes one log line per Play/PlayOneShot and counts as playing for its clip's length.
+// AudioSource writes one log line per Play/PlayOneShot and counts as playing for its clip's length; the audio
+// output hands the mix of the playing clips to the listening object's OnAudioFilterRead.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -182,6 +183,9 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Where the scene is heard: the audio output hands the mix to OnAudioFilterRead on this object's components.</summary>
+    public class AudioListener : Behaviour { }
+
     /// <summary>Loads local files (a path, or file://) at once; a texture or a WAV clip is read from them.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
@@ -203,7 +207,7 @@ namespace UnityEngine
             try { bytes = Web.Post(url, postData, headers); }
             catch (System.Net.WebException e) { error = e.Message; }
         }
-        static string LocalPath(string url) { return url.StartsWith("file://") ? url.Substring(7) : url; }
+        static string LocalPath(string url) { return url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url; }
         string FileName { get { return Path.GetFileNameWithoutExtension(url.Replace('\\', '/')); } }
 
         public byte[] bytesDownloaded { get { return bytes; } }
@@ -264,6 +268,37 @@ namespace UnityEngine.StandIn
                 if (headers != null) foreach (DictionaryEntry h in headers) wc.Headers[(string)h.Key] = (string)h.Value;
                 return wc.UploadData(url, "POST", data);
             }
+        }
+    }
+
+    /// <summary>The audio output, at the end of each frame: the frame's span of every playing clip (nearest sample, a mono
+    /// clip on both channels) summed with its source's volume, 44100 Hz stereo interleaved, to OnAudioFilterRead(float[], int)
+    /// on the components of each listening object, as Unity's audio thread does.</summary>
+    public static class AudioOutput
+    {
+        public const int Rate = 44100;
+        public static void Mix()
+        {
+            var filters = Object.FindObjectsOfType<AudioListener>().Where(l => l.enabled).SelectMany(l => l.GetComponents<MonoBehaviour>())
+                .Select(mb => new { mb, m = mb.GetType().GetMethod("OnAudioFilterRead", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, new[] { typeof(float[]), typeof(int) }, null) })
+                .Where(f => f.m != null && f.mb.enabled).ToList();
+            if (filters.Count == 0) return;
+            int n = (int)Math.Round(Time.unscaledDeltaTime * Rate);
+            var data = new float[n * 2];
+            float from = Time.unscaledTime - Time.unscaledDeltaTime;
+            foreach (var src in Object.FindObjectsOfType<AudioSource>().Where(a => a.enabled && !a.mute))
+                foreach (var p in src.playing)
+                {
+                    var c = p.Key;
+                    for (int i = 0; i < n && c.samples > 0; i++)
+                    {
+                        long at = (long)Math.Floor((from + (double)i / Rate - p.Value) * c.frequency);
+                        if (src.loop) at %= c.samples;
+                        if (at < 0 || at >= c.samples) continue;
+                        for (int ch = 0; ch < 2; ch++) data[i * 2 + ch] += c.data[at * c.channels + Math.Min(ch, c.channels - 1)] * src.volume;
+                    }
+                }
+            foreach (var f in filters) Engine.Guard(() => f.m.Invoke(f.mb, new object[] { data, 2 }));
         }
     }
 }

@@ -54,9 +54,16 @@ namespace UnityEngine.StandIn
         }
         static bool IsChildOf(this Transform t, Transform p) { for (; t != null; t = t.parent) if (t == p) return true; return false; }
 
-        /// <summary>Gaze or mouse enters: the object and its parents get OnPointerEnter.</summary>
-        public static void Enter(GameObject go) { Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true); }
-        public static void Exit(GameObject go) { Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true); }
+        static GameObject hovered;
+        /// <summary>Gaze or mouse enters: the object and its parents get OnPointerEnter. There is one pointer, so
+        /// the object it was on gets OnPointerExit first, as in Unity.</summary>
+        public static void Enter(GameObject go)
+        {
+            if (hovered != null && hovered != go) Exit(hovered);
+            hovered = go;
+            Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true);
+        }
+        public static void Exit(GameObject go) { if (go == hovered) hovered = null; Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true); }
         /// <summary>A click goes to the nearest object, up from the one hit, that handles clicks.</summary>
         public static void Click(GameObject go)
         {

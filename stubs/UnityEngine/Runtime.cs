@@ -11,7 +11,7 @@ namespace UnityEngine
     {
         static float scale = 1f;
         internal static float levelLoadTime;
-        public static float deltaTime { get; private set; }
+        public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }

@@ -91,6 +91,8 @@ namespace UnityEngine
     {
         /// <summary>Canvases with a higher order are drawn above, and take the pointer first.</summary>
         public int sortingOrder;
+        /// <summary>The camera that draws a Screen Space - Camera canvas; a disabled one draws nothing.</summary>
+        public Camera worldCamera;
     }
 }
 
@@ -185,7 +187,8 @@ namespace TMPro
     {
         public class SubmitEvent : UnityEvent<string> { }
         public SubmitEvent onEndEdit = new SubmitEvent();
-        public string text = "";
+        string _text = "";
+        public string text { get { return _text; } set { _text = value ?? ""; } }
     }
 
     public class TMP_Dropdown : Selectable

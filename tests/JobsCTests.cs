@@ -1,0 +1,91 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Part C's jobs through the player: concentration and karuta, alone and against the computer.</summary>
+public class JobsCTests
+{
+    /// <summary>Licence Yes, a title sub-list and its mode (count chosen), then the start button after loading.</summary>
+    static string Start(string list, string mode, int count = 0)
+    {
+        return "click LicenceCanvas/Panel/Yes\nwait 1\nclick D2_Canvas/" + list + "\nchoose D2_Canvas/" + mode + "/Count " + count +
+            "\nclick D2_Canvas/" + mode + "\nwait 10\nclick CountDown_Canvas/CountDownPanel/WaitPanelRejectButton\nwait 7\n";
+    }
+
+    /// <summary>Dwells on two cards, looks away while they are judged (for seconds), and looks at the screen.</summary>
+    static string Pair(int a, int b, int judged = 15)
+    {
+        return "hover BoardCanvas/ConcentrationButton" + a + "\nwait 5\nhover BoardCanvas/ConcentrationButton" + b +
+            "\nwait 3.5\nhover BoardCanvas/Background\nwait " + judged + "\nscreen\n";
+    }
+
+    [Fact]
+    public void ConcentrationAloneTakesEveryPairCountsTimeWritesTheRecordAndOpensTheResults()
+    {
+        using (var p = new Play())
+        {
+            // Four cards: one of these six pairings holds both pairs, so the game always ends.
+            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2) +
+                "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
+            Assert.Contains("ConcentrationButton3/ButtonText", o);
+            Assert.DoesNotContain("ConcentrationButton4", o);
+            Assert.Contains("AudioSource OpenJtalk: Play", o);
+            Assert.Contains("ConcentrationUI_Canvas/Score: \"SCORE : 2\"", o);
+            Assert.Matches("ConcentrationUI_Canvas/Time: \"[1-9]", o);
+            Assert.Contains("Canvas_4/CLEARPanel/Score_Text: \"とくてん : 2\"", p.After("click GazeView/BasePanel/Close"));
+            var rows = File.ReadAllLines(p.File("YOUR_RECORD/saveData.csv"));
+            Assert.Equal("日時,枚数,タイム,Miss", rows[0].TrimStart('\uFEFF'));
+            Assert.Matches(@",4,\d+[.,]\d\ds,\d$", rows[1]);
+        }
+    }
+
+    [Fact]
+    public void ConcentrationAgainstTheComputerPassesTheTurnAndTheComputersHandFlips()
+    {
+        using (var p = new Play())
+        {
+            // 24 cards: a blind pair is a miss (the turn passes) but for 1 in 23; two tries.
+            // The screens fall in the turn banner and the hand's move after either try.
+            var o = p.Run(Start("Shinkei", "Shinkei_CPU", 6) + Pair(0, 1, 12) + "wait 3\nhover BoardCanvas/ConcentrationButton2\nwait 5\nscreen\n" +
+                "hover BoardCanvas/ConcentrationButton3\nwait 3.5\nhover BoardCanvas/Background\nwait 12\nscreen\nwait 6\nscreen\n");
+            Assert.Contains("ConcentrationButton23/ButtonText", o);
+            Assert.Contains("ConcentrationUI_Canvas/TurnChange/Text: \"相手の番です。\"", o);
+            Assert.Matches(@"ConcentrationUI_Canvas/CPU_Hands: #FFFFFFFF at \((?!0,-300\))", o);
+            Assert.Contains("ConcentrationUI_Canvas/COMScore: \"COM SCORE : ", o);
+            Assert.Contains("ConcentrationUI_Canvas/Score: \"SCORE : ", o);
+        }
+    }
+
+    [Fact]
+    public void KarutaAloneReadsAndShowsTheWordRepeatsItTakesItsCardCountsMissesAndOpensTheResults()
+    {
+        using (var p = new Play())
+        {
+            // Four cards, tried in turn until each question's card is taken.
+            var picks = string.Concat(Enumerable.Range(0, 28).Select(i => "hover BoardCanvas/KarutaButton" + i % 4 + "\nwait 8\n"));
+            var o = p.Run(Start("Karuta", "Karuta_OnlyYou") + "wait 3\nscreen\nwait 10\nclick KarutaUI_Canvas/RePeatButton\n" + picks +
+                "wait 10\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
+            var word = Regex.Match(o, "OpenJtalk: Play (\\S+)").Groups[1].Value;
+            Assert.Contains("KarutaUI_Canvas/WordTextLinkPanel_Karuta/SelectedWord: \"" + word + "\"", p.After("wait 3"));
+            Assert.StartsWith("> click KarutaUI_Canvas/RePeatButton\nAudioSource OpenJtalk: Play " + word + " ", p.After("click KarutaUI_Canvas/RePeatButton"));
+            Assert.Contains("KarutaUI_Canvas/GetPanel_Me/KarutaButton", o);
+            var results = p.After("click GazeView/BasePanel/Close");
+            Assert.Contains("Canvas_4/CLEARPanel/Score_Text: \"とくてん : 4\"", results);
+            int misses = Regex.Matches(o, "Play おてつき!").Count;
+            Assert.Contains("Canvas_4/CLEARPanel/Miss_Text: \"お手つき :" + misses + "\"", results);
+        }
+    }
+
+    [Fact]
+    public void KarutaAgainstTheComputerTheHandMovesToTheCardsAndTakesThem()
+    {
+        using (var p = new Play())
+        {
+            var o = p.Run(Start("Karuta", "Karuta_CPU") + string.Concat(Enumerable.Repeat("wait 15\nscreen\n", 14)));
+            Assert.Matches(@"KarutaUI_Canvas/COM_Hand: #FFFFFFFF at \((?!0,-300\))", o);
+            Assert.Contains("KarutaUI_Canvas/GetPanel_COM/KarutaButton", o);
+            Assert.DoesNotContain("KarutaUI_Canvas/GetPanel_Me/KarutaButton", o);
+        }
+    }
+}

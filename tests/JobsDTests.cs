@@ -1,0 +1,193 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Part D's jobs through the player: word data, title, loading and countdown, shiritori, results,
+/// voices and the syllable sounds.</summary>
+public class JobsDTests
+{
+    const string Yes = "click LicenceCanvas/Panel/Yes\nwait 1\n";
+
+    /// <summary>The player in a Play's folder, driven a command at a time, to answer what is on screen.</summary>
+    sealed class Live : System.IDisposable
+    {
+        readonly Process p;
+        public Live(Play play)
+        {
+            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Play.Repo, "player", "bin", "Player.exe") + "\"")
+            {
+                WorkingDirectory = play.Dir, UseShellExecute = false, RedirectStandardInput = true,
+                RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8,
+            };
+            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+            p = Process.Start(psi);
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginErrorReadLine();
+        }
+
+        /// <summary>Runs the commands and returns what they printed (an unknown command marks the end).</summary>
+        public string Do(string commands)
+        {
+            var input = new UTF8Encoding(false).GetBytes(commands + "\nmark\n");
+            p.StandardInput.BaseStream.Write(input, 0, input.Length);
+            p.StandardInput.BaseStream.Flush();
+            var sb = new StringBuilder();
+            for (string l; (l = p.StandardOutput.ReadLine()) != null && l != "? unknown command: mark";) sb.AppendLine(l);
+            return sb.ToString();
+        }
+
+        /// <summary>Picks keys showing the next kana (hover, click, leave, as the person does) until one is right.</summary>
+        public string Answer()
+        {
+            var s = Do("screen");
+            var key = Regex.Match(s, "つぎ : (.)").Groups[1].Value;
+            string o = "";
+            for (int n = 0; n < 4 && !o.Contains("se0"); n++)
+            {
+                var texts = Keys(s);
+                int i = texts.IndexOf(key), last = texts.Count - 1;
+                o += Do("hover BoardCanvas/Button#" + i + "\nclick BoardCanvas/Button#" + last + "\nleave BoardCanvas/Button#" + last + "\nwait 1");
+                s = Do("screen");
+            }
+            return o + s;
+        }
+
+        public void Dispose() { p.StandardInput.Close(); p.WaitForExit(20000); p.Dispose(); }
+    }
+
+    [Fact]
+    public void PicturesInTheFolderBecomeWords()
+    {
+        using (var p = new Play())
+        {
+            var o = p.Run(Yes + "wait 1\nscreen\n");
+            Assert.Contains("profile_path::.\\YOUR_RESOURCES\\Sample", o);
+            Assert.Contains("Loadりんご:Sample", o);
+            Assert.Matches("Dic.Values.Count1[0-9][0-9]", o);
+            Assert.Matches("Shiritori_Canvas/Panel/NextWord: \"つぎ : .\"", p.After("screen"));
+        }
+    }
+
+    [Fact]
+    public void TitleOpensTheSubListsGoesBackAndShowsTheErrorForAModeTheSettingsRuleOut()
+    {
+        using (var p = new Play())
+        {
+            p.Run(Yes + "click D2_Canvas/Karuta\nscreen\nclick D2_Canvas/Back\nscreen\n" +
+                "click D2_Canvas/OptionButton\nclick OptionManager/General/Picture/Off\nclick OptionManager/Close\nclick D2_Canvas/Shiritori\nscreen\nwait 3.1\nscreen\n");
+            var sub = p.After("click D2_Canvas/Karuta");
+            Assert.Contains("D2_Canvas/Karuta_CPU/Text: \"コンピュータと\"", sub);
+            Assert.DoesNotContain("D2_Canvas/Shiritori:", sub.Substring(0, sub.IndexOf("> click D2_Canvas/Back")));
+            Assert.Contains("D2_Canvas/Shiritori:", p.After("click D2_Canvas/Back"));
+            Assert.DoesNotContain("D2_Canvas/Karuta_CPU", p.After("click D2_Canvas/Back"));
+            Assert.Contains("D2_Canvas/Error/Text: \"しりとりは画像なしには非対応です。\"", p.After("click D2_Canvas/Shiritori"));
+            Assert.DoesNotContain("D2_Canvas/Error", p.After("wait 3.1"));
+        }
+    }
+
+    [Fact]
+    public void LoadingBarThenCountdownThenGameMusicAndCardModesWaitForStart()
+    {
+        using (var p = new Play())
+        {
+            p.Run(Yes + "click D2_Canvas/Shiritori\nwait 3\nscreen\nwait 12\nscreen\nwait 6\nscreen\n");
+            Assert.Matches("Loading_Canvas/Slider/Text: \"[1-9][0-9] %\"", p.After("wait 3"));
+            Assert.DoesNotContain("D2_Canvas", p.After("wait 3"));
+            Assert.Contains("PlayOneShot countdown", p.After("wait 12"));
+            Assert.Matches("CountDownText: \"[1-4]\"", p.After("wait 12"));
+            Assert.DoesNotContain("Loading_Canvas", p.After("wait 12"));
+            Assert.Contains("Play shiritori_bgm", p.After("wait 6"));
+            Assert.DoesNotContain("CountDownText", p.After("wait 6"));
+            p.Run(Yes + "click D2_Canvas/Karuta\nclick D2_Canvas/Karuta_OnlyYou\nwait 5\nscreen\nclick CountDown_Canvas/CountDownPanel/WaitPanelRejectButton\nwait 6\n");
+            Assert.Contains("WaitPanelRejectButton/Text: \"スタート\"", p.After("wait 5"));
+            Assert.DoesNotContain("PlayOneShot countdown", p.After("wait 5").Split(new[] { "> click" }, 2, System.StringSplitOptions.None)[0]);
+            Assert.Contains("PlayOneShot countdown", p.After("click CountDown_Canvas/CountDownPanel/WaitPanelRejectButton"));
+            Assert.Contains("Play karuta_bgm", p.After("wait 6"));
+        }
+    }
+
+    static System.Collections.Generic.List<string> Keys(string screen)
+    {
+        return Regex.Matches(screen, "^BoardCanvas/Button/Text: \"(.*)\"", RegexOptions.Multiline).Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+    }
+
+    [Fact]
+    public void ShiritoriChainsOnTheNextKanaMissesOthersAndTheRandomLayoutReDeals()
+    {
+        using (var p = new Play())
+        using (var l = new Live(p))
+        {
+            var s = l.Do(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/RandomS/On\nclick OptionManager/Close\nwait 1\nclick D2_Canvas/Shiritori\nwait 22\nscreen");
+            Assert.Contains("SCORE : 0 /20", s);
+            var next = Regex.Match(s, "つぎ : (.)").Groups[1].Value;
+            var first = Keys(s);
+            int wrong = first.FindIndex(t => t != next), last = first.Count - 1;
+            var miss = l.Do("hover BoardCanvas/Button#" + wrong + "\nclick BoardCanvas/Button#" + last + "\nleave BoardCanvas/Button#" + last + "\nwait 1\nscreen");
+            Assert.Contains("PlayOneShot se1", miss);
+            Assert.Contains("間違い", miss);
+            Assert.Contains("SCORE : 0 /20", miss);
+            string o = "";
+            for (int i = 0; i < 5 && !o.Contains("SCORE : 1 /20"); i++) o = l.Answer();
+            Assert.Contains("PlayOneShot se0", o);
+            Assert.Contains("正解", o);
+            Assert.Contains("SCORE : 1 /20", o);
+            Assert.DoesNotContain("つぎ : " + next + "\"", o);
+            Assert.NotEqual(first, Keys(o));
+        }
+    }
+
+    [Fact]
+    public void ResultsShowScoreAndWordsThatSpeakOnDwellPageReplayAndGoBackToTheTitle()
+    {
+        using (var p = new Play())
+        using (var l = new Live(p))
+        {
+            l.Do(Yes + "click D2_Canvas/Shiritori\nwait 22");
+            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) l.Answer();
+            var r = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nscreen");
+            Assert.Contains("Play clear_bgm", r);
+            Assert.Matches("Score_Text: \"とくてん : 2[0-9]\"", r);
+            Assert.Matches("Miss_Text: \"まちがい :[0-9]+\"", r);
+            var word = Regex.Matches(r, "Content_child/Word: \"(.*)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
+            Assert.True(word.Count >= 20);
+            Assert.Contains("Play " + word[1] + " ", l.Do("hover Canvas_4/CLEARPanel/WordPanel_Extream/Content_ex/Content_child#1\nwait 3.5"));
+            Assert.Contains("Page: \"単語 一覧( 1 / " + word.Count + " ) >> ", r);
+            Assert.Contains("Page: \"単語 一覧( 2 / " + word.Count + " ) >> ", l.Do("hover Canvas_4/CLEARPanel/Right\nwait 3.5\nscreen"));
+            var again = l.Do("leave Canvas_4/CLEARPanel/Right\nclick Canvas_4/CLEARPanel/RePlay\nwait 1\nscreen");
+            Assert.Contains("SCORE : 0 /20", again);
+            Assert.DoesNotContain("Canvas_4/CLEARPanel:", again);
+            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) l.Answer();
+            var title = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nclick Canvas_4/CLEARPanel/Title\nwait 2\nscreen");
+            Assert.Contains("D2_Canvas/Shiritori:", title.Substring(title.IndexOf("> click Canvas_4/CLEARPanel/Title")));
+        }
+    }
+
+    [Fact]
+    public void VoiceListChangesTheVoiceTestPlaysAndTheDebugBoxSpeaks()
+    {
+        using (var p = new Play())
+        {
+            var o = p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/Tabs/Tab2\nscreen\nchoose OptionManager/Audio/VoiceSelect/Dropdown 0\nscreen\n" +
+                "click OptionManager/Audio/VoiceSelect/Test\nclick OptionManager/Close\ntype VoiceDebugCanvas/Input こんにちは■\nclick VoiceDebugCanvas/Button\n");
+            var before = Regex.Match(p.After("click OptionManager/Tabs/Tab2"), "VoiceSelect/Dropdown/Label: \"(.*)\"").Groups[1].Value;
+            var after = Regex.Match(p.After("choose OptionManager/Audio/VoiceSelect/Dropdown 0"), "VoiceSelect/Dropdown/Label: \"(.*)\"").Groups[1].Value;
+            Assert.Equal(new[] { "女性", "男性" }, new[] { before, after }.OrderBy(x => x == "男性").ToArray());
+            Assert.Contains("AudioSource OpenJtalk: Play 視線入力訓練ソフト、アイモット", p.After("click OptionManager/Audio/VoiceSelect/Test"));
+            Assert.Contains("AudioSource OpenJtalk: Play こんにちは (", p.After("click VoiceDebugCanvas/Button"));
+        }
+    }
+
+    [Fact]
+    public void KeyAPlaysTheSyllableSoundsInTurn()
+    {
+        using (var p = new Play())
+        {
+            p.Run(Yes + "wait 1\nkey A\nkey A\n");
+            Assert.Contains("AudioSource CharactorSoundCreater: PlayOneShot あ", p.Output);
+            Assert.Contains("PlayOneShot い", p.After("key A"));
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.IO;
+using System.Text.RegularExpressions;
+using Xunit;
+
+/// <summary>Part E's jobs through the player: layout editor, camera edge panels, scan mode, free move.</summary>
+public class JobsETests
+{
+    const string Yes = "click LicenceCanvas/Panel/Yes\nwait 1\n";
+    const string G = "OptionManager/General/Layout/Kana/Grid46/";
+
+    static string[] Screens(string output) { return output.Split(new[] { "> screen\n" }, System.StringSplitOptions.None); }
+
+    [Fact]
+    public void LayoutEditorHidesKeysColumnsAndRowsRestoresAllAndMirrorsForTheOtherHand()
+    {
+        using (var p = new Play())
+        {
+            var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick " + G + "Keys/Key\nclick " + G + "Columns/Column\nscreen\n"
+                + "click " + G + "Rows/Row\nscreen\nclick " + G + "Restore\nscreen\n"
+                + "click OptionManager/General/Layout/Kana/Grid50/Columns/Column_S\nclick OptionManager/General/Hand/Left\nwait 0.1\nscreen\n"));
+            Assert.Contains(G + "Keys/Key: #FFFFFF33 at (-3,3)", s[1]);
+            Assert.Contains(G + "Keys/Key: #FFFFFFFF at (209,-20)", s[1]);
+            Assert.Contains(G + "Keys/Key: #FFFFFF33 at (209,-20)", s[2]);
+            Assert.DoesNotContain(G + "Keys/Key: #FFFFFF33", s[3]);
+            Assert.Contains(G + "Keys/Key/Text: \"あ\" #FFFFFFFF at (0,-20)", s[4]);
+            Assert.Equal("[0,1,2,3,4]", File.ReadAllText(p.File("SaveGame/layouts.json")));
+        }
+    }
+
+    [Fact]
+    public void EdgePanelsSlideTheViewByDwellOrSwitchBasePositionsHideAPanelAndLookAroundGlides()
+    {
+        using (var p = new Play())
+        {
+            var o = p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Layout/FourMove/B0\nclick OptionManager/Close\n"
+                + "click D2_Canvas/Board\nwait 20\nscreen\nhover FreeMoveCanvas/Left\nwait 3.5\nleave FreeMoveCanvas/Left\nscreen\n"
+                + "hover FreeMoveCanvas/Right\nswitch\nwait 1\nscreen\nclick FreeMoveCanvas/LookAround\nmouse 1800 1000\nwait 0.5\n");
+            var s = Screens(o);
+            Assert.Equal("\"0,1,1,1,1\"", File.ReadAllText(p.File("SaveGame/freemovebar.json")));
+            Assert.DoesNotContain("FreeMoveCanvas/Right:", s[1]);
+            Assert.Contains("FreeMoveCanvas/Right/Text: \"→\\n　50音\\n　→\"", s[2]);
+            Assert.Contains("FreeMoveCanvas/Right:", s[2]);
+            Assert.Contains("FreeMoveCanvas/Left/Text: \"←\\n　拗音\\n　←\"", s[3]);
+            Assert.DoesNotContain("FreeMoveCanvas/Right:", s[3]);
+            Assert.Contains("distance", p.After("mouse 1800 1000"));
+        }
+    }
+
+    [Fact]
+    public void ScanModeLightsRowsThenKeysAndASwitchPressPicksTheLitKey()
+    {
+        using (var p = new Play())
+        {
+            var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Dwell/Image3\nclick OptionManager/Close\n"
+                + "click D2_Canvas/Board\nwait 20\nscreen\nswitch\nwait 1\nswitch\nscreen\nwait 1.5\nscreen\n"));
+            Assert.True(Regex.Matches(s[1], "BoardCanvas/Button: .*#FFF700FF").Count >= 3);
+            var lit = Regex.Matches(s[2], "BoardCanvas/Button: .*#FFF700FF.*\n.*/Text: \"(.+)\"");
+            Assert.Single(lit);
+            Assert.Contains("TextLine/Text: \"" + lit[0].Groups[1].Value + "■\"", s[3]);
+        }
+    }
+
+    [Fact]
+    public void Width1600ShowsTheFreeMoveBarWhoseEdgeGlidesTheViewToItsLimit()
+    {
+        using (var p = new Play())
+        {
+            var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Width/W1600\nscreen\nclick OptionManager/Close\n"
+                + "click D2_Canvas/Board\nwait 20\nhover MoveCanvasUI/Right\nmouse 1900 540\nwait 14\nscreen\n"));
+            Assert.Contains("OptionManager/General/Width/TitleMovePanel/Right:", s[1]);
+            Assert.Contains("MoveCanvasUI/Right/Arrow:", s[1]);
+            Assert.Contains("MoveCanvasUI/Left/Arrow:", s[2]);
+            Assert.DoesNotContain("MoveCanvasUI/Right/Arrow:", s[2]);
+            Assert.DoesNotContain("FreeMoveCanvas", s[2]);
+        }
+    }
+}

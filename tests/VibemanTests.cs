@@ -1,0 +1,39 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>The vibration device through the player, with its stand-in stubs/Vibeman/vibeman on a pty.</summary>
+public class VibemanTests
+{
+    [Fact]
+    public void SearchFindsTheStandInAndAPickOnTheBoardSendsTheChosenModesCommand()
+    {
+        const string V = "OptionManager/General/Vibeman/";
+        using (var p = new Play())
+        using (var device = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Play.Repo, "stubs", "Vibeman", "vibeman") + "\" \"" + p.Dir + "\"")
+            { UseShellExecute = false, RedirectStandardOutput = true }))
+        {
+            var port = device.StandardOutput.ReadLine().Split(' ')[3];
+            // Inherited by the player: Mono's config with the pty-safe set_signal (see the stand-in).
+            Environment.SetEnvironmentVariable("MONO_CONFIG", p.File("vibeman.config"));
+            string o;
+            try
+            {
+                o = p.Run("click LicenceCanvas/Panel/Yes\nwait 60\nclick D2_Canvas/OptionButton\nchoose " + V + "Mode 1\nclick " + V + "TimeUp\n" +
+                    "screen\nclick OptionManager/Close\nclick D2_Canvas/Board\nwait 15\nhover BoardCanvas/Button\nwait 4\n");
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_CONFIG", null);
+                Process.Start("kill", device.Id.ToString()).WaitForExit();
+                device.WaitForExit();
+            }
+            Assert.Contains(V + "Device: sprite=b2_sprite", o);
+            Assert.Contains(V + "Port/Label: \"" + port + "\"", o);
+            Assert.Contains(V + "Mode/Label: \"β2 + スイッチ機器(任意時間)\"", o);
+            Assert.Contains(V + "Time: \"300ms\"", o);
+            Assert.Equal(new[] { "areyouvibeman", "8:2:300" }, File.ReadAllLines(p.File("vibeman.log")));
+        }
+    }
+}
