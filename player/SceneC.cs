@@ -49,9 +49,9 @@ public static partial class MainScene
         const string K = "KarutaUI_Canvas/";
         var ku = Canvas("KarutaUI_Canvas", 4).gameObject;
         Set(kc, "KarutaUI_Canvas", ku);
-        Set(kc, "ClickBlock_Panel", Stretch(Obj(K + "ClickBlock_Panel", typeof(Image))));
-        var link = Obj(K + "WordTextLinkPanel_Karuta", typeof(Image));
-        Set(kc, "WordTextLinkPanel_Karuta", link);
+        var block = Stretch(Obj(K + "ClickBlock_Panel", typeof(Image)));
+        Set(kc, "ClickBlock_Panel", block);
+        Set(kc, "WordTextLinkPanel_Karuta", Obj(K + "WordTextLinkPanel_Karuta", typeof(Image)));
         Set(kc, "SelectedWord", Add<TextMeshProUGUI>(K + "WordTextLinkPanel_Karuta/SelectedWord"));
         var speak = Stretch(Obj(K + "Speaking_Panel", typeof(Image)));
         Add<TextMeshProUGUI>(K + "Speaking_Panel/Text").text = "よみあげちゅう";
@@ -94,10 +94,7 @@ public static partial class MainScene
         }
         Set(kc, "SkipPanel", skip);
         Set(kc, "text", label);
-        hand.gameObject.SetActive(false);
-        speak.SetActive(false);
-        Obj(K + "ClickBlock_Panel").SetActive(false);
-        ku.SetActive(false);
+        foreach (var g in new[] { hand.gameObject, speak, block, ku }) g.SetActive(false);
 
         // Concentration: manager, score, time, turns and the computer's hand.
         var cg = Add<ConcentrationGameCreater>("ConcentrationGameCreater");

@@ -8,7 +8,8 @@
 // Results: Canvas_4 (order 8, shiritori_ClearManager), opened by GazeView/BasePanel/Close: Canvas_4/CLEARPanel
 // /Score_Text, /Miss_Text, /WordPanel_Extream/Content_ex/Content_child (word panels; Content_ex_child for
 // card pairs, /Panel0 and /Panel1), /Page, /Left and /Right (dwell to page), /RePlay, /Title.
-// Voices: OpenJtalk (FreeTTS), OptionManager/Audio/VoiceSelect/Dropdown and /Test, VoiceDebugCanvas/Input and /Button.
+// Voices: OpenJtalk (FreeTTS), OptionManager/Audio/VoiceSelect/Dropdown and /Test, VoiceDebugCanvas/Input and /Button,
+// SpeechLibTest/Button (its helper program speaks りんご).
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -62,6 +63,11 @@ public static partial class MainScene
         Get<Image>(talk.gameObject);
         Add<TextMeshProUGUI>("VoiceDebugCanvas/Button/Text").text = "しゃべる";
         Set(vdc, "btn", talk);
+        Canvas("SpeechLibTest", 20);
+        var slt = Add<Button>("SpeechLibTest/Button");
+        Get<Image>(slt.gameObject);
+        Add<TextMeshProUGUI>("SpeechLibTest/Button/Text").text = "りんご";
+        slt.onClick.AddListener(() => SpeechLibTest.Voice_Play("りんご"));
 
         // Title.
         var d2 = Canvas("D2_Canvas", 10);

@@ -1,7 +1,4 @@
-using System.Diagnostics;
-using System.IO;
 using System.Linq;
-using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -11,51 +8,20 @@ public class JobsDTests
 {
     const string Yes = "click LicenceCanvas/Panel/Yes\nwait 1\n";
 
-    /// <summary>The player in a Play's folder, driven a command at a time, to answer what is on screen.</summary>
-    sealed class Live : System.IDisposable
+    /// <summary>Picks keys showing the next kana (hover, click, leave, as the person does) until one is right.</summary>
+    static string Answer(Play l)
     {
-        readonly Process p;
-        public Live(Play play)
+        var s = l.Do("screen");
+        var key = Regex.Match(s, "つぎ : (.)").Groups[1].Value;
+        string o = "";
+        for (int n = 0; n < 4 && !o.Contains("se0"); n++)
         {
-            var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Play.Repo, "player", "bin", "Player.exe") + "\"")
-            {
-                WorkingDirectory = play.Dir, UseShellExecute = false, RedirectStandardInput = true,
-                RedirectStandardOutput = true, RedirectStandardError = true, StandardOutputEncoding = Encoding.UTF8,
-            };
-            psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-            p = Process.Start(psi);
-            p.ErrorDataReceived += (s, e) => { };
-            p.BeginErrorReadLine();
+            var texts = Keys(s);
+            int i = texts.IndexOf(key), last = texts.Count - 1;
+            o += l.Do("hover BoardCanvas/Button#" + i + "\nclick BoardCanvas/Button#" + last + "\nleave BoardCanvas/Button#" + last + "\nwait 1");
+            s = l.Do("screen");
         }
-
-        /// <summary>Runs the commands and returns what they printed (an unknown command marks the end).</summary>
-        public string Do(string commands)
-        {
-            var input = new UTF8Encoding(false).GetBytes(commands + "\nmark\n");
-            p.StandardInput.BaseStream.Write(input, 0, input.Length);
-            p.StandardInput.BaseStream.Flush();
-            var sb = new StringBuilder();
-            for (string l; (l = p.StandardOutput.ReadLine()) != null && l != "? unknown command: mark";) sb.AppendLine(l);
-            return sb.ToString();
-        }
-
-        /// <summary>Picks keys showing the next kana (hover, click, leave, as the person does) until one is right.</summary>
-        public string Answer()
-        {
-            var s = Do("screen");
-            var key = Regex.Match(s, "つぎ : (.)").Groups[1].Value;
-            string o = "";
-            for (int n = 0; n < 4 && !o.Contains("se0"); n++)
-            {
-                var texts = Keys(s);
-                int i = texts.IndexOf(key), last = texts.Count - 1;
-                o += Do("hover BoardCanvas/Button#" + i + "\nclick BoardCanvas/Button#" + last + "\nleave BoardCanvas/Button#" + last + "\nwait 1");
-                s = Do("screen");
-            }
-            return o + s;
-        }
-
-        public void Dispose() { p.StandardInput.Close(); p.WaitForExit(20000); p.Dispose(); }
+        return o + s;
     }
 
     [Fact]
@@ -117,8 +83,7 @@ public class JobsDTests
     [Fact]
     public void ShiritoriChainsOnTheNextKanaMissesOthersAndTheRandomLayoutReDeals()
     {
-        using (var p = new Play())
-        using (var l = new Live(p))
+        using (var l = new Play())
         {
             var s = l.Do(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/RandomS/On\nclick OptionManager/Close\nwait 1\nclick D2_Canvas/Shiritori\nwait 22\nscreen");
             Assert.Contains("SCORE : 0 /20", s);
@@ -130,7 +95,7 @@ public class JobsDTests
             Assert.Contains("間違い", miss);
             Assert.Contains("SCORE : 0 /20", miss);
             string o = "";
-            for (int i = 0; i < 5 && !o.Contains("SCORE : 1 /20"); i++) o = l.Answer();
+            for (int i = 0; i < 5 && !o.Contains("SCORE : 1 /20"); i++) o = Answer(l);
             Assert.Contains("PlayOneShot se0", o);
             Assert.Contains("正解", o);
             Assert.Contains("SCORE : 1 /20", o);
@@ -142,11 +107,10 @@ public class JobsDTests
     [Fact]
     public void ResultsShowScoreAndWordsThatSpeakOnDwellPageReplayAndGoBackToTheTitle()
     {
-        using (var p = new Play())
-        using (var l = new Live(p))
+        using (var l = new Play())
         {
             l.Do(Yes + "click D2_Canvas/Shiritori\nwait 22");
-            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) l.Answer();
+            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) Answer(l);
             var r = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nscreen");
             Assert.Contains("Play clear_bgm", r);
             Assert.Matches("Score_Text: \"とくてん : 2[0-9]\"", r);
@@ -159,7 +123,7 @@ public class JobsDTests
             var again = l.Do("leave Canvas_4/CLEARPanel/Right\nclick Canvas_4/CLEARPanel/RePlay\nwait 1\nscreen");
             Assert.Contains("SCORE : 0 /20", again);
             Assert.DoesNotContain("Canvas_4/CLEARPanel:", again);
-            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) l.Answer();
+            for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) Answer(l);
             var title = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nclick Canvas_4/CLEARPanel/Title\nwait 2\nscreen");
             Assert.Contains("D2_Canvas/Shiritori:", title.Substring(title.IndexOf("> click Canvas_4/CLEARPanel/Title")));
         }

@@ -37,7 +37,7 @@ public class JobsFTests
             var lines = File.ReadAllLines(csv);
             Assert.Equal("#Screen_X,Screen_Y,GazeDataCount", lines[4]);
             Assert.Contains(lines, l => l.EndsWith(",900,600"));
-            foreach (var s in new[] { "_HM.png", "_Line.png" }) Assert.True(File.Exists(csv.Replace(".csv", s)));
+            foreach (var s in new[] { "_HM.png", "_Line.png", "_SS_HM.png" }) Assert.True(File.Exists(csv.Replace(".csv", s)));
         }
     }
 

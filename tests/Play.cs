@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 
 /// <summary>Runs the player as a user would: in a fresh copy of the game folder, on a command script.</summary>
@@ -13,16 +12,64 @@ public sealed class Play : IDisposable
     public string Output { get; private set; }
     /// <summary>Set: the player runs under xvfb-run on an X screen of this size ("480x270"), which desktop captures read.</summary>
     public string Xvfb;
+    /// <summary>Extra environment variables for the player (UNITY_WEB_HOST, say).</summary>
+    public readonly System.Collections.Generic.Dictionary<string, string> Env = new System.Collections.Generic.Dictionary<string, string>();
 
     public Play()
     {
         Copy(Path.Combine(Repo, "app"), Dir);
     }
 
-    /// <summary>Runs the commands (one a line) and returns what the player printed. With `next`: once the player has
-    /// taken every command sent, `next` gets the output so far and gives more commands, or null to end.</summary>
-    public string Run(string commands, int seconds = 120, Func<string, string> next = null)
+    Process proc;
+    StreamWriter input;
+    readonly System.Collections.Concurrent.BlockingCollection<string> lines = new System.Collections.Concurrent.BlockingCollection<string>();
+    readonly System.Text.StringBuilder all = new System.Text.StringBuilder();
+    DateTime deadline;
+    bool ended;
+
+    /// <summary>Runs the commands (one a line) to the end of the input and returns all the player printed.</summary>
+    public string Run(string commands, int seconds = 120)
     {
+        Do(commands, seconds);
+        input.Close();
+        Read(null);
+        if (!proc.WaitForExit(1000)) proc.Kill();
+        proc = null;
+        return Output;
+    }
+
+    /// <summary>Runs the commands on the player (started if need be), which goes on running, and returns what
+    /// they printed: for a test that answers what is on screen.</summary>
+    public string Do(string commands, int seconds = 120)
+    {
+        if (proc == null) Start(seconds);
+        input.Write(commands.Replace("\r", "") + "\nmark\n");
+        input.Flush();
+        return Read("? unknown command: mark");
+    }
+
+    string Read(string until)
+    {
+        var chunk = new System.Text.StringBuilder();
+        for (string l; !ended;)
+        {
+            var left = deadline - DateTime.Now;
+            if (left < TimeSpan.Zero || !lines.TryTake(out l, left)) { proc.Kill(); throw new TimeoutException(all.ToString()); }
+            if (l == null) ended = true;
+            if (l == null || l == until) break;
+            chunk.Append(l).Append('\n');
+            all.Append(l).Append('\n');
+        }
+        Output = all.ToString();
+        return chunk.ToString();
+    }
+
+    void Start(int seconds)
+    {
+        deadline = DateTime.Now.AddSeconds(seconds);
+        all.Clear();
+        ended = false;
+        while (lines.TryTake(out _)) { }
         var psi = new ProcessStartInfo("mono", "\"" + Path.Combine(Repo, "player", "bin", "Player.exe") + "\"")
         {
             WorkingDirectory = Dir, UseShellExecute = false,
@@ -30,38 +77,18 @@ public sealed class Play : IDisposable
             StandardOutputEncoding = System.Text.Encoding.UTF8,
         };
         psi.EnvironmentVariables["MONO_IOMAP"] = "all";
-        // Mono's config with System.Drawing's file-name calls mapped (stubs/gdiplus), unless the test brings its own.
-        if (!psi.EnvironmentVariables.ContainsKey("MONO_CONFIG")) psi.EnvironmentVariables["MONO_CONFIG"] = Path.Combine(Repo, "player", "bin", "mono.config");
+        // Mono's config with System.Drawing's file-name calls mapped (stubs/gdiplus) and SerialPort's set_signal.
+        psi.EnvironmentVariables["MONO_CONFIG"] = Path.Combine(Repo, "player", "bin", "mono.config");
+        foreach (var e in Env) psi.EnvironmentVariables[e.Key] = e.Value;
         if (Xvfb != null) { psi.Arguments = "-a -s \"-screen 0 " + Xvfb + "x24\" mono " + psi.Arguments; psi.FileName = "xvfb-run"; }
-        using (var p = Process.Start(psi))
-        {
-            var err = p.StandardError.ReadToEndAsync();
-            var seen = new System.Text.StringBuilder();
-            var output = Task.Run(() => { for (string l; (l = p.StandardOutput.ReadLine()) != null;) lock (seen) seen.Append(l).Append('\n'); });
-            var input = new StreamWriter(p.StandardInput.BaseStream, new System.Text.UTF8Encoding(false));
-            input.Write(commands.Replace("\r", ""));
-            int sent = Commands(commands);
-            for (string more; next != null && (more = next(Taken(seen, sent, output))) != null; sent += Commands(more)) { input.Write(more + "\n"); input.Flush(); }
-            input.Close();
-            output.Wait();
-            Output = seen.ToString();
-            if (!p.WaitForExit(seconds * 1000)) { p.Kill(); throw new TimeoutException(Output); }
-            Output += err.Result;
-        }
-        return Output;
+        proc = Process.Start(psi);
+        var p = proc;
+        var err = p.StandardError.ReadToEndAsync();
+        Task.Run(() => { for (string l; (l = p.StandardOutput.ReadLine()) != null;) lines.Add(l); lines.Add(err.Result.TrimEnd('\n')); lines.Add(null); });
+        input = new StreamWriter(p.StandardInput.BaseStream, new System.Text.UTF8Encoding(false));
     }
 
     public string File(string relative) { return Path.Combine(Dir, relative); }
-
-    static int Commands(string lines) { return lines.Split('\n').Count(l => l.Trim().Length > 0 && !l.Trim().StartsWith("#")); }
-
-    /// <summary>The output once the player has echoed (begun) the given number of commands, or has ended.</summary>
-    static string Taken(System.Text.StringBuilder seen, int commands, Task output)
-    {
-        for (;; System.Threading.Thread.Sleep(20))
-            lock (seen)
-                if (output.IsCompleted || Regex.Matches(seen.ToString(), "^> ", RegexOptions.Multiline).Count >= commands) return seen.ToString();
-    }
 
     /// <summary>The player's output after the given command's echo ("> command").</summary>
     public string After(string command)
@@ -84,5 +111,9 @@ public sealed class Play : IDisposable
         return d;
     }
 
-    public void Dispose() { try { Directory.Delete(Dir, true); } catch (IOException) { } }
+    public void Dispose()
+    {
+        if (proc != null) { input.Close(); if (!proc.WaitForExit(20000)) proc.Kill(); }
+        try { Directory.Delete(Dir, true); } catch (IOException) { }
+    }
 }

@@ -14,17 +14,14 @@ public class RecordingTests
         using (var p = new Play { Xvfb = "480x270" })
         {
             var rec = p.File("YOUR_RECORD");
-            int step = 0, polls = 0;
             // The board game, with a spoken key, ended by the record-stop button; then frames pass until the video is
             // being made (the keys go in then) and until the frame folder is gone.
-            p.Run("click LicenceCanvas/Panel/Yes\nclick D2_Canvas/OptionButton\nclick OptionManager/Tabs/Tab2\nclick OptionManager/Audio/Record\n" +
-                "click OptionManager/Close\nclick D2_Canvas/Board\nwait 10\nhover BoardCanvas/Button\nswitch\nwait 1.5\nclick KeyCanvas/RecordStopButton\n", 120, o =>
-            {
-                if (step == 0 && o.Contains("\nConverter\n")) { step = 1; return "screen\nkey Escape\nkey T\nkey E\nwait 0.1"; }
-                if (step == 1 && !Directory.GetDirectories(rec).Any()) { step = 2; return "wait 0.5\nscreen"; }
-                return step == 2 || ++polls > 600 ? null : "wait 0.1";
-            });
-            File.WriteAllText("/tmp/rec.out", p.Output);
+            var o = p.Do("click LicenceCanvas/Panel/Yes\nclick D2_Canvas/OptionButton\nclick OptionManager/Tabs/Tab2\nclick OptionManager/Audio/Record\n" +
+                "click OptionManager/Close\nclick D2_Canvas/Board\nwait 10\nhover BoardCanvas/Button\nswitch\nwait 1.5\nclick KeyCanvas/RecordStopButton\n");
+            for (int i = 0; i < 600 && !o.Contains("\nConverter\n"); i++) o += p.Do("wait 0.1");
+            p.Do("screen\nkey Escape\nkey T\nkey E\nwait 0.1");
+            for (int i = 0; i < 600 && Directory.GetDirectories(rec).Any(); i++) p.Do("wait 0.1");
+            p.Run("wait 0.5\nscreen");
             Assert.Contains("AudioSource OpenJtalk: Play あ", p.Output);
             Assert.Contains("AudioCreateAndMakeMovie/Canvas/Panel/Timeout: \"Timeout Countdown: ", p.Output);
             Assert.DoesNotContain("PlayOneShot click", p.After("key Escape"));

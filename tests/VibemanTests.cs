@@ -15,8 +15,6 @@ public class VibemanTests
             { UseShellExecute = false, RedirectStandardOutput = true }))
         {
             var port = device.StandardOutput.ReadLine().Split(' ')[3];
-            // Inherited by the player: Mono's config with the pty-safe set_signal (see the stand-in).
-            Environment.SetEnvironmentVariable("MONO_CONFIG", p.File("vibeman.config"));
             string o;
             try
             {
@@ -25,7 +23,6 @@ public class VibemanTests
             }
             finally
             {
-                Environment.SetEnvironmentVariable("MONO_CONFIG", null);
                 Process.Start("kill", device.Id.ToString()).WaitForExit();
                 device.WaitForExit();
             }
