@@ -47,6 +47,11 @@ public static class Player
                 for (int i = 0; i < frames && !Engine.QuitRequested; i++) { Engine.Frame(); System.Threading.Thread.Sleep(1); }
                 return;
             case "screen": Screen(); return;
+        }
+        // A person's hand takes a moment between actions: the game's background tasks (a word reload, say) get it.
+        System.Threading.Thread.Sleep(50);
+        switch (cmd)
+        {
             case "key": Input.Press((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
             case "switch": Input.PressButton("Oneswich"); break;
             case "mouse":
@@ -122,6 +127,8 @@ public static class Player
             }
             var p = go.transform.position;
             if (sb.Length > 0 && (p.x != 0 || p.y != 0)) sb.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0},{1:0})", p.x, p.y));
+            float turn = go.transform.localEulerAngles.z % 360;
+            if (sb.Length > 0 && Math.Abs(turn) >= 0.5f) sb.Append(string.Format(CultureInfo.InvariantCulture, " turned {0:0}", turn));
             var s = go.GetComponent<Slider>();
             if (s != null) sb.Append(" value=" + s.value.ToString(CultureInfo.InvariantCulture));
             var tg = go.GetComponent<Toggle>();

@@ -133,18 +133,20 @@ public class JobsATests
     }
 
     [Fact]
-    public void GazeTraceFollowsThePointerInItsColourAndFades()
+    public void GazeTraceFollowsThePointerInItsColourAndFadesAndStaysOnAfterARestart()
     {
         using (var p = new Play())
         {
-            p.Run(Open + "click OptionManager/Tabs/Tab3\nslide OptionManager/Gaze/Trace/Enable 1\nclick OptionManager/Gaze/Trace/TimeDown\nchoose OptionManager/Gaze/Trace/Color 4\nwait 1\nmouse 100 100\nwait 0.1\nmouse 200 100\nwait 0.1\nscreen\nwait 3\nscreen\nkey G\nwait 0.1\nscreen\n");
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nslide OptionManager/Gaze/Trace/Enable 1\nclick OptionManager/Gaze/Trace/TimeDown\nchoose OptionManager/Gaze/Trace/Color 4\nwait 1\nmouse 100 100\nwait 0.1\nmouse 200 100\nwait 0.1\nscreen\nwait 3\nscreen\n");
             var s = Between(p, "mouse 200 100", "wait 3");
             Assert.Contains(O + "Gaze/Trace/TimeText: \"2s\"", s);
             Assert.Contains(O + "Gaze/Trace/Color/Label: \"Green\"", s);
             Assert.Contains(": #00FF00FF at (150,100)", s);
-            Assert.DoesNotContain("at (150,100)", Between(p, "wait 3", "key G"));
-            Assert.Contains(O + "Gaze/Trace/Enable/Text: \"OFF\"", p.After("key G"));
+            Assert.DoesNotContain("at (150,100)", p.After("wait 3"));
             Assert.Contains("<GazeTraceColor>4</GazeTraceColor>", File.ReadAllText(p.File("YOUR_RESOURCES/Settings/GeneralSetting.xml")));
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nscreen\nkey G\nwait 0.1\nscreen\n");
+            Assert.Contains(O + "Gaze/Trace/Enable/Text: \"ON\"", Between(p, "click OptionManager/Tabs/Tab3", "key G"));
+            Assert.Contains(O + "Gaze/Trace/Enable/Text: \"OFF\"", p.After("key G"));
         }
     }
 
@@ -154,9 +156,8 @@ public class JobsATests
         using (var p = new Play())
         {
             File.WriteAllText(p.File("track.txt"), "100 100\n300 200\n");
-            Environment.SetEnvironmentVariable("GAZEMOUSE_TRACK", "track.txt");
-            try { p.Run(Open + "click OptionManager/Tabs/Tab3\nslide OptionManager/Gaze/Marker/Enable 1\nclick OptionManager/Gaze/Marker/Icon1\nwait 3\nscreen\nkey Z\nscreen\n"); }
-            finally { Environment.SetEnvironmentVariable("GAZEMOUSE_TRACK", null); }
+            p.Env["GAZEMOUSE_TRACK"] = "track.txt";
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nslide OptionManager/Gaze/Marker/Enable 1\nclick OptionManager/Gaze/Marker/Icon1\nwait 3\nscreen\nkey Z\nscreen\n");
             Assert.Matches(@"GazeDisplay/Icon: sprite=circle_Icon1 #FFFFFFFF at \((100,100|300,200)\)", Between(p, "wait 3", "key Z"));
             Assert.DoesNotContain("GazeDisplay/Icon", p.After("key Z"));
             Assert.Equal("1", File.ReadAllText(p.File("SaveGame/GazeView_Sprite_Num.json")));
@@ -171,6 +172,7 @@ public class JobsATests
             p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\ntype OptionManager/Gaze/Mouse/Panel/Input 12\nwait 2\nscreen\n");
             Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", p.After("wait 2"));
             Assert.Equal("\"12\"", File.ReadAllText(p.File("SaveGame/SMOOTHINGVALUE.json")));
+            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nscreen\n"));
         }
     }
 }

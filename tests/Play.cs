@@ -31,9 +31,9 @@ public sealed class Play : IDisposable
     public string Run(string commands, int seconds = 120)
     {
         Do(commands, seconds);
-        input.Close();
+        try { input.Close(); } catch (IOException) { }
         Read(null);
-        if (!proc.WaitForExit(1000)) proc.Kill();
+        if (!proc.WaitForExit(1000)) Kill();
         proc = null;
         return Output;
     }
@@ -43,8 +43,8 @@ public sealed class Play : IDisposable
     public string Do(string commands, int seconds = 120)
     {
         if (proc == null) Start(seconds);
-        input.Write(commands.Replace("\r", "") + "\nmark\n");
-        input.Flush();
+        try { input.Write(commands.Replace("\r", "") + "\nmark\n"); input.Flush(); }
+        catch (IOException) { } // the player has ended: what it printed tells why
         return Read("? unknown command: mark");
     }
 
@@ -54,7 +54,7 @@ public sealed class Play : IDisposable
         for (string l; !ended;)
         {
             var left = deadline - DateTime.Now;
-            if (left < TimeSpan.Zero || !lines.TryTake(out l, left)) { proc.Kill(); throw new TimeoutException(all.ToString()); }
+            if (left < TimeSpan.Zero || !lines.TryTake(out l, left)) { Kill(); throw new TimeoutException(all.ToString()); }
             if (l == null) ended = true;
             if (l == null || l == until) break;
             chunk.Append(l).Append('\n');
@@ -88,6 +88,13 @@ public sealed class Play : IDisposable
         input = new StreamWriter(p.StandardInput.BaseStream, new System.Text.UTF8Encoding(false));
     }
 
+    /// <summary>Ends the player, and under xvfb-run its X server and mono too.</summary>
+    void Kill()
+    {
+        Process.Start("pkill", "-KILL -P " + proc.Id).WaitForExit();
+        try { proc.Kill(); } catch (InvalidOperationException) { }
+    }
+
     public string File(string relative) { return Path.Combine(Dir, relative); }
 
     /// <summary>The player's output after the given command's echo ("> command").</summary>
@@ -113,7 +120,7 @@ public sealed class Play : IDisposable
 
     public void Dispose()
     {
-        if (proc != null) { input.Close(); if (!proc.WaitForExit(20000)) proc.Kill(); }
+        if (proc != null) { try { input.Close(); } catch (IOException) { } if (!proc.WaitForExit(20000)) Kill(); }
         try { Directory.Delete(Dir, true); } catch (IOException) { }
     }
 }

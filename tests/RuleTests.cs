@@ -55,4 +55,26 @@ public class RuleTests : IDisposable
         Assert.Null(typeof(SaveGame).GetMethod("Load", new[] { typeof(string) }).MakeGenericMethod(profileType).Invoke(null, new object[] { "AUDIO_PROFILE_SEVol" }));
         Assert.Equal(8f, SaveGame.Load<float>("panellength", 8));
     }
+
+    [Fact]
+    public void HeatMapIsHotterWhereLookedLongerTransparentElsewhereAndTheLineJoinsThePoints()
+    {
+        var pos = new int[12, 2];
+        for (int i = 0; i < 11; i++) { pos[i, 0] = 50; pos[i, 1] = 50; }
+        pos[11, 0] = 300; pos[11, 1] = 150;
+        var calc = new HeatMap_Calc.Calc_Class();
+        calc.Calc(pos, new[] { 400, 200 }, 12, 30, true, false, false, "t", "");
+        calc.Calc(pos, new[] { 400, 200 }, 12, 30, false, true, false, "t", "");
+        using (var hm = new System.Drawing.Bitmap(play.File("YOUR_RECORD/t_HM.png")))
+        using (var line = new System.Drawing.Bitmap(play.File("YOUR_RECORD/t_Line.png")))
+        {
+            // Screen points have their origin at the bottom-left, the images at the top-left.
+            var longer = hm.GetPixel(50, 149);
+            Assert.True(longer.A > 0);
+            Assert.True(longer.R > hm.GetPixel(300, 49).R);
+            Assert.Equal(0, hm.GetPixel(200, 190).A);
+            Assert.True(line.GetPixel(175, 99).A > 0);
+            Assert.Equal(0, line.GetPixel(50, 10).A);
+        }
+    }
 }

@@ -7,30 +7,34 @@ using Xunit;
 public class VibemanTests
 {
     [Fact]
-    public void SearchFindsTheStandInAndAPickOnTheBoardSendsTheChosenModesCommand()
+    public void SearchFindsNoneWithoutTheStandInThenFindsItAndAPickOnTheBoardSendsTheChosenModesCommand()
     {
         const string V = "OptionManager/General/Vibeman/";
         using (var p = new Play())
-        using (var device = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Play.Repo, "stubs", "Vibeman", "vibeman") + "\" \"" + p.Dir + "\"")
-            { UseShellExecute = false, RedirectStandardOutput = true }))
         {
-            var port = device.StandardOutput.ReadLine().Split(' ')[3];
-            string o;
-            try
+            Assert.Contains(V + "Version: \"None\"", p.Run("click LicenceCanvas/Panel/Yes\nwait 30\nclick D2_Canvas/OptionButton\nscreen\n"));
+            using (var device = Process.Start(new ProcessStartInfo("python3", "\"" + Path.Combine(Play.Repo, "stubs", "Vibeman", "vibeman") + "\" \"" + p.Dir + "\"")
+                { UseShellExecute = false, RedirectStandardOutput = true }))
             {
-                o = p.Run("click LicenceCanvas/Panel/Yes\nwait 60\nclick D2_Canvas/OptionButton\nchoose " + V + "Mode 1\nclick " + V + "TimeUp\n" +
-                    "screen\nclick OptionManager/Close\nclick D2_Canvas/Board\nwait 15\nhover BoardCanvas/Button\nwait 4\n");
+                var port = device.StandardOutput.ReadLine().Split(' ')[3];
+                string o;
+                try
+                {
+                    o = p.Run("wait 60\nclick D2_Canvas/OptionButton\nchoose " + V + "Mode 1\nclick " + V + "TimeUp\n" +
+                        "screen\nclick OptionManager/Close\nclick D2_Canvas/Board\nwait 15\nhover BoardCanvas/Button\nwait 4\n");
+                }
+                finally
+                {
+                    Process.Start("kill", device.Id.ToString()).WaitForExit();
+                    device.WaitForExit();
+                }
+                Assert.Contains(V + "Device: sprite=b2_sprite", o);
+                Assert.Contains(V + "Port/Label: \"" + port + "\"", o);
+                Assert.Contains(V + "Mode/Label: \"β2 + スイッチ機器(任意時間)\"", o);
+                Assert.Contains(V + "Time: \"300ms\"", o);
+                Assert.Matches(V + "Spinner: .* turned -?[1-9]", o);
+                Assert.Equal(new[] { "areyouvibeman", "8:2:300" }, File.ReadAllLines(p.File("vibeman.log")));
             }
-            finally
-            {
-                Process.Start("kill", device.Id.ToString()).WaitForExit();
-                device.WaitForExit();
-            }
-            Assert.Contains(V + "Device: sprite=b2_sprite", o);
-            Assert.Contains(V + "Port/Label: \"" + port + "\"", o);
-            Assert.Contains(V + "Mode/Label: \"β2 + スイッチ機器(任意時間)\"", o);
-            Assert.Contains(V + "Time: \"300ms\"", o);
-            Assert.Equal(new[] { "areyouvibeman", "8:2:300" }, File.ReadAllLines(p.File("vibeman.log")));
         }
     }
 }
