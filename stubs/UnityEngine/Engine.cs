@@ -42,7 +42,6 @@ namespace UnityEngine.StandIn
         internal static void Register(GameObject go) { lock (all) { all.Add(go); roots.Add(go); } }
         internal static void Unroot(GameObject go) { roots.Remove(go); }
         internal static void Reroot(GameObject go) { if (go.inScene) roots.Add(go); }
-        internal static int RootIndex(GameObject go) { return roots.IndexOf(go); }
         internal static void SetRootIndex(GameObject go, int i) { roots.Remove(go); roots.Insert(Math.Max(0, Math.Min(i, roots.Count)), go); }
         internal static void SetInScene(GameObject go, bool inScene)
         {
@@ -231,7 +230,6 @@ namespace UnityEngine.StandIn
         {
             invokes.Add(new Pending { at = Time.time + delay, owner = mb, method = method });
         }
-        internal static void CancelInvoke(MonoBehaviour mb) { invokes.RemoveAll(p => p.owner == mb); }
         static void RunInvokes()
         {
             foreach (var p in invokes.Where(p => p.at <= Time.time).ToList())

@@ -29,16 +29,14 @@ namespace UnityEngine
     public class Renderer : Component { public bool enabled = true; }
     public class SpriteRenderer : Renderer { public Sprite sprite; public Color color = Color.white; }
 
+    /// <summary>Nothing is drawn, so triggers and bools change nothing.</summary>
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public string lastTrigger;
-        public void SetTrigger(string name) { lastTrigger = name; }
-        public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out var v) && v; }
+        public void SetTrigger(string name) { }
+        public void SetBool(string name, bool value) { }
     }
 
-    public class ParticleSystem : Component { public bool isPlaying; public void Play() { isPlaying = true; } }
+    public class ParticleSystem : Component { public void Play() { } }
 
     public enum TextureFormat { RGB24, ARGB32, RGBA32 }
 
@@ -158,7 +156,6 @@ namespace UnityEngine
         public float volume = 1f;
         public bool loop, mute;
         internal readonly List<KeyValuePair<AudioClip, float>> playing = new List<KeyValuePair<AudioClip, float>>();
-        float pausedAt = -1;
 
         public bool isPlaying { get { return playing.Any(p => Time.unscaledTime < p.Value + p.Key.length || loop); } }
         public void Play()
@@ -174,9 +171,8 @@ namespace UnityEngine
             playing.Add(new KeyValuePair<AudioClip, float>(c, Time.unscaledTime));
             Log("PlayOneShot", c);
         }
-        public void Stop() { playing.Clear(); pausedAt = -1; }
-        public void Pause() { if (isPlaying) pausedAt = Time.unscaledTime; playing.Clear(); }
-        public void UnPause() { if (pausedAt >= 0 && clip != null) playing.Add(new KeyValuePair<AudioClip, float>(clip, pausedAt)); pausedAt = -1; }
+        public void Stop() { playing.Clear(); }
+        public void Pause() { playing.Clear(); }
         void Log(string what, AudioClip c)
         {
             Debug.Log(string.Format(System.Globalization.CultureInfo.InvariantCulture, "AudioSource {0}: {1} {2} ({3:F2}s)", transform.Path, what, c.name, c.length));
@@ -187,7 +183,7 @@ namespace UnityEngine
     public class AudioListener : Behaviour { }
 
     /// <summary>Loads local files (a path, or file://) at once; a texture or a WAV clip is read from them.</summary>
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : CustomYieldInstruction
     {
         readonly byte[] bytes;
         readonly string url;
@@ -210,9 +206,6 @@ namespace UnityEngine
         static string LocalPath(string url) { return url.StartsWith("file://", StringComparison.OrdinalIgnoreCase) ? url.Substring(7) : url; }
         string FileName { get { return Path.GetFileNameWithoutExtension(url.Replace('\\', '/')); } }
 
-        public byte[] bytesDownloaded { get { return bytes; } }
-        public string text { get { return bytes == null ? "" : System.Text.Encoding.UTF8.GetString(bytes); } }
-        public Texture2D texture { get { return textureNonReadable; } }
         public Texture2D textureNonReadable
         {
             get
@@ -228,7 +221,6 @@ namespace UnityEngine
         {
             return bytes == null ? null : AudioClip.FromWav(FileName, bytes) ?? AudioClip.Create(FileName, 0, 1, 44100, false);
         }
-        public void Dispose() { }
     }
 
     public class WWWForm
@@ -245,7 +237,6 @@ namespace UnityEngine.Audio
     {
         readonly Dictionary<string, float> floats = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { floats[name] = value; return true; }
-        public bool GetFloat(string name, out float value) { return floats.TryGetValue(name, out value); }
     }
 }
 

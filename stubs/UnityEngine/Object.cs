@@ -10,13 +10,6 @@ using UnityEngine.StandIn;
 namespace UnityEngine
 {
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
-    [AttributeUsage(AttributeTargets.Field)] public class HeaderAttribute : Attribute { public HeaderAttribute(string h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TooltipAttribute : Attribute { public TooltipAttribute(string t) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class RangeAttribute : Attribute { public RangeAttribute(float a, float b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int a, int b) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float h) { } }
-    [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 
     public class Object
     {
@@ -32,7 +25,6 @@ namespace UnityEngine
             return ReferenceEquals(a, b);
         }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
-        public static implicit operator bool(Object o) { return o != null; }
         public override bool Equals(object o) { return o is Object ob ? this == ob : o == null && this == null; }
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
@@ -42,13 +34,8 @@ namespace UnityEngine
         {
             return (T)Cloner.Clone(original, t => { t.position = position; t.rotation = rotation; });
         }
-        public static T Instantiate<T>(T original, Transform parent) where T : Object
-        {
-            return (T)Cloner.Clone(original, t => t.SetParent(parent, false));
-        }
 
         public static void Destroy(Object obj) { if (!ReferenceEquals(obj, null)) Engine.QueueDestroy(obj); }
-        public static void Destroy(Object obj, float t) { Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -125,9 +112,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return components.Where(c => !c.destroyed).OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return transform.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { for (var t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null) return c; } return default(T); }
-
-        public void SendMessage(string method) { foreach (var c in components.ToArray()) if (c is MonoBehaviour mb) Engine.Call(mb, method); }
 
         /// <summary>Finds an active object by name, or by its path of names from a root down ("A/B/C").</summary>
         public static GameObject Find(string name)
@@ -144,9 +128,6 @@ namespace UnityEngine
             }
             return Engine.SceneObjects().FirstOrDefault(g => g.activeInHierarchy && g.transform.Path.EndsWith("/" + name.Trim('/')));
         }
-        public static GameObject FindWithTag(string tag) { return Engine.SceneObjects().FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return Engine.SceneObjects().Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
-        public bool CompareTag(string t) { return tag == t; }
     }
 
     public class Component : Object
@@ -161,8 +142,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public bool CompareTag(string t) { return go.tag == t; }
     }
 
     public class Behaviour : Component
@@ -187,19 +166,13 @@ namespace UnityEngine
         internal bool awakened, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine((IEnumerator)Engine.FindMessage(GetType(), methodName).Invoke(this, null));
-        }
         public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutine(this, routine); }
         public void StopCoroutine(Coroutine routine) { Engine.StopCoroutine(routine); }
-        public void StopAllCoroutines() { Engine.StopAllCoroutines(this); }
         public void Invoke(string methodName, float time) { Engine.Invoke(this, methodName, time); }
-        public void CancelInvoke() { Engine.CancelInvoke(this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentField;
         internal readonly List<Transform> children = new List<Transform>();
@@ -210,8 +183,6 @@ namespace UnityEngine
         public Transform root { get { var t = this; while (t.parentField != null) t = t.parentField; return t; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-        public int GetSiblingIndex() { return parentField == null ? Engine.RootIndex(go) : parentField.children.IndexOf(this); }
 
         public Vector3 position
         {
@@ -223,8 +194,6 @@ namespace UnityEngine
             get { return localRotation; }
             set { localRotation = value; localEulerAngles = value.eulerAngles; }
         }
-        public Vector3 eulerAngles { get { return localEulerAngles; } set { localEulerAngles = value; localRotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale { get { return localScale; } }
 
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -242,22 +211,13 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
         public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-        public void SetSiblingIndex(int i)
+        void SetSiblingIndex(int i)
         {
             var list = parentField != null ? parentField.children : null;
             if (list == null) { Engine.SetRootIndex(go, i); return; }
             list.Remove(this);
             list.Insert(Math.Max(0, Math.Min(i, list.Count)), this);
         }
-        public Transform Find(string n)
-        {
-            Transform t = this;
-            foreach (var part in n.Split('/')) { t = t?.children.FirstOrDefault(c => c.name == part); }
-            return t;
-        }
-        public void Translate(Vector3 v) { localPosition = localPosition + v; }
-        public void Rotate(Vector3 e) { eulerAngles = eulerAngles + e; }
-        public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
         /// <summary>Names from the root down, joined by '/'.</summary>
         public string Path { get { return parentField == null ? name : parentField.Path + "/" + name; } }
@@ -284,10 +244,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f), sizeDelta = new Vector2(100, 100);
-        public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-        public Rect rect { get { return new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y); } }
         /// <summary>Stretched over its whole parent, as a full-screen panel is.</summary>
         public bool Stretched { get { return anchorMin.x <= 0 && anchorMin.y <= 0 && anchorMax.x >= 1 && anchorMax.y >= 1; } }
-        public void SetSizeWithCurrentAnchors(int axis, float size) { if (axis == 0) sizeDelta.x = size; else sizeDelta.y = size; }
     }
 }

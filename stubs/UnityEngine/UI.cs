@@ -49,8 +49,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveListener(UnityAction call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke()
         {
             InvokePersistent(new object[0]);
@@ -62,8 +60,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { calls.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { calls.Remove(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke(T0 arg)
         {
             InvokePersistent(new object[] { arg });
@@ -224,7 +220,7 @@ namespace TMPro
         public void ClearOptions() { options.Clear(); _value = 0; RefreshShownValue(); }
         public void AddOptions(List<string> o) { options.AddRange(o.Select(s => new OptionData(s))); RefreshShownValue(); }
         public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
-        public void RefreshShownValue()
+        void RefreshShownValue()
         {
             var o = _value < options.Count ? options[_value] : null;
             if (captionText != null) captionText.text = o == null ? "" : o.text;
