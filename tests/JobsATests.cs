@@ -165,14 +165,16 @@ public class JobsATests
     }
 
     [Fact]
-    public void GazeMouseSmoothingIsSentAndConfirmed()
+    public void GazeMouseSmoothingIsSentConfirmedSteppedAndKept()
     {
         using (var p = new Play())
         {
             p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\ntype OptionManager/Gaze/Mouse/Panel/Input 12\nwait 2\nscreen\n");
             Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", p.After("wait 2"));
             Assert.Equal("\"12\"", File.ReadAllText(p.File("SaveGame/SMOOTHINGVALUE.json")));
-            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nscreen\n"));
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nscreen\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Down\nwait 2\nscreen\n");
+            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", Between(p, "wait 2", "click OptionManager/Gaze/Mouse/Panel/Up"));
+            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"13\"", p.After("wait 2"));
         }
     }
 }

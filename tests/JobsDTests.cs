@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -134,12 +135,17 @@ public class JobsDTests
     {
         using (var p = new Play())
         {
-            var o = p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/Tabs/Tab2\nscreen\nchoose OptionManager/Audio/VoiceSelect/Dropdown 0\nscreen\n" +
-                "click OptionManager/Audio/VoiceSelect/Test\nclick OptionManager/Close\ntype VoiceDebugCanvas/Input こんにちは■\nclick VoiceDebugCanvas/Button\n");
-            var before = Regex.Match(p.After("click OptionManager/Tabs/Tab2"), "VoiceSelect/Dropdown/Label: \"(.*)\"").Groups[1].Value;
-            var after = Regex.Match(p.After("choose OptionManager/Audio/VoiceSelect/Dropdown 0"), "VoiceSelect/Dropdown/Label: \"(.*)\"").Groups[1].Value;
+            const string Label = "VoiceSelect/Dropdown/Label: \"(.*)\"", Test = "\nclick OptionManager/Audio/VoiceSelect/Test";
+            var first = p.Do(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/Tabs/Tab2\nscreen" + Test);
+            var wav = File.ReadAllBytes(p.File("VoiceEngine/OpenJTalk/talk.wav"));
+            var second = p.Do("choose OptionManager/Audio/VoiceSelect/Dropdown 0\nscreen" + Test);
+            var before = Regex.Match(first, Label).Groups[1].Value;
+            var after = Regex.Match(second, Label).Groups[1].Value;
             Assert.Equal(new[] { "女性", "男性" }, new[] { before, after }.OrderBy(x => x == "男性").ToArray());
-            Assert.Contains("AudioSource OpenJtalk: Play 視線入力訓練ソフト、アイモット", p.After("click OptionManager/Audio/VoiceSelect/Test"));
+            Assert.Contains("AudioSource OpenJtalk: Play 視線入力訓練ソフト、アイモット", first);
+            Assert.Contains("AudioSource OpenJtalk: Play 視線入力訓練ソフト、アイモット", second);
+            Assert.NotEqual(wav, File.ReadAllBytes(p.File("VoiceEngine/OpenJTalk/talk.wav")));
+            p.Run("click OptionManager/Close\ntype VoiceDebugCanvas/Input こんにちは■\nclick VoiceDebugCanvas/Button\n");
             Assert.Contains("AudioSource OpenJtalk: Play こんにちは (", p.After("click VoiceDebugCanvas/Button"));
         }
     }
