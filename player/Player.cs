@@ -86,15 +86,20 @@ public static class Player
         var t = Engine.Roots().FirstOrDefault(r => r.name == parts[0])?.transform;
         for (int i = 1; t != null && i < parts.Length; i++)
         {
-            Transform next = null;
             string name = parts[i];
             int hash = name.LastIndexOf('#'), nth;
             if (hash < 0 || !int.TryParse(name.Substring(hash + 1), out nth)) nth = 0; else name = name.Substring(0, hash);
-            for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).name == name && nth-- == 0) { next = t.GetChild(c); break; }
-            t = next;
+            t = Child(t, name, nth);
         }
         if (t == null) throw new ArgumentException("no object " + path);
         return t.gameObject;
+    }
+
+    /// <summary>The Nth (from 0) child of that name, or null.</summary>
+    public static Transform Child(Transform t, string name, int nth)
+    {
+        for (int c = 0; c < t.childCount; c++) if (t.GetChild(c).name == name && nth-- == 0) return t.GetChild(c);
+        return null;
     }
 
     /// <summary>The object at the path, if the pointer can reach it; else says why not.</summary>

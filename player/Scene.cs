@@ -30,9 +30,7 @@ public static partial class MainScene
     {
         var parts = path.Split('/');
         var root = Engine.Roots().FirstOrDefault(r => r.name == parts[0]) ?? new GameObject(parts[0]);
-        var go = Under(root, string.Join("/", parts.Skip(1)));
-        foreach (var t in components) if (go.GetComponent(t) == null) go.AddComponent(t);
-        return go;
+        return Under(root, string.Join("/", parts.Skip(1)), components);
     }
 
     /// <summary>The object at the path below a given object (a prefab's, say), made when missing.</summary>
@@ -41,8 +39,7 @@ public static partial class MainScene
         var t = root.transform;
         foreach (var name in path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
         {
-            Transform next = null;
-            for (int i = 0; i < t.childCount; i++) if (t.GetChild(i).name == name) { next = t.GetChild(i); break; }
+            var next = Player.Child(t, name, 0);
             if (next == null) { next = new GameObject(name).transform; next.SetParent(t, false); }
             t = next;
         }

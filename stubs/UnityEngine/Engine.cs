@@ -14,7 +14,6 @@ namespace UnityEngine.StandIn
     public static class Engine
     {
         static readonly List<GameObject> roots = new List<GameObject>();
-        static readonly List<GameObject> all = new List<GameObject>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static readonly List<Coroutine> coroutines = new List<Coroutine>();
         static readonly Dictionary<string, MethodInfo> messages = new Dictionary<string, MethodInfo>();
@@ -39,7 +38,7 @@ namespace UnityEngine.StandIn
         }
         public static bool IsMainThread { get { return Thread.CurrentThread == mainThread; } }
 
-        internal static void Register(GameObject go) { lock (all) { all.Add(go); roots.Add(go); } }
+        internal static void Register(GameObject go) { roots.Add(go); }
         internal static void Unroot(GameObject go) { roots.Remove(go); }
         internal static void Reroot(GameObject go) { if (go.inScene) roots.Add(go); }
         internal static void SetRootIndex(GameObject go, int i) { roots.Remove(go); roots.Insert(Math.Max(0, Math.Min(i, roots.Count)), go); }
@@ -107,13 +106,7 @@ namespace UnityEngine.StandIn
         public static void Call(MonoBehaviour mb, string name)
         {
             var m = FindMessage(mb.GetType(), name);
-            if (m == null) return;
-            try
-            {
-                var r = m.Invoke(mb, null);
-                if (r is IEnumerator e) StartCoroutine(mb, e);
-            }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException); }
+            if (m != null) Guard(() => { if (m.Invoke(mb, null) is IEnumerator e) StartCoroutine(mb, e); });
         }
         public static void Guard(Action a)
         {
@@ -182,10 +175,8 @@ namespace UnityEngine.StandIn
             var w = co.waitFor;
             if (w is WaitForEndOfFrame) return endOfFrame;
             if (endOfFrame) return false;
-            if (w == null) return co.frame < Time.frameCount;
             if (w is WaitForSeconds ws) return Time.time >= co.since + ws.seconds;
             if (w is Coroutine c) return c.done;
-            if (w is CustomYieldInstruction cy) return !cy.keepWaiting;
             return co.frame < Time.frameCount;
         }
 
@@ -276,7 +267,6 @@ namespace UnityEngine.StandIn
                     }
                 foreach (var c in t.go.components) c.destroyed = true;
                 t.go.destroyed = true;
-                lock (all) all.Remove(t.go);
             }
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
             roots.Remove(go);
