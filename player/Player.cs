@@ -140,6 +140,8 @@ public static class Player
             if (tg != null) sb.Append(tg.isOn ? " [on]" : " [off]");
             if (sb.Length > 0) Console.WriteLine(go.transform.Path + ":" + sb);
         }
+        var cam = Camera.main;
+        if (cam != null) Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "view: {0} at ({1:0.00},{2:0.00})", cam.name, cam.transform.position.x, cam.transform.position.y));
     }
 
     static bool UnderEnabledCanvas(GameObject go)

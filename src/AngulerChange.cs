@@ -132,7 +132,7 @@ public class AngulerChange : MonoBehaviour{
 
 								if(p >= 1f){
 									p = 1f;
-									if(pos.x < 1f){
+									if(pos.x - AngulerChange.BasePosition_X < 1f){
 										Keyframe keyFrame1 = new Keyframe(0, pos.x - AngulerChange.BasePosition_X, 0f, 0f);
 										Keyframe keyFrame2 = new Keyframe(0.5f, p*0.8f, 0f, 0f);
 										Keyframe keyFrame3 = new Keyframe(1, p, 0f, 0f);
@@ -144,7 +144,7 @@ public class AngulerChange : MonoBehaviour{
 								}
 								else if(p <= -1f){
 									p = -1f;
-									if(pos.x >= -1f){
+									if(pos.x - AngulerChange.BasePosition_X >= -1f){
 										Keyframe keyFrame1 = new Keyframe(0, pos.x - AngulerChange.BasePosition_X, 0f, 0f);
 										Keyframe keyFrame2 = new Keyframe(0.5f, p*0.8f, 0f, 0f);
 										Keyframe keyFrame3 = new Keyframe(1, p, 0f, 0f);
@@ -179,7 +179,7 @@ public class AngulerChange : MonoBehaviour{
 								float p = 0 + (-1f * (Screen.height/2f) + mouse_y)/100f;
 								if(p >= 0.5f){
 									p = 0.5f;
-									if(pos.y < 0.5f){
+									if(pos.y - AngulerChange.BasePosition_Y < 0.5f){
 										Keyframe keyFrame1 = new Keyframe(0, pos.y - AngulerChange.BasePosition_Y, 0f, 0f);
 										Keyframe keyFrame2 = new Keyframe(0.5f, p*0.8f, 0f, 0f);
 										Keyframe keyFrame3 = new Keyframe(1, p, 0f, 0f);
@@ -192,7 +192,7 @@ public class AngulerChange : MonoBehaviour{
 								}
 								else if(p <= -0.5f){
 									p = -0.5f;
-									if(pos.y > -0.5f){
+									if(pos.y - AngulerChange.BasePosition_Y > -0.5f){
 										Keyframe keyFrame1 = new Keyframe(0, pos.y - AngulerChange.BasePosition_Y, 0f, 0f);
 										Keyframe keyFrame2 = new Keyframe(0.5f, p*0.8f, 0f, 0f);
 										Keyframe keyFrame3 = new Keyframe(1, p, 0f, 0f);

@@ -280,7 +280,7 @@ public class ButtonWords : MonoBehaviour
     }
     async void S_ListMake_Async()
     {
-        // Captured on the main thread so texture creation in ImageSerch_Async can be posted back
+        // Captured on the main thread so texture creation in ImageSerch_Async can be sent back
         // to it.
         var main_thread = SynchronizationContext.Current;
         HitWord = ShiritoriManager.Use_Word(mynum_shiritori);
@@ -480,14 +480,14 @@ public class ButtonWords : MonoBehaviour
     }
     /// <summary>
     /// File bytes are read off the main thread; Texture2D and Sprite must be created on Unity's
-    /// main thread, hence the Post.
+    /// main thread, hence the Send, which returns once they are made.
     /// </summary>
     void ImageSerch_Async(string pa , SynchronizationContext main_thread)//非同期で視 被らないように
     {
         BinaryReader bin = new BinaryReader(new FileStream(pa, FileMode.Open, FileAccess.Read));
         byte[] bytes = bin.ReadBytes((int)bin.BaseStream.Length);
         bin.Close();
-        main_thread.Post(_ =>
+        main_thread.Send(_ =>
         {
             texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);

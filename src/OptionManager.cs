@@ -476,6 +476,7 @@ public class OptionManager : MonoBehaviour
     void DefaltSettingValue()
     {
         WhatVoice = SaveGame.Load<string>("whatvoice", "haruka");
+        VoiceSpeed = SaveGame.Load<float>("voicespeed", 1.0f);
         DwellTime = SaveGame.Load<float>("dwelltime", 3f);
         // The slider holds tenths of a second: 3 s shows as 30.
         DwellTime_Slider.value = DwellTime * 10f;

@@ -347,7 +347,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         {
             // Space, the "Oneswich" input button or a left click moves immediately, independently
             // of the dwell timer.
-            if (Input.GetKeyDown(KeyCode.Space) || (Input.GetButtonDown("Oneswich")) || Input.GetMouseButtonDown(0))
+            if (!go && (Input.GetKeyDown(KeyCode.Space) || (Input.GetButtonDown("Oneswich")) || Input.GetMouseButtonDown(0)))
             {
                 if (!cross)
                 {

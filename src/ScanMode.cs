@@ -240,9 +240,7 @@ public class ScanMode : MonoBehaviour
                     next = 0;
                 }
 
-                // If this press comes before the first row step, q is still -1 and InitialData[q]
-                // is read out of range.
-                if(Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich"))
+                if(q >= 0 && (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich")))
                 {
                     line_flag = true;
                     int Ini_1 = InitialData[q];

@@ -39,7 +39,7 @@ public class TextMaking : MonoBehaviour
     }
     void Update()
     {
-        if (save != process)
+        if (save != process || length != text_list.Count)
         {
             save = process;
             length = text_list.Count;

@@ -55,8 +55,8 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
     float times;
 
-    // Start is called before the first frame update
-    void Start()
+    // Runs each time the results panel is shown, so a replay's results start again at the first page.
+    void OnEnable()
     {
         process = 0;
         scrollbar.value = 0;

@@ -78,6 +78,7 @@ public class JobsATests
             Assert.Contains(O + "Audio/BGM/Value: \"50\"", s);
             Assert.Contains(O + "Audio/SE/Icon: sprite=v_images0", s);
             Assert.Contains(O + "Audio/Voice/Value: \"80\"", s);
+            Assert.Contains(O + "Audio/Speed/Value: \"150\"", s);
         }
     }
 

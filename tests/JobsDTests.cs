@@ -125,7 +125,9 @@ public class JobsDTests
             Assert.Contains("SCORE : 0 /20", again);
             Assert.DoesNotContain("Canvas_4/CLEARPanel:", again);
             for (int i = 0; i < 40 && !l.Do("screen").Contains("GazeView/BasePanel/Close"); i++) Answer(l);
-            var title = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nclick Canvas_4/CLEARPanel/Title\nwait 2\nscreen");
+            var second = l.Do("wait 2\nclick GazeView/BasePanel/Close\nwait 1\nscreen");
+            Assert.Contains("Page: \"単語 一覧( 1 / " + Regex.Matches(second, "Content_child/Word: ").Count + " ) >> ", second);
+            var title = l.Do("click Canvas_4/CLEARPanel/Title\nwait 2\nscreen");
             Assert.Contains("D2_Canvas/Shiritori:", title.Substring(title.IndexOf("> click Canvas_4/CLEARPanel/Title")));
         }
     }

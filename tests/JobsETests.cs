@@ -34,15 +34,20 @@ public class JobsETests
         {
             var o = p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Layout/FourMove/B0\nclick OptionManager/Close\n"
                 + "click D2_Canvas/Board\nwait 20\nscreen\nhover FreeMoveCanvas/Left\nwait 3.5\nleave FreeMoveCanvas/Left\nscreen\n"
-                + "hover FreeMoveCanvas/Right\nswitch\nwait 1\nscreen\nclick FreeMoveCanvas/LookAround\nmouse 1800 1000\nwait 0.5\n");
+                // Look around on the side page: right, then left past its centre.
+                + "click FreeMoveCanvas/LookAround\nmouse 1800 100\nwait 1.2\nscreen\nmouse 100 100\nwait 1.2\nscreen\nclick FreeMoveCanvas/LookAround\n"
+                // The press falls on a frame of two fixed steps.
+                + "hover FreeMoveCanvas/Right\nwait 0.02\nswitch\nwait 1\nscreen\n");
             var s = Screens(o);
             Assert.Equal("\"0,1,1,1,1\"", File.ReadAllText(p.File("SaveGame/freemovebar.json")));
             Assert.DoesNotContain("FreeMoveCanvas/Right:", s[1]);
             Assert.Contains("FreeMoveCanvas/Right/Text: \"→\\n　50音\\n　→\"", s[2]);
             Assert.Contains("FreeMoveCanvas/Right:", s[2]);
-            Assert.Contains("FreeMoveCanvas/Left/Text: \"←\\n　拗音\\n　←\"", s[3]);
-            Assert.DoesNotContain("FreeMoveCanvas/Right:", s[3]);
-            Assert.Contains("distance", p.After("mouse 1800 1000"));
+            Assert.Contains("view: Main Camera at (-18.50,0.00)", s[2]);
+            Assert.Contains("view: Main Camera at (-17.50,0.00)", s[3]);
+            Assert.Contains("view: Main Camera at (-19.50,0.00)", s[4]);
+            Assert.Contains("FreeMoveCanvas/Left/Text: \"←\\n　拗音\\n　←\"", s[5]);
+            Assert.DoesNotContain("FreeMoveCanvas/Right:", s[5]);
         }
     }
 
@@ -52,11 +57,14 @@ public class JobsETests
         using (var p = new Play())
         {
             var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Dwell/Image3\nclick OptionManager/Close\n"
-                + "click D2_Canvas/Board\nwait 20\nscreen\nswitch\nwait 1\nswitch\nscreen\nwait 1.5\nscreen\n"));
+                + "click D2_Canvas/Board\nwait 20\nscreen\nswitch\nwait 1\nswitch\nscreen\nwait 1.5\nscreen\n"
+                // A press resumes the scan; the next comes before the first row is lit again.
+                + "switch\nwait 0.8\nswitch\nwait 2\nscreen\n"));
             Assert.True(Regex.Matches(s[1], "BoardCanvas/Button: .*#FFF700FF").Count >= 3);
             var lit = Regex.Matches(s[2], "BoardCanvas/Button: .*#FFF700FF.*\n.*/Text: \"(.+)\"");
             Assert.Single(lit);
             Assert.Contains("TextLine/Text: \"" + lit[0].Groups[1].Value + "■\"", s[3]);
+            Assert.True(Regex.Matches(s[4], "BoardCanvas/Button: .*#FFF700FF").Count >= 3);
         }
     }
 

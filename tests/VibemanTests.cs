@@ -20,7 +20,8 @@ public class VibemanTests
                 string o;
                 try
                 {
-                    o = p.Run("wait 60\nclick D2_Canvas/OptionButton\nchoose " + V + "Mode 1\nclick " + V + "TimeUp\n" +
+                    // The spinner is looked at while the search runs: where it stops can be a whole turn.
+                    o = p.Run("click D2_Canvas/OptionButton\nscreen\nclick OptionManager/Close\nwait 60\nclick D2_Canvas/OptionButton\nchoose " + V + "Mode 1\nclick " + V + "TimeUp\n" +
                         "screen\nclick OptionManager/Close\nclick D2_Canvas/Board\nwait 15\nhover BoardCanvas/Button\nwait 4\n");
                 }
                 finally
