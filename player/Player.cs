@@ -61,8 +61,8 @@ public static class Player
             case "leave": Pointer.Exit(Find(rest)); break;
             case "hover": case "click":
                 var go = Reach(rest);
-                if (go == null) return;
-                if (cmd == "hover") Pointer.Enter(go); else Pointer.Click(go);
+                if (go == null && cmd == "click") return;
+                if (go == null) Pointer.Over(Find(rest)); else if (cmd == "hover") Pointer.Enter(go); else Pointer.Click(go);
                 break;
             case "slide": case "choose": case "type":
                 int cut = rest.LastIndexOf(' ');

@@ -47,8 +47,12 @@ public class JobsCTests
         {
             // 24 cards: a blind pair is a miss (the turn passes) but for 1 in 23; two tries.
             // The screens fall in the turn banner and the hand's move after either try.
-            var o = p.Run(Start("Shinkei", "Shinkei_CPU", 6) + Pair(0, 1, 12) + "wait 3\nhover BoardCanvas/ConcentrationButton2\nwait 5\nscreen\n" +
+            // The first try's second card is clicked and left under the gaze while the computer plays.
+            var o = p.Run(Start("Shinkei", "Shinkei_CPU", 6) + "hover BoardCanvas/ConcentrationButton0\nwait 5\nhover BoardCanvas/ConcentrationButton1\n" +
+                "click BoardCanvas/ConcentrationButton1\nwait 9\nscreen\nwait 6\nscreen\nhover BoardCanvas/ConcentrationButton2\nwait 5\nscreen\n" +
                 "hover BoardCanvas/ConcentrationButton3\nwait 3.5\nhover BoardCanvas/Background\nwait 12\nscreen\nwait 6\nscreen\n");
+            var left = o.Substring(o.IndexOf("> click BoardCanvas/ConcentrationButton1"));
+            Assert.DoesNotContain("ConcentrationButton1/ButtonHide: #EEEC96FF", left.Substring(0, left.IndexOf("> hover BoardCanvas/ConcentrationButton2")));
             Assert.Contains("ConcentrationButton23/ButtonText", o);
             Assert.Contains("ConcentrationUI_Canvas/TurnChange/Text: \"相手の番です。\"", o);
             Assert.Matches(@"ConcentrationUI_Canvas/CPU_Hands: #FFFFFFFF at \((?!0,-300\))", o);

@@ -138,6 +138,7 @@ namespace UnityEngine.StandIn
             Time.deltaTime = Time.unscaledDeltaTime * Time.timeScale;
             foreach (var mb in LiveBehaviours().ToList())
                 if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+            Guard(Pointer.Track); // the event system's raycast, before the scripts' Update
             foreach (var mb in LiveBehaviours()) if (mb.started) Call(mb, "Update");
             RunInvokes();
             StepCoroutines(false);

@@ -55,15 +55,38 @@ namespace UnityEngine.StandIn
         static bool IsChildOf(this Transform t, Transform p) { for (; t != null; t = t.parent) if (t == p) return true; return false; }
 
         static GameObject hovered;
+        /// <summary>Whether the object the pointer is over has been entered: false while something covers it.</summary>
+        static bool inside;
         /// <summary>Gaze or mouse enters: the object and its parents get OnPointerEnter. There is one pointer, so
         /// the object it was on gets OnPointerExit first, as in Unity.</summary>
         public static void Enter(GameObject go)
         {
-            if (hovered != null && hovered != go) Exit(hovered);
-            hovered = go;
+            Over(go);
+            inside = true;
             Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true);
         }
-        public static void Exit(GameObject go) { if (go == hovered) hovered = null; Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true); }
+        /// <summary>The pointer moves onto the object without entering it (it is covered): the object it was on gets
+        /// OnPointerExit; this one gets OnPointerEnter once it can be reached.</summary>
+        public static void Over(GameObject go)
+        {
+            if (hovered != null && hovered != go) Exit(hovered);
+            hovered = go;
+            inside = false;
+        }
+        public static void Exit(GameObject go)
+        {
+            if (go == hovered) { hovered = null; if (!inside) return; }
+            Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true);
+        }
+        /// <summary>Each frame, as Unity's event system raycasts the pointer: the object it is over gets OnPointerExit
+        /// when something comes over it, and OnPointerEnter when it can be reached again.</summary>
+        public static void Track()
+        {
+            if (hovered == null || (Blocked(hovered) == null) == inside) return;
+            inside = !inside;
+            if (inside) Send<IPointerEnterHandler>(hovered, h => h.OnPointerEnter(new PointerEventData()), true);
+            else Send<IPointerExitHandler>(hovered, h => h.OnPointerExit(new PointerEventData()), true);
+        }
         /// <summary>A click goes to the nearest object, up from the one hit, that handles clicks.</summary>
         public static void Click(GameObject go)
         {
