@@ -63,7 +63,7 @@ namespace UnityEngine.StandIn
         {
             Over(go);
             inside = true;
-            Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true);
+            Notify(go, true);
         }
         /// <summary>The pointer moves onto the object without entering it (it is covered): the object it was on gets
         /// OnPointerExit; this one gets OnPointerEnter once it can be reached.</summary>
@@ -76,7 +76,7 @@ namespace UnityEngine.StandIn
         public static void Exit(GameObject go)
         {
             if (go == hovered) { hovered = null; if (!inside) return; }
-            Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true);
+            Notify(go, false);
         }
         /// <summary>Each frame, as Unity's event system raycasts the pointer: the object it is over gets OnPointerExit
         /// when something comes over it, and OnPointerEnter when it can be reached again.</summary>
@@ -84,8 +84,13 @@ namespace UnityEngine.StandIn
         {
             if (hovered == null || (Blocked(hovered) == null) == inside) return;
             inside = !inside;
-            if (inside) Send<IPointerEnterHandler>(hovered, h => h.OnPointerEnter(new PointerEventData()), true);
-            else Send<IPointerExitHandler>(hovered, h => h.OnPointerExit(new PointerEventData()), true);
+            Notify(hovered, inside);
+        }
+        /// <summary>The object and its parents get OnPointerEnter, or OnPointerExit.</summary>
+        static void Notify(GameObject go, bool enter)
+        {
+            if (enter) Send<IPointerEnterHandler>(go, h => h.OnPointerEnter(new PointerEventData()), true);
+            else Send<IPointerExitHandler>(go, h => h.OnPointerExit(new PointerEventData()), true);
         }
         /// <summary>A click goes to the nearest object, up from the one hit, that handles clicks.</summary>
         public static void Click(GameObject go)
