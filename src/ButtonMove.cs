@@ -48,6 +48,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     int select;
     private bool ononce;
     private int scanmode_number;
+    private bool first_recorded;//Startで初期サイズ・位置を記録し終えたとき
 
     [SerializeField]
     private Animator ani;
@@ -305,6 +306,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             }
             first_size[2] = Image_tra.sizeDelta;
         }
+        first_recorded = true;
     }
     //ボタンだけスケール調整　テキストの位置正規化
     void TestScaler()
@@ -575,8 +577,10 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                         }
                     }
                 }
-                else
+                else if (first_recorded)
                 {
+                    // Not before Start has recorded the rest sizes: it waits two frames for
+                    // the 1001 and 1003 keys, and First would set their text and image to zero.
                     First();
                 }
             }
@@ -673,7 +677,8 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             }
             SiteReset();
             WordPanel.exist_flag = false;
-            Enter = false;
+            // In scan mode (select 3) Enter stays true, as set in Awake, so the button keeps scanning.
+            Enter = select == 3;
 
 
 
@@ -802,8 +807,8 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         }
     }
     /// <summary>
-    /// Forces one dwell step as if hovered. The loop leaves only when once becomes true; otherwise
-    /// it keeps calling Update within the same frame.
+    /// Forces one dwell step as if hovered: the loop runs once, and when that step fires the
+    /// button, the hover is ended again.
     /// </summary>
     public void ScanMode_Push()
     {
@@ -822,6 +827,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                     site.enabled = false;
                     break;
                 }
+                scan_times++;
             }
         }
     }

@@ -41,6 +41,10 @@ public class ButtonWords : MonoBehaviour
     [SerializeField] Animator ani;
     private string isdn_voice;
     /// <summary>
+    /// Held while a key's pool thread changes WordMemory's shared lists, since several keys search at once.
+    /// </summary>
+    private static readonly object memory_lock = new object();
+    /// <summary>
     /// Wait is started here so mynum is fetched before Start reads it for the "ISDN" label hiding.
     /// </summary>
     void Awake()
@@ -341,13 +345,13 @@ public class ButtonWords : MonoBehaviour
                 }
                 else
                 {
-                    await Task.Run(() => WordMemory.Serch_Async(HitWord, mynum));
+                    await Task.Run(() => { lock (memory_lock) WordMemory.Serch_Async(HitWord, mynum); });
                     // list_num containing mynum marks the pick as a duplicate; it is removed from
                     // the pool and another is drawn.
                     if (WordMemory.list_num.Contains(mynum))
                     {
                         words.Remove(HitWord);
-                        await Task.Run(() => WordMemory.Remove_Async(mynum));
+                        await Task.Run(() => { lock (memory_lock) WordMemory.Remove_Async(mynum); });
                         check = 0;
                     }
                     else
@@ -361,7 +365,7 @@ public class ButtonWords : MonoBehaviour
                 Debug.Log("要素がなくなりました[" + key + "]");
                 // When every word is used up, the pool is refilled with R == 1, which also
                 // releases them from WordMemory.
-                await Task.Run(() => Word_Add_Async(1));
+                await Task.Run(() => { lock (memory_lock) Word_Add_Async(1); });
             }
         }
         // With panel images on, the picture is hidden by making it fully transparent.
@@ -480,7 +484,8 @@ public class ButtonWords : MonoBehaviour
     }
     /// <summary>
     /// File bytes are read off the main thread; Texture2D and Sprite must be created on Unity's
-    /// main thread, hence the Send, which returns once they are made.
+    /// main thread, hence the Send, which returns once they are made. The pair made for the
+    /// previous picture is destroyed there first.
     /// </summary>
     void ImageSerch_Async(string pa , SynchronizationContext main_thread)//非同期で視 被らないように
     {
@@ -489,6 +494,8 @@ public class ButtonWords : MonoBehaviour
         bin.Close();
         main_thread.Send(_ =>
         {
+            Destroy(HitImage);
+            Destroy(texture);
             texture = new Texture2D(1, 1);
             texture.LoadImage(bytes);
             HitImage = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), Vector2.zero);

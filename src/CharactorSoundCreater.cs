@@ -29,7 +29,8 @@ public class CharactorSoundCreater : MonoBehaviour
             Debug.Log("Audio_End");
             AudioDownload_flag = true;
         }
-        if (Input.GetKeyDown(KeyCode.A))
+        // Plays nothing before the clips are set up or once every syllable has played.
+        if (Input.GetKeyDown(KeyCode.A) && charactor != null && j < charactor.Length)
         {
             CharactorSound.PlayOneShot(charactor[j]);
             Debug.Log(j);
@@ -50,7 +51,7 @@ public class CharactorSoundCreater : MonoBehaviour
     }
     IEnumerator colcol(int i)
     {
-        WWW www = new WWW(Application.dataPath + "\\..\\YOUR_RESOURCES\\50on\\" + key + ".wav");
+        WWW www = new WWW("file://" + Application.dataPath + "\\..\\YOUR_RESOURCES\\50on\\" + key + ".wav");
         yield return www;
         // Keys "1" to "4" get no clip, so SoundOn for those indices plays nothing.
         if (key == "1" || key == "2" || key == "3" || key == "4")

@@ -813,14 +813,14 @@ public class LayoutButtonCreater : MonoBehaviour
                 float wid;
                 float hei;
 
-                if (n == 0) { wid = 27; }
+                if (n_S == 0) { wid = 27; }
                 else { wid = -27; }
 
                 hei = 104 - 56.5f * i;
 
                 Vector3 vart_Pos = new Vector3(wid, hei, 0);
 
-                GameObject vart_clone = Instantiate(button_W_S[n], vart_Pos, transform.rotation);
+                GameObject vart_clone = Instantiate(button_W_S[n_S], vart_Pos, transform.rotation);
                 vart_clone.transform.SetParent(parent_W_S.transform, false);
             }
         }

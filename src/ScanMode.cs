@@ -274,8 +274,9 @@ public class ScanMode : MonoBehaviour
                     }else{
                         q_line = 0;
                         e_line = InitialData[q] + q_line;
-                        hiragana_image[e_line].color = new Color(1.0f,247.0f/255.0f,0.0f);
+                        // The last key is cleared before the first is lit, so a row of one key stays lit.
                         hiragana_image[e_line - q_line + (Data[q] - 1)].color = new Color(1.0f,1.0f,1.0f); 
+                        hiragana_image[e_line].color = new Color(1.0f,247.0f/255.0f,0.0f);
                         counter++;       
                     }
                     ScanButton = e_line;

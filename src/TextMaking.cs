@@ -34,6 +34,8 @@ public class TextMaking : MonoBehaviour
         text_list = new List<string>();
         text_list.Add(par);
         process = 0;
+        // The static length may still hold the last scene's line; 0 makes the first Update draw this one.
+        length = 0;
         time = 0;
         c = 1;
     }

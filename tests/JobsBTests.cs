@@ -22,11 +22,13 @@ public class JobsBTests
             // Speak before any edit, and clear with the cursor at the start of the line.
             var o = p.Run(Board + "click TitleManager/canvas_isdn/Speak\nhover BoardCanvas/Button\nwait 4\nhover BoardCanvas/Button_I\nwait 4\nhover BoardCanvas/Background\nscreen\n" +
                 "click TitleManager/canvas_isdn/Left\nscreen\nclick BoardCanvas/Button_I\nwait 1\nclick TitleManager/canvas_isdn/Right\nscreen\n" +
-                "click TitleManager/canvas_isdn/Speak\nclick TitleManager/canvas_isdn/Left\nclick TitleManager/canvas_isdn/Reset\nwait 1\nscreen\nclick TitleManager/canvas_isdn/Speak\n");
+                "click TitleManager/canvas_isdn/Speak\nclick TitleManager/canvas_isdn/Left\nclick TitleManager/canvas_isdn/Reset\nwait 1\nscreen\nclick TitleManager/canvas_isdn/Speak\n" +
+                // Back to the title with the line empty, and the board again: its empty line speaks.
+                "key T\nwait 1\nclick D2_Canvas/Board\nwait 15\nclick TitleManager/canvas_isdn/Speak\nscreen\n");
             Assert.Matches("OpenJtalk: Play あ.*\n(.*\n)*.*OpenJtalk: Play そくおん", o);
-            Assert.Equal(new[] { "あっ■", "あ■っ", "っ■", "■" }, Lines(o));
+            Assert.Equal(new[] { "あっ■", "あ■っ", "っ■", "■", "■" }, Lines(o));
             var spoken = Regex.Matches(o, "> click TitleManager/canvas_isdn/Speak\nAudioSource OpenJtalk: Play (.*) \\(").Cast<Match>().Select(m => m.Groups[1].Value);
-            Assert.Equal(new[] { "", "っ", "" }, spoken);
+            Assert.Equal(new[] { "", "っ", "", "" }, spoken);
             // Every key of the board shows its picture.
             Assert.Equal(143, Regex.Matches(o.Split(new[] { "> screen\n" }, System.StringSplitOptions.None)[1], "^BoardCanvas/Button/Image: sprite=", RegexOptions.Multiline).Count);
         }

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -57,7 +58,10 @@ public class JobsETests
         using (var p = new Play())
         {
             var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Dwell/Image3\nclick OptionManager/Close\n"
-                + "click D2_Canvas/Board\nwait 20\nscreen\nswitch\nwait 1\nswitch\nscreen\nwait 1.5\nscreen\n"
+                + "click D2_Canvas/Board\nwait 20\nscreen\n"
+                // The gaze passes over every key of the main page and leaves it: the keys go on scanning.
+                + string.Concat(Enumerable.Range(0, 46).Select(i => "hover BoardCanvas/Button#" + i + "\n")) + "hover BoardCanvas/Background\n"
+                + "switch\nwait 1\nswitch\nscreen\nwait 1.5\nscreen\n"
                 // A press resumes the scan; the next comes before the first row is lit again.
                 + "switch\nwait 0.8\nswitch\nwait 2\nscreen\n"));
             Assert.True(Regex.Matches(s[1], "BoardCanvas/Button: .*#FFF700FF").Count >= 3);
