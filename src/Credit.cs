@@ -62,6 +62,9 @@ public class Credit : MonoBehaviour
     {
         CreditCanvasAnimation.SetActive(false);
         OptionSE.Click_SE();
+        // Each opening makes a new still, so this one is released.
+        Destroy(MainImage.sprite.texture);
+        Destroy(MainImage.sprite);
     }
 
     

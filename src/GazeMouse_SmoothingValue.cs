@@ -31,8 +31,9 @@ public class GazeMouse_SmoothingValue : MonoBehaviour
     /// </summary>
     public void SmoothingValue_Change_Button(bool up)
     {
-        // Throws if nothing numeric has been saved yet.
-        int val = int.Parse(SaveGame.Load<string>(SAVE_NAME));
+        // Steps from 0 if nothing numeric has been saved yet.
+        int val;
+        int.TryParse(SaveGame.Load<string>(SAVE_NAME), out val);
 
         if (up)
         {
@@ -74,9 +75,14 @@ public class GazeMouse_SmoothingValue : MonoBehaviour
     {
         while (true)
         {
-            // Compares the cleaned field text, so if the field holds no digits this never matches
-            // and the loop keeps running.
+            // Compares the value that is sent below: the cleaned field text, or the saved value
+            // (empty if none) when the field holds no number.
             string v = Regex.Replace(ip.text, @"[^0-9]", "");
+            int int_v;
+            if (!int.TryParse(v, out int_v))
+            {
+                v = SaveGame.Load<string>(SAVE_NAME, "");
+            }
 
             if (v == exe_awake.Smoothing_Data)
             {

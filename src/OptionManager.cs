@@ -966,8 +966,7 @@ public class OptionManager : MonoBehaviour
             else
             {
                 // In other scenes there are no sliders, so the saved profiles are edited and the
-                // mixer is set directly. This path maps volume with *80, so 100 gives 0 dB and 25
-                // gives -40 dB.
+                // mixer is set directly, on the sliders' curve: 64 gives 0 dB and 25 gives -30 dB.
                 AudioProfile bgm_ap = SaveGame.Load<AudioProfile>(save + mixName_static[0]);
                 bgm_ap.flag_change(true);
                 // old_volume is still 0 here, so BGM goes to sqrt(0)*80-80 = -80 dB, the muted
@@ -996,7 +995,7 @@ public class OptionManager : MonoBehaviour
                 float value2 = se_ap.mixer_volume;
                 se_ap.flag_change(false);
                 float value1 = value2 / 100.0f;
-                float volume1 = (Mathf.Sqrt(value1) * 80f) - 80f;
+                float volume1 = (Mathf.Sqrt(value1) * 100f) - 80f;
                 Debug.Log("set_value" + value1.ToString());
                 bool done1 = audiomixer.SetFloat(se_ap.mixer_name, volume1);
                 if (done1)
@@ -1031,7 +1030,7 @@ public class OptionManager : MonoBehaviour
                 old_volume = ap.mixer_volume;
                 ap.flag_change(false);
                 float value = old_volume / 100.0f;
-                float volume = (Mathf.Sqrt(value) * 80f) - 80f;
+                float volume = (Mathf.Sqrt(value) * 100f) - 80f;
                 Debug.Log("set_value" + value.ToString());
 
                 bool done = audiomixer.SetFloat(ap.mixer_name, volume);
@@ -1147,7 +1146,7 @@ public class OptionManager : MonoBehaviour
                 old_volume = ap.mixer_volume;
                 ap.flag_change(false);
                 float value = old_volume / 100.0f;
-                float volume = (Mathf.Sqrt(value) * 80f) - 80f;
+                float volume = (Mathf.Sqrt(value) * 100f) - 80f;
                 Debug.Log("set_value" + value.ToString());
                 bool done = audiomixer.SetFloat(ap.mixer_name, volume);
                 if (done)
@@ -1167,7 +1166,7 @@ public class OptionManager : MonoBehaviour
                 float old_volume2 = ap2.mixer_volume;
                 ap2.flag_change(false);
                 float value2 = old_volume2 / 100.0f;
-                float volume2 = (Mathf.Sqrt(value2) * 80f) - 80f;
+                float volume2 = (Mathf.Sqrt(value2) * 100f) - 80f;
                 Debug.Log("set_value" + value2.ToString());
                 bool done2 = audiomixer.SetFloat(ap2.mixer_name, volume2);
                 if (done2)
@@ -2162,6 +2161,7 @@ public class OptionManager : MonoBehaviour
                 }
             }
         }
+        reader.Close();
 
         return_s = recordDate + "," + recordTimes.ToString("F2");
         return return_s;
@@ -2499,6 +2499,8 @@ public class OptionManager : MonoBehaviour
         gazeTraceColor_Dropdown.captionImage.color = color[gazeTraceColor_Dropdown.value];
         GazeTrace_Time = gazeTraceTime_Slider.value;
         GazeTrace_Width = gazeTraceWidth_Slider.value;
+        GazeTrace_Color = color[gazeTraceColor_Dropdown.value];
+        GazeTrace_Flag = gazeTraceEnable_Slider.value != 0;
     }
 
     /// <summary>

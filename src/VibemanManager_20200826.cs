@@ -55,6 +55,8 @@ public class VibemanManager_20200826 : MonoBehaviour
     private TMP_Dropdown com_dropdown_tmp;
     public static int comdropdownvalue = 0;
     private System.Threading.CancellationTokenSource tokenSource;
+    // The last search or single-port check; the next one waits for it, as its probe may still run.
+    private Task serch_task = Task.CompletedTask;
     [SerializeField]
     private GameObject vibeman_states;
     private static GameObject VibeMan_Stats;
@@ -156,19 +158,23 @@ public class VibemanManager_20200826 : MonoBehaviour
         CancellationToken cancelToken = tokenSource.Token;
 
         vibeFoundFlag = 0;
-        VibeManSerch(cancelToken);
+        serch_task = VibeManSerch(cancelToken, serch_task);
     }
 
     /// <summary>
     /// Probes every serial port in turn for a β1 device and then a β2 device. It stops at the first
     /// match.
     /// </summary>
-    async void VibeManSerch(System.Threading.CancellationToken cancelToken)
+    async Task VibeManSerch(System.Threading.CancellationToken cancelToken, Task last_serch)
     {
+        // A cancelled search still finishes the port it is probing, so its end is awaited before
+        // these fields and the ports are touched again.
+        await Task.WhenAny(last_serch);
+        vibeFoundFlag = 0;
         Image_Rotation.START_ROTATION_FLAG = true;
-        // Captured on the main thread before the await. After ConfigureAwait(false) the rest of
-        // this method runs on a pool thread, so UI changes must be posted back through this
-        // context.
+        // Captured on the main thread before Task.Run is awaited. After ConfigureAwait(false) the
+        // rest of this method runs on a pool thread, so UI changes must be posted back through
+        // this context.
         System.Threading.SynchronizationContext main_thread = System.Threading.SynchronizationContext.Current;
         Debug.Log("Run");
         List<string> _portList = new List<string>();
@@ -253,6 +259,11 @@ public class VibemanManager_20200826 : MonoBehaviour
 
                 try
                 {
+                    // A β1 match leaves the port loop here, so the β2 query is not sent to it.
+                    if (vibeFoundFlag == 1)
+                    {
+                        break;
+                    }
                     port.Handshake = Handshake.None;
                     port.ReadTimeout = 2000;
                     port.WriteTimeout = 500;
@@ -283,7 +294,8 @@ public class VibemanManager_20200826 : MonoBehaviour
                         _portnum = number;
                         vibeman_ver = "β2";
                         // This break leaves the port loop, but the finally below still runs, so
-                        // number is also advanced for the matching port.
+                        // number is also advanced for the matching port. The β1 break above does
+                        // the same.
                         break;
                     }
                     Debug.Log("read1");
@@ -397,7 +409,8 @@ public class VibemanManager_20200826 : MonoBehaviour
             // run.
             once_run = true;
             Image_Rotation.START_ROTATION_FLAG = false;
-            if (tokenSource != null)
+            // A newer search has its own token source, which stays for it to be cancelled.
+            if (tokenSource != null && tokenSource.Token == cancelToken)
             {
                 tokenSource.Dispose();
                 tokenSource = null;
@@ -413,7 +426,7 @@ public class VibemanManager_20200826 : MonoBehaviour
         Debug.Log("data" + outData);
     }
     //フレーム毎回呼ばれる
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyUp(KeyCode.F))
         {
@@ -472,7 +485,7 @@ public class VibemanManager_20200826 : MonoBehaviour
             tokenSource = null;
         }
         // The caption text is the chosen port name.
-        ComIsVibeman(com_dropdown_tmp.captionText.text);
+        serch_task = ComIsVibeman(com_dropdown_tmp.captionText.text, serch_task);
         comdropdownvalue = com_dropdown_tmp.value;
     }
 
@@ -480,8 +493,9 @@ public class VibemanManager_20200826 : MonoBehaviour
     /// The same β1 then β2 probe as VibeManSerch, but only for one port and without Task.Run. After
     /// the await it resumes on Unity's context, so it updates the UI directly.
     /// </summary>
-    async void ComIsVibeman(String _portName)
+    async Task ComIsVibeman(String _portName, Task last_serch)
     {
+        await Task.WhenAny(last_serch);
         // This local hides the static _portname, so the static field is not changed here.
         string _portname = "NotFound_VibeMan";
         SerialPort port = new SerialPort(@"\\.\" + _portName, 9600, Parity.None, 8, StopBits.One);
@@ -536,6 +550,9 @@ public class VibemanManager_20200826 : MonoBehaviour
             Debug.Log("Vibeman B1 Not Find ");
         }
 
+        // A β1 match skips the β2 stage, so the port keeps its 1 ms timeout and gets no query.
+        if (_portname == "NotFound_VibeMan")
+        {
         try
         {
             port.Handshake = Handshake.None;
@@ -596,6 +613,7 @@ public class VibemanManager_20200826 : MonoBehaviour
         finally
         {
             Debug.Log("vibefoundflag" + vibeFoundFlag);
+        }
         }
         try
         {

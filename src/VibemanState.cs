@@ -67,7 +67,7 @@ public class VibemanState : MonoBehaviour
             Debug.Log("error:" + e);
         }
     }
-    void FixedUpdate()
+    void Update()
     {
         if (Input.GetKeyDown(KeyCode.Space))
         {

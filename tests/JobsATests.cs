@@ -170,12 +170,16 @@ public class JobsATests
     {
         using (var p = new Play())
         {
-            p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\ntype OptionManager/Gaze/Mouse/Panel/Input 12\nwait 2\nscreen\n");
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nclick OptionManager/Gaze/Mouse/Panel/Up\nscreen\ntype OptionManager/Gaze/Mouse/Panel/Input 12\nwait 2\nscreen\n");
+            // Up before any number was saved steps from 0.
+            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"1\"", Between(p, "click OptionManager/Gaze/Mouse/Panel/Up", "type OptionManager/Gaze/Mouse/Panel/Input 12"));
             Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", p.After("wait 2"));
             Assert.Equal("\"12\"", File.ReadAllText(p.File("SaveGame/SMOOTHINGVALUE.json")));
-            p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nscreen\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Down\nwait 2\nscreen\n");
+            p.Run(Open + "click OptionManager/Tabs/Tab3\nclick OptionManager/Gaze/Mouse/Open\nwait 2\nscreen\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Up\nclick OptionManager/Gaze/Mouse/Panel/Down\nwait 2\nscreen\ntype OptionManager/Gaze/Mouse/Panel/Input abc\nwait 1\nscreen\n");
             Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 12\"", Between(p, "wait 2", "click OptionManager/Gaze/Mouse/Panel/Up"));
             Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"13\"", p.After("wait 2"));
+            // A field without digits sends the saved value, which is confirmed.
+            Assert.Contains(O + "Gaze/Mouse/Panel/Value: \"現在値 : 13\"", p.After("type OptionManager/Gaze/Mouse/Panel/Input abc"));
         }
     }
 }
