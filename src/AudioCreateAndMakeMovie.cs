@@ -50,6 +50,8 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     
     private int audio_async_num = 0;
     private int audio_async_end = 0;
+    // The last block's write; each new block's write is chained after it.
+    private Task audio_write = Task.CompletedTask;
     private int num = 0;
     
     int callback_num = 0;
@@ -186,10 +188,11 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
 
     public void RecAudio_Stop()
     {
-        // Clearing the flag first stops OnAudioFilterRead from queuing more writes before the
-        // header is written and the stream closed.
+        // Clearing the flag first stops OnAudioFilterRead from queuing more writes; the pending
+        // ones finish before the header is written and the stream closed, on quit too.
         m_isRecording = false;
-        StartCoroutine(waits());
+        audio_write.Wait();
+        writeHeader();
         Debug.Log("rec stop", this);
     }
 
@@ -296,7 +299,11 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
             byteArr = BitConverter.GetBytes(intData[i]);
             byteArr.CopyTo(bytesData, i * 2);
         }
-        await  m_stream.WriteAsync(bytesData, 0, bytesData.Length);
+        // Each block is written after the one before it, so blocks reach the stream one at a time
+        // and in order.
+        FileStream stream = m_stream;
+        audio_write = audio_write.ContinueWith(t => stream.Write(bytesData, 0, bytesData.Length));
+        await audio_write;
         audio_async_end += 1;
     }
     /// <summary>

@@ -185,6 +185,9 @@ public class GazeView : MonoBehaviour {
 
     private void Start()
     {
+        // A worker still drawing the last session's images finishes first, so it neither sets the
+        // new session's heatmap_flag nor writes under its playDate.
+        if (thread != null) thread.Join();
         playDate = DateTime.Now.ToString("yyyyMMdd_HHmmss");
         playTime = DateTime.Now.ToString("");
 
@@ -226,6 +229,9 @@ public class GazeView : MonoBehaviour {
 
     private IEnumerator DelayMethod(float delay){
         yield return new WaitForSeconds(delay);
+        // The last session's textures are released before this session's are loaded.
+        Destroy(heatmapImage);
+        Destroy(lineImage);
         // The paths must match what Calc_Class writes for playDate, with the _HM and _Line
         // suffixes.
         heatmapImage = ReadPng(Application.dataPath + "/../YOUR_RECORD/" + playDate + "_HM.png");
@@ -346,8 +352,8 @@ public class GazeView : MonoBehaviour {
         // Header: width, height, sample count and 30, the same value passed to Calc.
         sw.WriteLine(resolution[0].ToString() + "," + resolution[1].ToString() + "," + datacount.ToString() + "," + 30);
 
-        // Writes countend minus 1 rows, so the last recorded sample is not logged.
-        for (int i = 0; i < countend - 1; i++)
+        // One row per recorded sample, as the header's count says.
+        for (int i = 0; i < countend; i++)
         {
             sw.Write(GameTime[i].ToString("f3"));
             sw.Write(",");

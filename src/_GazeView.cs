@@ -52,6 +52,7 @@ public class _GazeView : MonoBehaviour
 
     bool debugBool = false;
     int heatmap_flag = 0;//ヒートマップが完成しているかのフラグ。
+    Task heatmap_task = Task.CompletedTask;    // The log and heatmap work of the last pause or game end.
 
     public bool createPrimitive = false;
     string panelNum;
@@ -99,6 +100,9 @@ public class _GazeView : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        // The last pause's log and heatmap work reads the date and lists, so it finishes before
+        // they are replaced (WaitAny does not rethrow: a failure is reported where it is awaited).
+        Task.WaitAny(heatmap_task);
         // Every file of a session is named from this stamp, which has one-second resolution. Two
         // sessions started in the same second append to the same CSV.
         playDate = DateTime.Now.ToString("yyyyMMdd_HHmmss");
@@ -166,6 +170,11 @@ public class _GazeView : MonoBehaviour
     //再挑戦する。
     public void Game_RePlay()
     {
+        // A replay during the heatmap pause resumes first, so time runs in the new session.
+        if (pause)
+        {
+            HeatMap_Pause();
+        }
         if (close_button.activeSelf)
         {
             close_button.SetActive(false);
@@ -350,8 +359,8 @@ public class _GazeView : MonoBehaviour
         // The Unity values are read here on the main thread, and the task receives them as plain
         // data.
         string recordPath = Application.dataPath + app_path;
-        // The log write is not awaited. It runs alongside the heatmap calculation.
-        Task.Run(() => {
+        // The log write runs alongside the heatmap calculation and is awaited last.
+        Task eyelog = Task.Run(() => {
             EyeLog_Async(recordPath);
             });
 
@@ -362,13 +371,20 @@ public class _GazeView : MonoBehaviour
         }
 
         // DelayMethod opens _HM.png and _Line.png, so it starts only after this task finishes.
-        await Task.Run(() => {
+        Task heatmap = Task.Run(() => {
             HeatMap_Calc_Method_Async();//覗きこみレポート用のヒートマップ計算処理
         });
+        heatmap_task = Task.WhenAll(eyelog, heatmap);
+        await heatmap;
 
         // After the await, execution returns to the Unity main thread, where StartCoroutine may be
-        // called.
-        StartCoroutine(DelayMethod());
+        // called. After a replay in the meantime heatmap_flag is 0: the new session has no heatmap yet.
+        if (heatmap_flag == 1)
+        {
+            StartCoroutine(DelayMethod());
+        }
+        // A failed log write is reported here.
+        await eyelog;
     }
 
 
@@ -406,9 +422,8 @@ public class _GazeView : MonoBehaviour
         fileSave.WriteLine("#Screen_X,Screen_Y,GazeDataCount");
         fileSave.WriteLine(resolution[0].ToString() + "," + resolution[1].ToString() + "," + datacount.ToString());
         fileSave.WriteLine("#GameTime,Gaze_X,Gaze_Y");
-        // Rows cover indices 0 to countend-2, one fewer than the samples counted. With zero or one
-        // sample, no rows are written.
-        for (int i = 0; i < countend - 1; ++i)
+        // One row per sample counted, as the header's count says.
+        for (int i = 0; i < countend; ++i)
         {
             fileSave.Write(GameTime[i].ToString("f3"));
             fileSave.Write(",");
@@ -441,7 +456,8 @@ public class _GazeView : MonoBehaviour
         PlayData.Add(playDate);//playdateをリストに追加。
 
         float distance = 0f;
-        for (int i = 0; i < Eyepos_x.Count - 1; ++i)
+        // Only the samples counted at the pause: an unpause adds more while this runs.
+        for (int i = 0; i < datacount - 1; ++i)
         {
             distance += (int)Mathf.Sqrt(Mathf.Pow(Eyepos_x[i + 1] - Eyepos_x[i], 2) + Mathf.Pow(Eyepos_y[i + 1] - Eyepos_y[i], 2));
         }
@@ -452,7 +468,7 @@ public class _GazeView : MonoBehaviour
         fileSave.WriteLine("#Screen_X,Screen_Y,GazeDataCount");
         fileSave.WriteLine(resolution[0].ToString() + "," + resolution[1].ToString() + "," + datacount.ToString());
         fileSave.WriteLine("#GameTime,Gaze_X,Gaze_Y");
-        for (int i = 0; i < countend - 1; ++i)
+        for (int i = 0; i < countend; ++i)
         {
             fileSave.Write(GameTime[i].ToString("f3"));
             fileSave.Write(",");

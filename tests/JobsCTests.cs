@@ -26,8 +26,11 @@ public class JobsCTests
         using (var p = new Play())
         {
             // Four cards: one of these six pairings holds both pairs, so the game always ends.
-            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2) +
-                "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
+            var pairs = Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2);
+            // Then a replay from the results, and at that game's end a replay pressed while the heat map's pause is on.
+            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + pairs + "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n" +
+                "click Canvas_4/CLEARPanel/RePlay\nwait 10\nclick CountDown_Canvas/CountDownPanel/WaitPanelRejectButton\nwait 7\n" + pairs +
+                "wait 5\nclick GazeView/Pause\nwait 1\nclick GazeView/BasePanel/RePlay\nwait 10\nscreen\n");
             Assert.Contains("ConcentrationButton3/ButtonText", o);
             Assert.DoesNotContain("ConcentrationButton4", o);
             Assert.Contains("AudioSource OpenJtalk: Play", o);
@@ -37,6 +40,9 @@ public class JobsCTests
             var rows = File.ReadAllLines(p.File("YOUR_RECORD/saveData.csv"));
             Assert.Equal("日時,枚数,タイム,Miss", rows[0].TrimStart('\uFEFF'));
             Assert.Matches(@",4,\d+[.,]\d\ds,\d$", rows[1]);
+            var paused = p.After("click GazeView/BasePanel/RePlay");
+            Assert.Contains("CountDown_Canvas/CountDownPanel/WaitPanelRejectButton:", paused);
+            Assert.Contains("GazeView/Pause: sprite=pause", paused);
         }
     }
 

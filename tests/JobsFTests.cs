@@ -30,7 +30,7 @@ public class JobsFTests
     {
         using (var p = new Play())
         {
-            p.Run(Yes + "wait 1\nclick D2_Canvas/Board\nwait 10\nmouse 300 300\nwait 1\nmouse 900 600\nwait 1\nclick GazeView/Pause\nwait 2\nscreen\nclick GazeView/HeatMapButton\nscreen\n");
+            p.Do(Yes + "wait 1\nclick D2_Canvas/Board\nwait 10\nmouse 300 300\nwait 1\nmouse 900 600\nwait 1\nclick GazeView/Pause\nwait 2\nscreen\nclick GazeView/HeatMapButton\nscreen\n");
             Assert.Contains("GazeView/HeatMap: sprite=", p.After("wait 2"));
             Assert.DoesNotContain("GazeView/HeatMap:", p.After("click GazeView/HeatMapButton"));
             var csv = Directory.GetFiles(p.File("YOUR_RECORD"), "*.csv").Single();
@@ -38,6 +38,11 @@ public class JobsFTests
             Assert.Equal("#Screen_X,Screen_Y,GazeDataCount", lines[4]);
             Assert.Contains(lines, l => l.EndsWith(",900,600"));
             foreach (var s in new[] { "_HM.png", "_Line.png", "_SS_HM.png" }) Assert.True(File.Exists(csv.Replace(".csv", s)));
+            // The older recorder: stopped, replayed at once (its images still being drawn) and stopped again shows the new images.
+            p.Run("click GazeView/Pause\nclick OldGazeView/Stop\nwait 0.1\nclick OldGazeView/BasePanel/RePlay\nwait 1.5\nmouse 300 300\nwait 1\nclick OldGazeView/Stop\nwait 2\nscreen\n");
+            var again = p.After("click OldGazeView/Stop");
+            Assert.Contains("OldGazeView/Image: sprite=", again);
+            Assert.DoesNotContain("Exception", again.Substring(0, again.IndexOf("> screen")));
         }
     }
 
