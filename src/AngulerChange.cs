@@ -52,16 +52,18 @@ public class AngulerChange : MonoBehaviour{
 		if(angle_flag){
 
 			// Base shifts by 18.5 per horizontal and 10 per vertical panel step, and the camera
-			// snaps there whenever the panel index changes.
+			// snaps there whenever the panel index changes, ending a glide from the old base.
 			if (BasePosition_X != 18.5f * PanelSkip.process)
 			{
 				BasePosition_X = 18.5f * PanelSkip.process;
-				maincam.transform.position = new Vector3(AngulerChange.BasePosition_X, 0, pos.z);
+				maincam.transform.position = new Vector3(AngulerChange.BasePosition_X, AngulerChange.BasePosition_Y, maincam.transform.position.z);
+				go = false;
 			}
 			if (BasePosition_Y != 10f * PanelSkip.process_c)
 			{
 				BasePosition_Y = 10f * PanelSkip.process_c;
-				maincam.transform.position = new Vector3(0, AngulerChange.BasePosition_Y, pos.z);
+				maincam.transform.position = new Vector3(AngulerChange.BasePosition_X, AngulerChange.BasePosition_Y, maincam.transform.position.z);
+				go = false;
 			}
 
 			
@@ -124,8 +126,9 @@ public class AngulerChange : MonoBehaviour{
 					// of fixed steps.
 					time += Time.deltaTime;
 					if(time < 1f){
-						// Horizontal move runs for left/right and diagonal quadrant changes.
-						if(s_k==5 || s_k==2&&l_k==1 || s_k==3&&l_k==0 || s_k==1&&l_k==2 || s_k==0&&l_k==3 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){
+						// Horizontal move runs for the first glide and for left/right and diagonal
+						// quadrant changes.
+						if(l_k==5 || s_k==2&&l_k==1 || s_k==3&&l_k==0 || s_k==1&&l_k==2 || s_k==0&&l_k==3 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){
 								// Example: pointer 150 px right of centre gives p = 0.75, so x
 								// glides to base + 0.75, passing base + 0.6 at half time.
 								float p = 0 + (-1f * (Screen.width/2f) + mouse_x)/200f;
@@ -171,9 +174,9 @@ public class AngulerChange : MonoBehaviour{
 						
 
 						
-						// Vertical move runs for up/down and diagonal changes; it uses the x
-						// written above, so it must come second.
-						if(s_k==5 || s_k==2&&l_k==3 || s_k==1&&l_k==0 || s_k==3&&l_k==2 || s_k==0&&l_k==1 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){					
+						// Vertical move runs for the first glide and for up/down and diagonal
+						// changes; it uses the x written above, so it must come second.
+						if(l_k==5 || s_k==2&&l_k==3 || s_k==1&&l_k==0 || s_k==3&&l_k==2 || s_k==0&&l_k==1 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){					
 								// Divides by 100 and clamps to ±0.5: 80 px above centre gives 0.8,
 								// clamped to 0.5.
 								float p = 0 + (-1f * (Screen.height/2f) + mouse_y)/100f;

@@ -61,6 +61,7 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     bool go;
     float times;
+    bool pressed;
 
     void Awake()
     {
@@ -77,8 +78,10 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         else
             Panel_rect.sizeDelta = new Vector2(Panel_rect.sizeDelta.x, 450f / move_lengh);
 
-        // Awake rebuilds on option changes and each call returns the horizontal step to centre.
+        // Awake rebuilds on option changes and each call returns the horizontal step, and the
+        // camera with it, to centre.
         process = 0;
+        MainCamera.transform.position = new Vector3(0f, MainCamera.transform.position.y, MainCamera.transform.position.z);
     }
 
     private void PositionImageCreate()
@@ -98,6 +101,14 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             //2
             position.transform.SetParent(PositionPanel.transform, false);
         }
+    }
+
+    // A press is seen in the frame it happens, so a press over the panel is caught here for the
+    // next FixedUpdate.
+    void Update()
+    {
+        if (enter && (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich") || Input.GetMouseButtonDown(0)))
+            pressed = true;
     }
 
     void FixedUpdate()
@@ -290,7 +301,7 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                         }
                                     }
 
-                                    Debug.Log("process-------------" + process);
+                                    Debug.Log("process-------------" + process_c);
 
                                     pos_y = n * process_c;
 
@@ -384,8 +395,11 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             fill_dwell.fillAmount = 1f;
         }
 
-        // Switch input: in glide mode it moves while held, and in step mode each press steps once.
-        if (enter)
+        // Switch input once the game has started: in glide mode it moves while held, and in step
+        // mode each press, caught in Update, steps once.
+        bool press = pressed;
+        pressed = false;
+        if (enter && GameStart_flag)
         {
             if (move_flag)
             {
@@ -458,7 +472,7 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             }
             else
             {
-                if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich") || Input.GetMouseButtonDown(0))
+                if (press)
                 {
                     // once stays set until the pointer leaves or the dwell resets, so repeated
                     // presses while hovering do not step again.
@@ -532,7 +546,7 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                 }
                             }
 
-                            Debug.Log("process-------------" + process);
+                            Debug.Log("process-------------" + process_c);
 
                             pos_y = n * process_c;
 

@@ -43,6 +43,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     float pos_y;
     bool go;
     float times;
+    bool pressed;
     public static bool GameStart_flag;
     [SerializeField] TextMeshProUGUI[] text;//切り替え可能方向を示すテキスト
     [SerializeField] Image[] Panel_image;　//時行-迷路切り替え可能方向を示す画像
@@ -57,6 +58,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         // to true.
         GameStart_flag = false;
         process = 0;
+        process_c = 0;
     }
     void PositionImageCreate()
     {
@@ -199,6 +201,17 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     }
     /// <summary>
+    /// A press is seen in the frame it happens, so a press over the zone is caught here for the
+    /// next FixedUpdate.
+    /// </summary>
+    private void Update()
+    {
+        if (enter && (Input.GetKeyDown(KeyCode.Space) || (Input.GetButtonDown("Oneswich")) || Input.GetMouseButtonDown(0)))
+        {
+            pressed = true;
+        }
+    }
+    /// <summary>
     /// Mirrors OptionManager settings each step, then handles the dwell, the switch press and the
     /// slide animation in that order.
     /// </summary>
@@ -308,7 +321,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                         process_c = 1;
                                     }
                                 }
-                                Debug.Log("process-------------" + process);
+                                Debug.Log("process-------------" + process_c);
                                 pos_y = a2 * process_c;
                            
                              
@@ -343,11 +356,11 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             }
         }
 
-        if (enter)
+        if (enter && GameStart_flag)
         {
-            // Space, the "Oneswich" input button or a left click moves immediately, independently
-            // of the dwell timer.
-            if (!go && (Input.GetKeyDown(KeyCode.Space) || (Input.GetButtonDown("Oneswich")) || Input.GetMouseButtonDown(0)))
+            // Space, the "Oneswich" input button or a left click, caught in Update, moves
+            // immediately, independently of the dwell timer.
+            if (!go && pressed)
             {
                 if (!cross)
                 {
@@ -413,7 +426,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         }
                     }
 
-                    Debug.Log("process-------------" + process);
+                    Debug.Log("process-------------" + process_c);
 
                   
                     pos_y = a2 * process_c;
@@ -422,7 +435,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         Keyframe k = new Keyframe(0, b2);
                         Keyframe key = new Keyframe(0.5f, pos_y);
                     curve = new AnimationCurve(k, key);
-                    // This branch leaves once unchanged, unlike the horizontal one.
+                    once = true;
                     go = true;
                     times = 0;
 
@@ -431,6 +444,7 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                 }
             }
         }
+        pressed = false;
         // While go is set, x or y follows the curve and the other axes stay at the values saved
         // before the move.
         if (go)

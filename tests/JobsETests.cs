@@ -35,9 +35,16 @@ public class JobsETests
             var o = p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Layout/FourMove/B0\nclick OptionManager/Close\n"
                 + "click D2_Canvas/Board\nwait 20\nscreen\nhover FreeMoveCanvas/Left\nwait 3.5\nleave FreeMoveCanvas/Left\nscreen\n"
                 // Look around on the side page: right, then left past its centre.
-                + "click FreeMoveCanvas/LookAround\nmouse 1800 100\nwait 1.2\nscreen\nmouse 100 100\nwait 1.2\nscreen\nclick FreeMoveCanvas/LookAround\n"
+                + "click FreeMoveCanvas/LookAround\nmouse 1800 540\nwait 1.2\nscreen\nmouse 100 540\nwait 1.2\nscreen\nclick FreeMoveCanvas/LookAround\n"
                 // The press falls on a frame of two fixed steps.
-                + "hover FreeMoveCanvas/Right\nwait 0.02\nswitch\nwait 1\nscreen\n");
+                + "hover FreeMoveCanvas/Right\nwait 0.02\nswitch\nwait 1\nscreen\n"
+                // Look around a moment on the lower page, then start again from the title: the upper page is a page up.
+                + "hover FreeMoveCanvas/Under\nswitch\nwait 1\nleave FreeMoveCanvas/Under\nclick FreeMoveCanvas/LookAround\nwait 0.1\nclick FreeMoveCanvas/LookAround\n"
+                + "key T\nwait 1\nclick D2_Canvas/Board\nwait 20\nhover FreeMoveCanvas/Top\nswitch\nwait 1\nleave FreeMoveCanvas/Top\nscreen\n"
+                // Look up from the upper page, then a glance down-left cut short; back down, to the left page, and look around there again.
+                + "mouse 960 100\nclick FreeMoveCanvas/LookAround\nwait 0.1\nmouse 960 1000\nwait 1.2\nscreen\nmouse 100 100\nwait 0.1\nclick FreeMoveCanvas/LookAround\n"
+                + "hover FreeMoveCanvas/Under\nswitch\nwait 1\nhover FreeMoveCanvas/Left\nswitch\nwait 1\nleave FreeMoveCanvas/Left\n"
+                + "mouse 960 540\nclick FreeMoveCanvas/LookAround\nwait 0.1\nscreen\n");
             var s = Screens(o);
             Assert.Equal("\"0,1,1,1,1\"", File.ReadAllText(p.File("SaveGame/freemovebar.json")));
             Assert.DoesNotContain("FreeMoveCanvas/Right:", s[1]);
@@ -48,6 +55,10 @@ public class JobsETests
             Assert.Contains("view: Main Camera at (-19.50,0.00)", s[4]);
             Assert.Contains("FreeMoveCanvas/Left/Text: \"←\\n　拗音\\n　←\"", s[5]);
             Assert.DoesNotContain("FreeMoveCanvas/Right:", s[5]);
+            Assert.Contains("view: Main Camera at (0.00,10.40)", s[6]);
+            Assert.Contains("FreeMoveCanvas/Under/Text: \"↓　50音　↓\"", s[6]);
+            Assert.Contains("view: Main Camera at (0.00,10.50)", s[7]);
+            Assert.Contains("view: Main Camera at (-18.50,0.00)", s[8]);
         }
     }
 
@@ -74,12 +85,18 @@ public class JobsETests
         using (var p = new Play())
         {
             var s = Screens(p.Run(Yes + "click D2_Canvas/OptionButton\nclick OptionManager/General/Width/W1600\nscreen\nclick OptionManager/Close\n"
-                + "click D2_Canvas/Board\nwait 20\nhover MoveCanvasUI/Right\nmouse 1900 540\nwait 14\nscreen\n"));
+                + "click D2_Canvas/Board\nwait 20\nhover MoveCanvasUI/Right\nmouse 1900 540\nwait 14\nscreen\n"
+                // Step by switch alone, with no dwell: the press falls on a frame of two fixed steps.
+                + "key T\nwait 1\nclick D2_Canvas/OptionButton\nclick OptionManager/General/Width/W800\nclick OptionManager/General/Width/ScrollWay/Step\n"
+                + "click OptionManager/General/Width/W1600\nclick OptionManager/General/Dwell/NotUse\nclick OptionManager/Close\n"
+                + "click D2_Canvas/Board\nwait 20\nhover MoveCanvasUI/Left\nswitch\nwait 1\nscreen\n"));
             Assert.Contains("OptionManager/General/Width/TitleMovePanel/Right:", s[1]);
             Assert.Contains("MoveCanvasUI/Right/Arrow:", s[1]);
             Assert.Contains("MoveCanvasUI/Left/Arrow:", s[2]);
             Assert.DoesNotContain("MoveCanvasUI/Right/Arrow:", s[2]);
             Assert.DoesNotContain("FreeMoveCanvas", s[2]);
+            // One step of 8 to the left (the step eases to within a few hundredths).
+            Assert.Matches(@"view: Main Camera at \(-(7\.9\d|8\.00),0\.00\)", s[3]);
         }
     }
 }
