@@ -185,6 +185,12 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
 
     public void Push()
     {
+        // A card that is already turned or being judged ignores the press; Hide lets it be picked
+        // again.
+        if (once)
+        {
+            return;
+        }
         once = true;
         StartCoroutine(DwellEnter());
     }
@@ -400,9 +406,9 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
             return;
         }
         var p = @".\YOUR_RESOURCES\" + myword.directory_name + @"\";
-        path = await Task.Run(() => { return S_Async(p); });
-        // S_Async returns the bare directory when no file matches, which File.Exists rejects, so
-        // None.png is used then as well.
+        path = await Task.Run(() => { return Directory.Exists(p) ? S_Async(p) : p; });
+        // The bare directory is kept when it does not exist or S_Async finds no file matching,
+        // which File.Exists rejects, so None.png is used then as well.
         if (File.Exists(path))
         {
             await Task.Run(() => { ImageSerch_Async(path, main_thread); });

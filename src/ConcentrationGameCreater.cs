@@ -103,6 +103,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         PanelEnable_Change = false;
         save_enable = false;
         correct_count = 0;
+        process = 0;
         handmove_flag = false;
         cpu_check = new Dictionary<WordInputer.WordProfile, List<int>>();
         // ボタンオブジェクトのサイズ取得
@@ -135,11 +136,15 @@ public class ConcentrationGameCreater : MonoBehaviour
         PanelEnable_Change = false;
         save_enable = false;
         correct_count = 0;
+        process = 0;
         handmove_flag = false;
         cpu_check = new Dictionary<WordInputer.WordProfile, List<int>>();
         // ボタンオブジェクトのサイズ取得
         Hands_Size = CPU_Hands.GetComponent<RectTransform>().sizeDelta;
         turn_change = false;
+        // The turn overlay blocks the board until a turn change gives it back, which never comes
+        // when the computer took the last pair.
+        PanelImage.GetComponent<Image>().raycastTarget = false;
 
         defalt_ = CPU_Hands.transform.localPosition;
     }
@@ -377,13 +382,13 @@ public class ConcentrationGameCreater : MonoBehaviour
             List<WordInputer.WordProfile> temp_Initial_Name_List = WordInputer.Dic[temp_initial];
 
             // Initials with more than one word, or with a single word that has a directory_name,
-            // count as having image data. An initial with an empty word list would throw at [0].
+            // count as having image data. An initial with an empty word list counts as without.
             if (temp_Initial_Name_List.Count > 1)
             {
                 checkList.existImageDataList.Add(temp_initial);
                 checkList.existImageDataList_Length += temp_Initial_Name_List.Count;
             }
-            else if (temp_Initial_Name_List[0].directory_name != null)
+            else if (temp_Initial_Name_List.Count == 1 && temp_Initial_Name_List[0].directory_name != null)
             {
                 checkList.existImageDataList.Add(temp_initial);
                 checkList.existImageDataList_Length += temp_Initial_Name_List.Count;

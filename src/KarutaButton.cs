@@ -106,7 +106,7 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
             // Key, switch and click picks also require the pointer to be over this card, so they
             // select the hovered card.
             if (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich") || Input.GetMouseButtonDown(0))
-            {   if(!selected_panel){
+            {   if(!once){
                 GetComponent<Button>().onClick.Invoke();
                 }
             }
@@ -114,14 +114,16 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
 
 
-        // CheckAnser sets flager to 1 for a correct pick or 2 for a wrong one. Any other value
-        // leaves the card idle.
+        // CheckAnser sets flager to 1 for a correct pick or 2 for a wrong one; 10 and 11 mark that
+        // Select_Panel_Gone has been started for it, so it starts only once.
         if (flager == 1)
         {
+            flager = 10;
             StartCoroutine(Select_Panel_Gone(2f, true));
         }
         else if (flager == 2)
         {
+            flager = 11;
             StartCoroutine(Select_Panel_Gone(2f, false));
         }
         //ドゥエルタイムの更新
@@ -334,10 +336,10 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         string s_path = ".\\YOUR_RESOURCES\\" + myword.directory_name + "\\";
         path = await Task.Run<string>(() =>
          {
-           return  S_Async( s_path );
+           return  Directory.Exists( s_path ) ? S_Async( s_path ) : s_path;
          });
-        // S_Async returns the bare directory when no file matched, so File.Exists fails and the
-        // None.png fallback is used.
+        // The bare directory is kept when it does not exist or S_Async matched no file, so
+        // File.Exists fails and the None.png fallback is used.
         if (File.Exists(path)) 
         {
             await Task.Run( () => { ImageSerch_Async( path , main_thread ); } );

@@ -313,8 +313,8 @@ public class KarutaCreater: MonoBehaviour
             List<WordInputer.WordProfile> work_word = WordInputer.Dic[CheckString];
 
             // An initial with more than one profile counts as having images without any check; a
-            // single profile counts only if its directory_name is set, and work_word[0] requires
-            // at least one entry.
+            // single profile counts only if its directory_name is set, and an empty list counts as
+            // without images.
             if (work_word.Count > 1)
             {
                 CIDL.existImageDataList.Add(CheckString);
@@ -322,7 +322,7 @@ public class KarutaCreater: MonoBehaviour
             }
             else
             {
-                if (work_word[0].directory_name != null)
+                if (work_word.Count == 1 && work_word[0].directory_name != null)
                 {
                     CIDL.existImageDataList.Add(CheckString);
                     CIDL.existImageDataList_Length += work_word.Count;

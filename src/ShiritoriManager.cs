@@ -31,6 +31,11 @@ public class ShiritoriManager : MonoBehaviour
     /// </summary>
     public static bool first_flag = false;
     private string key;
+    /// <summary>
+    /// Set by NextWord on each correct answer, so one whose last kana leads back to the same Key
+    /// still counts.
+    /// </summary>
+    private static bool answered;
     private int combo;
     private static List<WordInputer.WordProfile> WordList;
     private string key_list;
@@ -177,10 +182,11 @@ public class ShiritoriManager : MonoBehaviour
                     Shiritori_panel.enabled = true;
                 }
 
-                // A change of Key, made by NextWord after a correct answer, is the one place the
-                // score goes up and the panels are rebuilt.
-                if (key != Key)
+                // A new Key, or a correct answer from NextWord, is the one place the score goes up
+                // and the panels are rebuilt.
+                if (key != Key || answered)
                 {
+                    answered = false;
                     NextWord_text.text = "つぎ : " + Key;
                     key = Key;
                     combo++;
@@ -287,6 +293,7 @@ public class ShiritoriManager : MonoBehaviour
                     return false;
 
                 }
+                answered = true;
                 return true;
             }
         }

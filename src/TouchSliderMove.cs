@@ -64,7 +64,7 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
         dwelltime = OptionManager.DwellTime;
 
         // b is the last page index: pairs halve the list for memory games, shiritori uses every
-        // entry; e.g. 10 entries gives b 4, delta 0.25.
+        // entry; e.g. 10 entries gives b 4, delta 0.25. With one page or none the bar stays at 0.
         if(ConcentrationGameCreater.Concentration_flag == true || FindObjectOfType<KarutaCreater>().DataInput == 6)//神経衰弱
         {
             //割り算は右端に行くタイミングが1手多い
@@ -75,7 +75,7 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
             b = shiritori_ClearManager.ex_list.Count - 1;
         }
 
-        delta = 1f / b;
+        delta = b > 0 ? 1f / b : 0;
 
         text.text = "単語 一覧( " + (process + 1).ToString() + " / " + (b + 1) + " ) >> " + shiritori_ClearManager.ex_dic[process];
 

@@ -37,10 +37,15 @@ public class WordInputer : MonoBehaviour
     public static List<string> Initial = new List<string>();//読み込み文字リスト
     public static int a_to_wa_word_count = 0; //a から waまでの総単語数
     /// <summary>
-    /// Stays false while loading is in progress. Start checks it so that a second WordInputer does
-    /// not add the same keys again, which would make Dictionary.Add throw.
+    /// Stays false while loading is in progress.
     /// </summary>
     public static bool Download_flag = false;
+    /// <summary>
+    /// Set when the first load starts. Start checks it so that a second WordInputer, even one made
+    /// while that load runs, does not add the same keys again, which would make Dictionary.Add
+    /// throw.
+    /// </summary>
+    static bool load_started = false;
     public static Dictionary<string, string> SpecialTable = new Dictionary<string, string>();
     public static List<string> aiueo = new List<string>();
     public static Dictionary<string, string> Table = new Dictionary<string, string>();
@@ -157,8 +162,9 @@ public class WordInputer : MonoBehaviour
 
     private void Start()
     {
-        if (!Download_flag)
+        if (!Download_flag && !load_started)
         {
+            load_started = true;
             Manager_Async();
         }
         
@@ -192,10 +198,10 @@ public class WordInputer : MonoBehaviour
 
         await Task.Run(new System.Action(() => { SerchNullDictionary_Async(); })); //(リストの中身が)空の辞書を検索
 
-        // Counts the first 46 initials. Initial.txt must list at least 46 entries, or Initial[i]
-        // throws.
+        // Counts the first 44 initials, あ to わ, that shiritori's filler words are drawn from.
+        // Initial.txt must list at least 44 entries, or Initial[i] throws.
         a_to_wa_word_count = 0;
-        for (int i = 0; i < 46; i++)
+        for (int i = 0; i < 44; i++)
         {
             a_to_wa_word_count += Dic[Initial[i]].Count;
         }
@@ -206,8 +212,7 @@ public class WordInputer : MonoBehaviour
 
     /// <summary>
     /// Reloads only the image words. Table is kept, and Initial and Dic are replaced so that the
-    /// keys can be added again without a duplicate-key error. This method sums the first 44
-    /// initials, not 46 as Manager_Async does.
+    /// keys can be added again without a duplicate-key error.
     /// </summary>
     async void OnlyImageLoad_Async()
     {
@@ -230,7 +235,7 @@ public class WordInputer : MonoBehaviour
         await Task.Run(new System.Action(() => { SerchNullDictionary_Async(); })); //(リストの中身が)空の辞書を検索
 
         a_to_wa_word_count = 0;
-        // With 44 initials, the total differs from the one Manager_Async produces.
+        // The same 44 initials as Manager_Async counts.
         for (int i = 0; i < 44; i++)
         {
             a_to_wa_word_count += Dic[Initial[i]].Count;
@@ -309,7 +314,7 @@ public class WordInputer : MonoBehaviour
             folda = file[0];
             string word;
             //画像のみを検索
-            if (file.Length == 2 && extensions.Contains(file[1]))
+            if (file.Length == 2 && extensions.Contains(file[1].ToLowerInvariant()))
             {
                 int kazu = folda.Length; //文字数
                 word = folda;
@@ -323,10 +328,10 @@ public class WordInputer : MonoBehaviour
                     }
                 }
 
-                if (word.Length > 0)
+                if (word.Length > 0 && Dic.ContainsKey(word.Substring(0, 1)))
                 {//呼び込みファイル中の文字が1字以上の場合
-                    // The first character must be a Dic key. A word starting with a Table-only
-                    // character throws KeyNotFoundException.
+                    // The first character must be a Dic key, so a word starting with a Table-only
+                    // character is left out.
                     Dic[word.Substring(0, 1)].Add(new WordProfile(word, t1));//始めの1文字で辞書を検索し、格納
                     if (word.Length > 1) { //呼び込みファイル中の文字が2文字以上の場合
                         // Also files the word under a two-character initial when one exists, so

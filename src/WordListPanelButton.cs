@@ -127,9 +127,8 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
         yield return StartCoroutine(S());
         WWW a = new WWW(path);
         yield return a;
-        // Only the exact "404 Not Found" error falls back to None.png. Other errors still try to
-        // build a sprite.
-        if (a.error != "404 Not Found")
+        // Any error, such as the folder path left when no file matched, falls back to None.png.
+        if (string.IsNullOrEmpty(a.error))
         {
             Texture2D texture = a.textureNonReadable;
             Rect rect = new Rect(0f, 0f, texture.width, texture.height);
@@ -150,7 +149,7 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
     }
     /// <summary>
     /// Looks for a file in the word's folder whose name without the extension equals the word. If
-    /// none matches, path stays the folder path.
+    /// none matches, or the folder does not exist, path stays the folder path.
     /// </summary>
     IEnumerator S()
     {
@@ -158,7 +157,7 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
         path = @".\" + "YOUR_RESOURCES" + @"\" + text.directory_name +@"\";
 
         var info = new DirectoryInfo(path);
-        
+        if (info.Exists)
             foreach (var item in info.EnumerateFiles("*" + text.word + "*"))
             {
             string[] p = item.Name.Split('.');

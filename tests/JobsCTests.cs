@@ -25,9 +25,21 @@ public class JobsCTests
     {
         using (var p = new Play())
         {
-            // Four cards: one of these six pairings holds both pairs, so the game always ends.
-            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2) +
-                "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
+            // The pictures are kept in a sub-folder: the cards and the results show None.png.
+            var sample = p.File("YOUR_RESOURCES/Sample");
+            Directory.CreateDirectory(sample + "/Sub");
+            foreach (var f in Directory.GetFiles(sample)) File.Move(f, sample + "/Sub/" + Path.GetFileName(f));
+            // Four cards: one of these six pairings holds both pairs, so the game always ends. The first card, turned
+            // by a dwell on its word, takes a key press while it waits for the second.
+            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + "hover BoardCanvas/ConcentrationButton0/ButtonText\nwait 5\nkey Space\nwait 2\n" +
+                Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2) + "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
+            var pressed = p.After("key Space");
+            Assert.DoesNotContain("一致", pressed.Substring(0, pressed.IndexOf("> hover")));
+            Assert.Contains("ConcentrationButton0/ButtonImage: sprite=", o);
+            Assert.DoesNotContain("/ButtonImage: #", o);
+            Assert.Contains("Content_ex_child/Panel0/Picture: sprite=None", p.After("click GazeView/BasePanel/Close"));
+            Assert.DoesNotContain("/Picture: sprite= ", p.After("click GazeView/BasePanel/Close"));
+            Assert.DoesNotContain("DirectoryNotFoundException", o);
             Assert.Contains("ConcentrationButton3/ButtonText", o);
             Assert.DoesNotContain("ConcentrationButton4", o);
             Assert.Contains("AudioSource OpenJtalk: Play", o);
@@ -66,11 +78,21 @@ public class JobsCTests
     {
         using (var p = new Play())
         {
-            // Four cards, tried in turn until each question's card is taken.
+            // The pictures' names hold more than their words (りんご_イラスト.png): the results show None.png.
+            foreach (var f in Directory.GetFiles(p.File("YOUR_RESOURCES/Sample"))) File.Move(f, f.Replace(".png", "_イラスト.png"));
+            var first = p.Do(Start("Karuta", "Karuta_OnlyYou") + "wait 3\nscreen\nwait 10");
+            var word = Regex.Match(first, "OpenJtalk: Play (\\S+)").Groups[1].Value;
+            var wrong = Regex.Matches(first, "^BoardCanvas/KarutaButton(\\d)/ButtonText: \"(.*)\"", RegexOptions.Multiline).Cast<Match>()
+                .First(m => m.Groups[2].Value != word).Groups[1].Value;
+            // A switch press picks a wrong card under the gaze at once; once its miss is shown, a dwell picks it again.
+            // Then four cards, tried in turn until each question's card is taken.
             var picks = string.Concat(Enumerable.Range(0, 28).Select(i => "hover BoardCanvas/KarutaButton" + i % 4 + "\nwait 8\n"));
-            var o = p.Run(Start("Karuta", "Karuta_OnlyYou") + "wait 3\nscreen\nwait 10\nclick KarutaUI_Canvas/RePeatButton\n" + picks +
+            var o = p.Run("click KarutaUI_Canvas/RePeatButton\nhover BoardCanvas/KarutaButton" + wrong + "\nswitch\nwait 8\n" + picks +
                 "wait 10\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n");
-            var word = Regex.Match(o, "OpenJtalk: Play (\\S+)").Groups[1].Value;
+            var held = p.After("switch");
+            held = held.Substring(0, held.IndexOf("> hover"));
+            Assert.StartsWith("> switch\n-------------Push_KarutaButton", held);
+            Assert.Equal(2, Regex.Matches(held, "Push_KarutaButton").Count);
             Assert.Contains("KarutaUI_Canvas/WordTextLinkPanel_Karuta/SelectedWord: \"" + word + "\"", p.After("wait 3"));
             Assert.StartsWith("> click KarutaUI_Canvas/RePeatButton\nAudioSource OpenJtalk: Play " + word + " ", p.After("click KarutaUI_Canvas/RePeatButton"));
             Assert.Contains("KarutaUI_Canvas/GetPanel_Me/KarutaButton", o);
@@ -78,6 +100,8 @@ public class JobsCTests
             Assert.Contains("Canvas_4/CLEARPanel/Score_Text: \"とくてん : 4\"", results);
             int misses = Regex.Matches(o, "Play おてつき!").Count;
             Assert.Contains("Canvas_4/CLEARPanel/Miss_Text: \"お手つき :" + misses + "\"", results);
+            Assert.Contains("Content_ex_child/Panel0/Picture: sprite=None", results);
+            Assert.DoesNotContain("/Picture: sprite= ", results);
         }
     }
 

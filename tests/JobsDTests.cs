@@ -30,10 +30,23 @@ public class JobsDTests
     {
         using (var p = new Play())
         {
+            // A picture named with an upper-case extension, and one whose word starts on a kana that is no initial.
+            File.Copy(p.File("YOUR_RESOURCES/Sample/りんご.png"), p.File("YOUR_RESOURCES/Sample/ばけつ.PNG"));
+            File.Copy(p.File("YOUR_RESOURCES/Sample/りんご.png"), p.File("YOUR_RESOURCES/Sample/ゔぁいおりん.png"));
             var o = p.Run(Yes + "wait 1\nscreen\n");
             Assert.Contains("profile_path::.\\YOUR_RESOURCES\\Sample", o);
             Assert.Contains("Loadりんご:Sample", o);
+            Assert.Contains("Loadばけつ:Sample", o);
             Assert.Matches("Dic.Values.Count1[0-9][0-9]", o);
+            Assert.Matches("Shiritori_Canvas/Panel/NextWord: \"つぎ : .\"", p.After("screen"));
+        }
+        using (var p = new Play())
+        {
+            // Five pictures, all of あ: the first shiritori deal, made at the start, still fills the board.
+            foreach (var f in Directory.GetFiles(p.File("YOUR_RESOURCES/Sample")).Where(f => !Path.GetFileName(f).StartsWith("あ"))) File.Delete(f);
+            File.Copy(p.File("YOUR_RESOURCES/Sample/あめ.png"), p.File("YOUR_RESOURCES/Sample/あお.png"));
+            File.Copy(p.File("YOUR_RESOURCES/Sample/あめ.png"), p.File("YOUR_RESOURCES/Sample/あし.png"));
+            p.Run(Yes + "wait 1\nscreen\n", 60);
             Assert.Matches("Shiritori_Canvas/Panel/NextWord: \"つぎ : .\"", p.After("screen"));
         }
     }
@@ -102,6 +115,20 @@ public class JobsDTests
             Assert.Contains("SCORE : 1 /20", o);
             Assert.DoesNotContain("つぎ : " + next + "\"", o);
             Assert.NotEqual(first, Keys(o));
+        }
+        using (var l = new Play())
+        {
+            // Each picture's word starts and ends on the same kana (ああ, いい...): a right answer keeps the next kana and scores.
+            var sample = l.File("YOUR_RESOURCES/Sample/");
+            var picture = File.ReadAllBytes(sample + "りんご.png");
+            foreach (var f in Directory.GetFiles(sample)) File.Delete(f);
+            foreach (var k in "あいうえおかきくけこさしすせそたちつてとなにぬねのはひふへほまみむめもやゆよらりるれろわ") File.WriteAllBytes(sample + k + k + ".png", picture);
+            var next = Regex.Match(l.Do(Yes + "click D2_Canvas/Shiritori\nwait 22\nscreen"), "つぎ : (.)").Groups[1].Value;
+            string o = "";
+            for (int i = 0; i < 5 && !o.Contains("SCORE : 1 /20"); i++) o = Answer(l);
+            Assert.Contains("正解", o);
+            Assert.Contains("SCORE : 1 /20", o);
+            Assert.Contains("つぎ : " + next + "\"", o);
         }
     }
 

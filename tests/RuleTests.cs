@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using BayatGames.SaveGameFree;
 using UnityEngine;
@@ -54,6 +55,32 @@ public class RuleTests : IDisposable
         Assert.Equal(new List<int> { 3, 1, 2 }, SaveGame.Load<List<int>>("layout"));
         Assert.Null(typeof(SaveGame).GetMethod("Load", new[] { typeof(string) }).MakeGenericMethod(profileType).Invoke(null, new object[] { "AUDIO_PROFILE_SEVol" }));
         Assert.Equal(8f, SaveGame.Load<float>("panellength", 8));
+    }
+
+    [Fact]
+    public void CardDealsCountAnInitialWithNoWordsAsOneWithoutPictures()
+    {
+        var initial = WordInputer.Initial;
+        var dic = WordInputer.Dic;
+        try
+        {
+            WordInputer.Initial = Enumerable.Range(0, 46).Select(i => "k" + i).ToList();
+            WordInputer.Dic = WordInputer.Initial.ToDictionary(k => k, k => new List<WordInputer.WordProfile>());
+            WordInputer.Dic["k1"].Add(new WordInputer.WordProfile("k1", "Sample"));
+            foreach (var game in new[] { typeof(ConcentrationGameCreater), typeof(KarutaCreater) })
+            {
+                var check = (System.Collections.IEnumerator)game.GetMethod("CheckImageDataList_Coroutine", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(System.Runtime.Serialization.FormatterServices.GetUninitializedObject(game), new object[] { 46 });
+                Assert.True(check.MoveNext());
+                Assert.Equal(new List<string> { "k1" }, check.Current.GetType().GetProperty("existImageDataList").GetValue(check.Current));
+                Assert.Equal(45, ((List<string>)check.Current.GetType().GetProperty("notExistImageDataList").GetValue(check.Current)).Count);
+            }
+        }
+        finally
+        {
+            WordInputer.Initial = initial;
+            WordInputer.Dic = dic;
+        }
     }
 
     [Fact]
