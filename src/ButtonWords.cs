@@ -465,11 +465,15 @@ public class ButtonWords : MonoBehaviour
     }
     /// <summary>
     /// Returns the folder plus the first file whose name before the first dot equals the word, for
-    /// example "いぬ.png" for "いぬ"; with no match the folder path itself is returned, which
-    /// File.Exists then rejects.
+    /// example "いぬ.png" for "いぬ"; with no match, or no such folder, the folder path itself is
+    /// returned, which File.Exists then rejects.
     /// </summary>
     string S_Async(string pa)
     {
+        if (!Directory.Exists(pa))
+        {
+            return pa;
+        }
         DirectoryInfo path_file = new DirectoryInfo(pa);
         FileInfo[] imgPath = path_file.GetFiles("*" + HitWord.word + "*");
         foreach (FileInfo img in imgPath)

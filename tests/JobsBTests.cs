@@ -39,9 +39,14 @@ public class JobsBTests
     {
         using (var p = new Play())
         {
+            // The pictures are kept in a sub-folder: every key still shows a picture, None.png.
+            var sample = p.File("YOUR_RESOURCES/Sample");
+            Directory.CreateDirectory(sample + "/Sub");
+            foreach (var f in Directory.GetFiles(sample)) File.Move(f, sample + "/Sub/" + Path.GetFileName(f));
             var o = p.Run(Board + "hover BoardCanvas/Button\nswitch\nwait 1\nscreen\n");
             Assert.Contains("AudioSource FeedBack_SE: PlayOneShot feedback", p.After("switch"));
             Assert.Equal(new[] { "あ■" }, Lines(o));
+            Assert.Equal(143, Regex.Matches(o, "^BoardCanvas/Button/Image: sprite=", RegexOptions.Multiline).Count);
         }
     }
 
