@@ -138,6 +138,9 @@ public class ConcentrationGameCreater : MonoBehaviour
         correct_count = 0;
         process = 0;
         handmove_flag = false;
+        // The answer peek collects the new game's cards afresh.
+        answers = false;
+        gameObjects = null;
         cpu_check = new Dictionary<WordInputer.WordProfile, List<int>>();
         // ボタンオブジェクトのサイズ取得
         Hands_Size = CPU_Hands.GetComponent<RectTransform>().sizeDelta;

@@ -33,9 +33,10 @@ public class JobsCTests
             // by a dwell on its word, takes a key press while it waits for the second.
             var pairs = Pair(0, 1) + Pair(2, 3) + Pair(0, 2) + Pair(1, 3) + Pair(0, 3) + Pair(1, 2);
             // Then a replay from the results, and at that game's end a replay pressed while the heat map's pause is on.
-            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + "hover BoardCanvas/ConcentrationButton0/ButtonText\nwait 5\nkey Space\nwait 2\n" +
+            // The answer peek (A) is shown and hidden in each game.
+            var o = p.Run(Start("Shinkei", "Shinkei_OnlyYou") + "key A\nkey A\nhover BoardCanvas/ConcentrationButton0/ButtonText\nwait 5\nkey Space\nwait 2\n" +
                 pairs + "wait 5\nclick GazeView/BasePanel/Close\nwait 1\nscreen\n" +
-                "click Canvas_4/CLEARPanel/RePlay\nwait 10\nclick CountDown_Canvas/CountDownPanel/WaitPanelRejectButton\nwait 7\n" + pairs +
+                "click Canvas_4/CLEARPanel/RePlay\nwait 10\nclick CountDown_Canvas/CountDownPanel/WaitPanelRejectButton\nwait 7\nkey A\nwait 0.1\nscreen\nkey A\n" + pairs +
                 "wait 5\nclick GazeView/Pause\nwait 1\nclick GazeView/BasePanel/RePlay\nwait 10\nscreen\n");
             var pressed = p.After("key Space");
             Assert.DoesNotContain("一致", pressed.Substring(0, pressed.IndexOf("> hover")));
@@ -53,6 +54,9 @@ public class JobsCTests
             var rows = File.ReadAllLines(p.File("YOUR_RECORD/saveData.csv"));
             Assert.Equal("日時,枚数,タイム,Miss", rows[0].TrimStart('\uFEFF'));
             Assert.Matches(@",4,\d+[.,]\d\ds,\d$", rows[1]);
+            var peek = p.After("wait 0.1");
+            Assert.Contains("ConcentrationButton3/ButtonText", peek.Substring(0, peek.IndexOf("> key A")));
+            Assert.DoesNotContain("/ButtonHide", peek.Substring(0, peek.IndexOf("> key A")));
             var paused = p.After("click GazeView/BasePanel/RePlay");
             Assert.Contains("CountDown_Canvas/CountDownPanel/WaitPanelRejectButton:", paused);
             Assert.Contains("GazeView/Pause: sprite=pause", paused);
