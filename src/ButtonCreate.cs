@@ -54,10 +54,10 @@ public class ButtonCreate : OptionManager
     private static List<int> A;
     private static List<int> B;
     /// <summary>
-    /// Forward pointers into B for WhatNum (w), Num (q) and ButtonNum (e). They only ever move
+    /// Forward pointers into B for WhatNum, Num and ButtonNum. They only ever move
     /// forward, so they are reset in test() or create() before a new board is built.
     /// </summary>
-    private static int w, q, e;
+    private static int whatnum_index, num_index, buttonnum_index;
     private int start;
     private int k;
     private bool s_flag;
@@ -159,7 +159,7 @@ public class ButtonCreate : OptionManager
                     wait = true;
                 }
                 // B refers to the same list as Layout, so the 607 appended here is added to Layout
-                // itself. The 607 acts as an end marker larger than any slot index, so B[w] exists
+                // itself. The 607 acts as an end marker larger than any slot index, so B[whatnum_index] exists
                 // whenever a real slot has been passed.
                 B = Layout;
                 B.Add(607);
@@ -330,7 +330,7 @@ public class ButtonCreate : OptionManager
             else
             {
                 // Slot 0 is not blanked, so every pointer starts at the beginning.
-                w = 0; q = 0; e = 0; start = 0;
+                whatnum_index = 0; num_index = 0; buttonnum_index = 0; start = 0;
             }
         }
         else
@@ -347,7 +347,7 @@ public class ButtonCreate : OptionManager
             }
             else
             {
-                w = 0; q = 0; e = 0; start = 0;
+                whatnum_index = 0; num_index = 0; buttonnum_index = 0; start = 0;
             }
 
         }
@@ -359,9 +359,9 @@ public class ButtonCreate : OptionManager
     /// </summary>
     IEnumerator test()
     {
-        w = start;
-        q = start;
-        e = start;
+        whatnum_index = start;
+        num_index = start;
+        buttonnum_index = start;
         k = start;
         yournum = start - 1;
         yournum_num = start - 1;
@@ -389,8 +389,7 @@ public class ButtonCreate : OptionManager
         float x = 0;
         float y = 450 - sp_y;
         float z = 468;
-        // This local w (a page offset in pixels) hides the static int w pointer used by WhatNum
-        // inside this method.
+        // w is a page offset in pixels.
         float w = 832;
 
         if (!Create_Left)
@@ -1103,23 +1102,23 @@ public class ButtonCreate : OptionManager
     public static int WhatNum()
     {
         yournum += 1;
-        if (yournum == B[w])
+        if (yournum == B[whatnum_index])
         {
-            if (w < B.Count - 1)
-                w += 1;
-            while (w < B.Count)
+            if (whatnum_index < B.Count - 1)
+                whatnum_index += 1;
+            while (whatnum_index < B.Count)
             {
                 yournum += 1;
                 // A value equal to the entry just passed is skipped again, so duplicate entries in
                 // B do not stop the walk.
-                if (yournum == B[w - 1])
+                if (yournum == B[whatnum_index - 1])
                     continue;
-                else if (yournum != B[w])
+                else if (yournum != B[whatnum_index])
                     break;
                 else
                 {
-                    if (w < B.Count - 1)
-                        w += 1;
+                    if (whatnum_index < B.Count - 1)
+                        whatnum_index += 1;
                 }
             }
         }
@@ -1130,21 +1129,21 @@ public class ButtonCreate : OptionManager
     public static int Num()
     {
         yournum_num += 1;
-        if (yournum_num == B[q])
+        if (yournum_num == B[num_index])
         {
-            if (q < B.Count - 1)
-                q += 1;
-            while (q < B.Count)
+            if (num_index < B.Count - 1)
+                num_index += 1;
+            while (num_index < B.Count)
             {
                 yournum_num += 1;
-                if (yournum_num == B[q - 1])
+                if (yournum_num == B[num_index - 1])
                     continue;
-                else if (yournum_num != B[q])
+                else if (yournum_num != B[num_index])
                     break;
                 else
                 {
-                    if (q < B.Count - 1)
-                        q += 1;
+                    if (num_index < B.Count - 1)
+                        num_index += 1;
                 }
             }
         }
@@ -1152,26 +1151,26 @@ public class ButtonCreate : OptionManager
     }
 
     /// <summary>
-    /// Same skip walk for Button_num using pointer e.
+    /// Same skip walk for Button_num using pointer buttonnum_index.
     /// </summary>
     public static void ButtonNum()
     {
         Button_num += 1;
-        if (Button_num == B[e])
+        if (Button_num == B[buttonnum_index])
         {
-            if (e < B.Count - 1)
-                e += 1;
-            while (e < B.Count)
+            if (buttonnum_index < B.Count - 1)
+                buttonnum_index += 1;
+            while (buttonnum_index < B.Count)
             {
                 Button_num += 1;
-                if (Button_num == B[e - 1])
+                if (Button_num == B[buttonnum_index - 1])
                     continue;
-                else if (Button_num != B[e])
+                else if (Button_num != B[buttonnum_index])
                     break;
                 else
                 {
-                    if (e < B.Count - 1)
-                        e += 1;
+                    if (buttonnum_index < B.Count - 1)
+                        buttonnum_index += 1;
                 }
             }
         }
