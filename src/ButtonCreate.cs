@@ -47,14 +47,14 @@ public class ButtonCreate : OptionManager
     public static GameObject Creater;
 
     /// <summary>
-    /// A lists the slots to skip while building the grid. B lists the slots that WhatNum, Num and
+    /// build_skips lists the slots to skip while building the grid. number_skips lists the slots that WhatNum, Num and
     /// ButtonNum step over. Both must be ascending, because each is walked with a single forward
     /// pointer.
     /// </summary>
-    private static List<int> A;
-    private static List<int> B;
+    private static List<int> build_skips;
+    private static List<int> number_skips;
     /// <summary>
-    /// Forward pointers into B for WhatNum, Num and ButtonNum. They only ever move
+    /// Forward pointers into number_skips for WhatNum, Num and ButtonNum. They only ever move
     /// forward, so they are reset in test() or create() before a new board is built.
     /// </summary>
     private static int whatnum_index, num_index, buttonnum_index;
@@ -85,14 +85,14 @@ public class ButtonCreate : OptionManager
         if (ShiritoriManager.Shiritori_flag)
         {
             // In random Shiritori mode the layout is used in its stored order for both the build
-            // list and the walk list. A and B are the same list object here.
+            // list and the walk list. build_skips and number_skips are the same list object here.
             if (Random_S_flag)
             {
-                A = Layout_S;
-                for (int i = 0; i < A.Count; i++)
-                    Debug.Log("A[" + i + "]: " + A[i]);
+                build_skips = Layout_S;
+                for (int i = 0; i < build_skips.Count; i++)
+                    Debug.Log("A[" + i + "]: " + build_skips[i]);
 
-                B = A;
+                number_skips = build_skips;
                 wait = true;
             }
             else
@@ -101,7 +101,7 @@ public class ButtonCreate : OptionManager
                 // mirrored grid numbering that the right-to-left build loop compares against.
                 if (Create_Left)
                 {
-                    A = new List<int>();
+                    build_skips = new List<int>();
                     for (int i = 0; i < Layout.Count; i++)
                     {
                         // Columns 7, 8 and 9 are stored packed (3, 5 and 3 used slots), so they
@@ -147,7 +147,7 @@ public class ButtonCreate : OptionManager
                         int j = 5 * (9 - j_);
                         int k = k_ + j;
 
-                        A.Add(k);
+                        build_skips.Add(k);
                         Debug.Log("-------------------------------");
                         Debug.Log("A.Add(k_)::" + k);
                     }
@@ -155,21 +155,21 @@ public class ButtonCreate : OptionManager
                 }
                 else
                 {
-                    A = Layout;
+                    build_skips = Layout;
                     wait = true;
                 }
-                // B refers to the same list as Layout, so the 607 appended here is added to Layout
-                // itself. The 607 acts as an end marker larger than any slot index, so B[whatnum_index] exists
+                // number_skips refers to the same list as Layout, so the 607 appended here is added to Layout
+                // itself. The 607 acts as an end marker larger than any slot index, so number_skips[whatnum_index] exists
                 // whenever a real slot has been passed.
-                B = Layout;
-                B.Add(607);
+                number_skips = Layout;
+                number_skips.Add(607);
             }
         }
         else
         {
             if (Create_Left)
             {
-                A = new List<int>();
+                build_skips = new List<int>();
                 for (int i = 0; i < Layout.Count; i++)
                 {
                     int k_ = Layout[i] % 5;
@@ -209,7 +209,7 @@ public class ButtonCreate : OptionManager
                     int j = 5 * (9 - j_);
                     int k = k_ + j;
 
-                    A.Add(k);
+                    build_skips.Add(k);
                     Debug.Log("-------------------------------");
                     Debug.Log("A.Add(k_)::" + k);
                 }
@@ -217,12 +217,12 @@ public class ButtonCreate : OptionManager
             }
             else
             {
-                A = Layout;
+                build_skips = Layout;
                 wait = true;
             }
 
-            B = Layout;
-            B.Add(607);
+            number_skips = Layout;
+            number_skips.Add(607);
         }
         // Reset both ID counters so each scene starts handing out 1001 again.
         ISDNMove_num = 1000;
@@ -304,24 +304,24 @@ public class ButtonCreate : OptionManager
     }
 
     /// <summary>
-    /// Appends the end marker to A, then finds the first non-blanked slot so building and all
+    /// Appends the end marker to build_skips, then finds the first non-blanked slot so building and all
     /// counters begin there.
     /// </summary>
     IEnumerator create()
     {
-        A.Add(607);
+        build_skips.Add(607);
         yield return null;
 
         if (!Create_Left)
         {
-            // Counts the leading run of blanked slots 0, 1, 2, and so on. For A = {0, 1, 2, 7,
+            // Counts the leading run of blanked slots 0, 1, 2, and so on. For build_skips = {0, 1, 2, 7,
             // 607}, start becomes 3.
-            if (A[0] == 0)
+            if (build_skips[0] == 0)
             {
-                while (start < A.Count)
+                while (start < build_skips.Count)
                 {
                     // The first gap in the consecutive run is the first slot that gets a button.
-                    if (start != A[start])
+                    if (start != build_skips[start])
                         break;
                     start++;
                 }
@@ -335,11 +335,11 @@ public class ButtonCreate : OptionManager
         }
         else
         {
-            if (B[0] == 0)
+            if (number_skips[0] == 0)
             {
-                while (start < B.Count)
+                while (start < number_skips.Count)
                 {
-                    if (start != B[start])
+                    if (start != number_skips[start])
                         break;
                     start++;
                 }
@@ -369,7 +369,7 @@ public class ButtonCreate : OptionManager
         yield return null;
 
         Debug.Log("k:" + k);
-        Debug.Log("A.count" + A.Count);
+        Debug.Log("A.count" + build_skips.Count);
         Debug.Log("Buttonnum" + Button_num);
         Debug.Log(start);
     }
@@ -424,7 +424,7 @@ public class ButtonCreate : OptionManager
                                         (space * (i - 30) + scale.x * (i - 30)), -25 - z);
                     }
                 }
-                // Each row slot is checked against the next skip entry A[k]. Since A is ascending
+                // Each row slot is checked against the next skip entry build_skips[k]. Since build_skips is ascending
                 // and slots are visited in increasing order, a single forward index k is enough.
                 for (j = m; j < 5; j++)
                 {
@@ -433,11 +433,11 @@ public class ButtonCreate : OptionManager
                     {
                         if (i < 7)
                         {
-                            if (5 * i + j == A[k])
+                            if (5 * i + j == build_skips[k])
                             {
                                 // k stops two short of the end so it never steps onto or past the
-                                // trailing 607 marker, and A[k] stays in range.
-                                if (k < A.Count - 2)
+                                // trailing 607 marker, and build_skips[k] stays in range.
+                                if (k < build_skips.Count - 2)
                                     k++;
                                 continue;
                             }
@@ -461,9 +461,9 @@ public class ButtonCreate : OptionManager
                             // 35, 36, 37 to match the packed layout.
                             if (j % 2 == 0)
                             {
-                                if (5 * i + j - j / 2 == A[k])
+                                if (5 * i + j - j / 2 == build_skips[k])
                                 {
-                                    if (k < A.Count - 2)
+                                    if (k < build_skips.Count - 2)
                                         k++;
                                     Debug.Log("7" + (5 * i + j - j / 2));
                                     continue;
@@ -498,9 +498,9 @@ public class ButtonCreate : OptionManager
                         else if (i == 8)
                         {
                             // Column 8 is numbered from 38: 5 * 8 + j - 2 gives 38 to 42.
-                            if (5 * i + j - 2 == A[k])
+                            if (5 * i + j - 2 == build_skips[k])
                             {
-                                if (k < A.Count - 2)
+                                if (k < build_skips.Count - 2)
                                     k++;
                                 Debug.Log("8" + (5 * i + j - 2));
                                 continue;
@@ -517,9 +517,9 @@ public class ButtonCreate : OptionManager
                             if (j % 2 == 0)
                             {
                                 // Column 9 again uses only even rows, numbered 43, 44 and 45.
-                                if (5 * i + j - j / 2 - 2 == A[k])
+                                if (5 * i + j - j / 2 - 2 == build_skips[k])
                                 {
-                                    if (k < A.Count - 2)
+                                    if (k < build_skips.Count - 2)
                                         k++;
                                     Debug.Log("9" + (5 * i + j - j / 2 - 2));
                                     continue;
@@ -563,9 +563,9 @@ public class ButtonCreate : OptionManager
                                     {
                                         // Offset page slots are numbered from 46 in threes per
                                         // column, matching three used rows per column.
-                                        if (46 + (3 * (ii - 1) + j - j / 2) == A[k])
+                                        if (46 + (3 * (ii - 1) + j - j / 2) == build_skips[k])
                                         {
-                                            if (k < A.Count - 2)
+                                            if (k < build_skips.Count - 2)
                                                 k++;
                                             Debug.Log("7" + (5 * i + j - j / 2));
                                             continue;
@@ -588,9 +588,9 @@ public class ButtonCreate : OptionManager
                             {
                                 if (j % 2 == 0)
                                 {
-                                    if (46 + (3 * (ii - 2) + j - j / 2) == A[k])
+                                    if (46 + (3 * (ii - 2) + j - j / 2) == build_skips[k])
                                     {
-                                        if (k < A.Count - 2)
+                                        if (k < build_skips.Count - 2)
                                             k++;
                                         Debug.Log("7" + (5 * i + j - j / 2));
                                         continue;
@@ -617,9 +617,9 @@ public class ButtonCreate : OptionManager
                                 {
                                     // The z-shifted upper page uses full five-row columns numbered
                                     // from 67.
-                                    if (67 + (5 * (ii - 1) + j) == A[k])
+                                    if (67 + (5 * (ii - 1) + j) == build_skips[k])
                                     {
-                                        if (k < A.Count - 2)
+                                        if (k < build_skips.Count - 2)
                                             k++;
                                         Debug.Log("7" + (5 * i + j - j / 2));
                                         continue;
@@ -634,9 +634,9 @@ public class ButtonCreate : OptionManager
                             }
                             else if (i < 27 && i > 24)
                             {
-                                if (67 + (5 * (ii - 2) + j) == A[k])
+                                if (67 + (5 * (ii - 2) + j) == build_skips[k])
                                 {
-                                    if (k < A.Count - 2)
+                                    if (k < build_skips.Count - 2)
                                         k++;
                                     Debug.Log("7" + (5 * i + j - j / 2));
                                     continue;
@@ -660,9 +660,9 @@ public class ButtonCreate : OptionManager
                                     if (j % 2 == 0)
                                     {
                                         // The lower page is numbered from 92 in threes per column.
-                                        if (92 + (3 * (ii - 1) + j - j / 2) == A[k])
+                                        if (92 + (3 * (ii - 1) + j - j / 2) == build_skips[k])
                                         {
-                                            if (k < A.Count - 2)
+                                            if (k < build_skips.Count - 2)
                                                 k++;
                                             Debug.Log("7" + (5 * i + j - j / 2));
                                             continue;
@@ -680,9 +680,9 @@ public class ButtonCreate : OptionManager
                                     x = 5 * (space + scale.x) - (space + scale.x) * 0.5f - (space * ii + scale.x * ii);
                                     if (j % 2 == 0)
                                     {
-                                        if (92 + (3 * (ii - 2) + j - j / 2) == A[k])
+                                        if (92 + (3 * (ii - 2) + j - j / 2) == build_skips[k])
                                         {
-                                            if (k < A.Count - 2)
+                                            if (k < build_skips.Count - 2)
                                                 k++;
                                             Debug.Log("7" + (5 * i + j - j / 2));
                                             continue;
@@ -747,9 +747,9 @@ public class ButtonCreate : OptionManager
                 {
                     if (i > 2)
                     {
-                        if (5 * i + j == A[k])
+                        if (5 * i + j == build_skips[k])
                         {
-                            if (k < A.Count - 2)
+                            if (k < build_skips.Count - 2)
                                 k++;
                             continue;
                         }
@@ -766,9 +766,9 @@ public class ButtonCreate : OptionManager
                         // numbered 5 * 2 + j - j / 2 - 2 = 8, 9, 10.
                         if (j % 2 == 0)
                         {
-                            if (5 * i + j - j / 2 - 2 == A[k])
+                            if (5 * i + j - j / 2 - 2 == build_skips[k])
                             {
-                                if (k < A.Count - 2)
+                                if (k < build_skips.Count - 2)
                                     k++;
                                 continue;
                             }
@@ -798,9 +798,9 @@ public class ButtonCreate : OptionManager
                     }
                     else if (i == 1)
                     {
-                        if (5 * i + j - 2 == A[k])
+                        if (5 * i + j - 2 == build_skips[k])
                         {
-                            if (k < A.Count - 2)
+                            if (k < build_skips.Count - 2)
                                 k++;
                             Debug.Log("1" + (5 * i + j - 2));
                             continue;
@@ -816,9 +816,9 @@ public class ButtonCreate : OptionManager
                     {
                         if (j % 2 == 0)
                         {
-                            if (5 * i + j - j / 2 == A[k])
+                            if (5 * i + j - j / 2 == build_skips[k])
                             {
-                                if (k < A.Count - 2)
+                                if (k < build_skips.Count - 2)
                                     k++;
                                 continue;
                             }
@@ -863,9 +863,9 @@ public class ButtonCreate : OptionManager
                             {
                                 if (j % 2 == 0)
                                 {
-                                    if (5 * i + j - j / 2 == A[k])
+                                    if (5 * i + j - j / 2 == build_skips[k])
                                     {
-                                        if (k < A.Count - 2)
+                                        if (k < build_skips.Count - 2)
                                             k++;
                                         Debug.Log("7" + (5 * i + j - j / 2));
                                         continue;
@@ -1015,9 +1015,9 @@ public class ButtonCreate : OptionManager
             for (j = m; j < 5; j++)
             {
                 Debug.Log("i :" + i + " j :" + j);
-                if (5 * i + j == A[k])
+                if (5 * i + j == build_skips[k])
                 {
-                    if (k < A.Count - 2)
+                    if (k < build_skips.Count - 2)
                         k++;
                     Debug.Log("kkk: " + k);
                     continue;
@@ -1102,22 +1102,22 @@ public class ButtonCreate : OptionManager
     public static int WhatNum()
     {
         yournum += 1;
-        if (yournum == B[whatnum_index])
+        if (yournum == number_skips[whatnum_index])
         {
-            if (whatnum_index < B.Count - 1)
+            if (whatnum_index < number_skips.Count - 1)
                 whatnum_index += 1;
-            while (whatnum_index < B.Count)
+            while (whatnum_index < number_skips.Count)
             {
                 yournum += 1;
                 // A value equal to the entry just passed is skipped again, so duplicate entries in
-                // B do not stop the walk.
-                if (yournum == B[whatnum_index - 1])
+                // number_skips do not stop the walk.
+                if (yournum == number_skips[whatnum_index - 1])
                     continue;
-                else if (yournum != B[whatnum_index])
+                else if (yournum != number_skips[whatnum_index])
                     break;
                 else
                 {
-                    if (whatnum_index < B.Count - 1)
+                    if (whatnum_index < number_skips.Count - 1)
                         whatnum_index += 1;
                 }
             }
@@ -1129,20 +1129,20 @@ public class ButtonCreate : OptionManager
     public static int Num()
     {
         yournum_num += 1;
-        if (yournum_num == B[num_index])
+        if (yournum_num == number_skips[num_index])
         {
-            if (num_index < B.Count - 1)
+            if (num_index < number_skips.Count - 1)
                 num_index += 1;
-            while (num_index < B.Count)
+            while (num_index < number_skips.Count)
             {
                 yournum_num += 1;
-                if (yournum_num == B[num_index - 1])
+                if (yournum_num == number_skips[num_index - 1])
                     continue;
-                else if (yournum_num != B[num_index])
+                else if (yournum_num != number_skips[num_index])
                     break;
                 else
                 {
-                    if (num_index < B.Count - 1)
+                    if (num_index < number_skips.Count - 1)
                         num_index += 1;
                 }
             }
@@ -1156,20 +1156,20 @@ public class ButtonCreate : OptionManager
     public static void ButtonNum()
     {
         Button_num += 1;
-        if (Button_num == B[buttonnum_index])
+        if (Button_num == number_skips[buttonnum_index])
         {
-            if (buttonnum_index < B.Count - 1)
+            if (buttonnum_index < number_skips.Count - 1)
                 buttonnum_index += 1;
-            while (buttonnum_index < B.Count)
+            while (buttonnum_index < number_skips.Count)
             {
                 Button_num += 1;
-                if (Button_num == B[buttonnum_index - 1])
+                if (Button_num == number_skips[buttonnum_index - 1])
                     continue;
-                else if (Button_num != B[buttonnum_index])
+                else if (Button_num != number_skips[buttonnum_index])
                     break;
                 else
                 {
-                    if (buttonnum_index < B.Count - 1)
+                    if (buttonnum_index < number_skips.Count - 1)
                         buttonnum_index += 1;
                 }
             }
