@@ -145,11 +145,11 @@ public class ButtonCreate : OptionManager
                         // 9 maps to the block starting at 0. For example, Layout 3 becomes 45 + 3
                         // = 48.
                         int j = 5 * (9 - j_);
-                        int k = k_ + j;
+                        int mirrored = k_ + j;
 
-                        build_skips.Add(k);
+                        build_skips.Add(mirrored);
                         Debug.Log("-------------------------------");
-                        Debug.Log("A.Add(k_)::" + k);
+                        Debug.Log("A.Add(k_)::" + mirrored);
                     }
                     wait = true;
                 }
@@ -207,11 +207,11 @@ public class ButtonCreate : OptionManager
                         k_ = 2;
                     }
                     int j = 5 * (9 - j_);
-                    int k = k_ + j;
+                    int mirrored = k_ + j;
 
-                    build_skips.Add(k);
+                    build_skips.Add(mirrored);
                     Debug.Log("-------------------------------");
-                    Debug.Log("A.Add(k_)::" + k);
+                    Debug.Log("A.Add(k_)::" + mirrored);
                 }
                 wait = true;
             }
