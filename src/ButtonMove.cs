@@ -325,8 +325,8 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             float real_height = tmp.y - (space_Num * 2);
 
             float New_deltax = tmp.x-(tmp.x/space*4.5f);
-            float New_deltay = (real_height) / ((float)row + column) * (row - 3);
-            float New_imagedelta = (real_height) / ((float)row + column) * column;
+            float New_deltay = (real_height) / (row + column) * (row - 3);
+            float New_imagedelta = (real_height) / (row + column) * column;
             UnityEngine.Debug.Log("space:" + space_Num.ToString());
             UnityEngine.Debug.Log("real:" + real_height.ToString());
             Vector3 old_pos = Tmp_tra.GetComponent<RectTransform>().localPosition;
@@ -531,9 +531,9 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
                             if (s < dec)
                             {
                                 s += s;
-                                // check nudges the text by s each frame while s doubles; from
+                                // ShiftText nudges the text by s each frame while s doubles; from
                                 // dec/100 it passes dec after seven doublings.
-                                check();
+                                ShiftText();
                             }
                             else
                             {
@@ -668,7 +668,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
             if (once)
             {
                 B.Push();
-                StartCoroutine(M());
+                StartCoroutine(WaitThreeFrames());
                 change_word = false;
                 change_num = -1;
                 Debug.Log("Exit");
@@ -687,7 +687,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
     /// <summary>
     /// Only waits three frames and changes nothing.
     /// </summary>
-    IEnumerator M()
+    IEnumerator WaitThreeFrames()
     {
         yield return null;
         yield return null;
@@ -771,7 +771,7 @@ public class ButtonMove : MonoBehaviour, IPointerEnterHandler, IPointerExitHandl
         once = false;
         ononce = false;
     }
-    void check()
+    void ShiftText()
     {
         if (tag == "TopRight")
         {
