@@ -220,7 +220,7 @@ public class ButtonWords : MonoBehaviour
     IEnumerator Word_Add(int R)
     {
         int length = WordInputer.Dic[key].Count;//キーに関連した単語の数
-        bool flag = ShiritoriManager.Shiritori_flag;
+        bool shiritori = ShiritoriManager.Shiritori_flag;
         int lengh = WordInputer.Initial.Count;//ボタン数
         for (int i = 0; i < length; i++)
         {
@@ -231,7 +231,7 @@ public class ButtonWords : MonoBehaviour
                 WordMemory.list.Remove(word);
             }
             // In word-chain mode a word is kept only if its last syllable can start a next word.
-            if (flag == false)
+            if (shiritori == false)
             {
                 words.Add(word);
             }
@@ -243,7 +243,7 @@ public class ButtonWords : MonoBehaviour
                 // continue from them.
                 if (wordtail != "ん")
                 {
-                    yield return StartCoroutine(check2(lengh, wordtail, i));
+                    yield return StartCoroutine(AddIfTailUsable(lengh, wordtail, i));
                 }
             }
         }
@@ -259,7 +259,7 @@ public class ButtonWords : MonoBehaviour
     /// Adds word g only when its tail matches a key syllable whose index is not in
     /// OptionManager.Layout; an unmatched tail is dropped.
     /// </summary>
-    IEnumerator check2(int lengh, string wordtail, int g)
+    IEnumerator AddIfTailUsable(int lengh, string wordtail, int g)
     {
         bool checks = true;
         for (int j = 0; j < lengh; j++)
@@ -416,7 +416,7 @@ public class ButtonWords : MonoBehaviour
     void Word_Add_Async(int R)
     {
         int length = WordInputer.Dic[key].Count;
-        bool flag = ShiritoriManager.Shiritori_flag;
+        bool shiritori = ShiritoriManager.Shiritori_flag;
         int lengh = WordInputer.Initial.Count;
         for (int i = 0; i < length; i++)
         {
@@ -426,7 +426,7 @@ public class ButtonWords : MonoBehaviour
                 WordMemory.WordMemorys.Remove(word);
                 WordMemory.list.Remove(word);
             }
-            if (flag == false)
+            if (shiritori == false)
             {
                 words.Add(word);
             }
@@ -516,7 +516,6 @@ public class ButtonWords : MonoBehaviour
     }
     public void Push()
     {
-        var history_flag = OptionManager.ScanMode_flag;
         Debug.Log("Push[" + HitWord + "]");
         // Edit keys do nothing here; their action runs through WordExpand.
         if (tag != "ISDN")
