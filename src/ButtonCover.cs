@@ -17,7 +17,7 @@ public class ButtonCover : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.I
     private float sp_tmps;
     private float sp_tmp;
     public UnityEngine.UI.Image site;
-    private float A = 400f;
+    private float free_height = 400f;
     private float site_time = 0.05f;
     public UnityEngine.UI.Slider CharactorSlider;
     public UnityEngine.RectTransform Image_tra;
@@ -63,18 +63,18 @@ public class ButtonCover : UnityEngine.MonoBehaviour, UnityEngine.EventSystems.I
         if (!OptionManager.PanelImage_flag) {
             // With value_change 0 the picture is 400*40/450 ≈ 35.6 square; each step moves 400/450
             // ≈ 0.89 from caption to picture.
-            Image_tra.sizeDelta = new UnityEngine.Vector2(A * ((40f + value_change) / 450f), A * ((40f + value_change) / 450f));
-            Tmp_tra.sizeDelta = new UnityEngine.Vector2(A * ((72f - value_change) / 450f), A * ((22f - value_change) / 450f));
+            Image_tra.sizeDelta = new UnityEngine.Vector2(free_height * ((40f + value_change) / 450f), free_height * ((40f + value_change) / 450f));
+            Tmp_tra.sizeDelta = new UnityEngine.Vector2(free_height * ((72f - value_change) / 450f), free_height * ((22f - value_change) / 450f));
             // 400 * (1/90) ≈ 4.44 is the caption offset used on hover; the caption-only layout
             // uses none.
-            sp_tmps = A * 0.011111111f;
+            sp_tmps = free_height * 0.011111111f;
             image.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
             ImageSlider.enabled = true;
         }
         else {
-            Image_tra.sizeDelta = new UnityEngine.Vector2(A * ((40f + value_change) / 450f), A * ((40f + value_change) / 450f));
-            Tmp_tra.sizeDelta = new UnityEngine.Vector2(A * ((70f - value_change) / 450f), A * ((60f - value_change) / 450f));
-            sp_tmps = A * 0f;
+            Image_tra.sizeDelta = new UnityEngine.Vector2(free_height * ((40f + value_change) / 450f), free_height * ((40f + value_change) / 450f));
+            Tmp_tra.sizeDelta = new UnityEngine.Vector2(free_height * ((70f - value_change) / 450f), free_height * ((60f - value_change) / 450f));
+            sp_tmps = free_height * 0f;
             image.color = new UnityEngine.Color(1f, 1f, 1f, 0f);
             ImageSlider.enabled = false;
         }
