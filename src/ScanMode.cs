@@ -58,12 +58,12 @@ public class ScanMode : MonoBehaviour
 
     bool sy;
 
-    int q;
-    int w;
-    int e;
-    int q_line;
-    int w_line;
-    int e_line;
+    int row;
+    int rowLength;
+    int key;
+    int keyInRow;
+    int pickedKey;
+    int litKey;
 
 
 
@@ -88,12 +88,12 @@ public class ScanMode : MonoBehaviour
 
         Data = new int[10];
         InitialData = new int[10];
-        q = -1;
-        w = 0;
-        e = 0;
-        q_line = 0;
-        w_line = 0;
-        e_line = 0;
+        row = -1;
+        rowLength = 0;
+        key = 0;
+        keyInRow = 0;
+        pickedKey = 0;
+        litKey = 0;
 
         ButtonNumber_scan = -1;
     }
@@ -115,16 +115,16 @@ public class ScanMode : MonoBehaviour
     }
 
     /// <summary>
-    /// q starts at -1 so that the first row step moves it to row 0.
+    /// row starts at -1 so that the first row step moves it to row 0.
     /// </summary>
     void first()
     {
-        q = -1;
-        w = 0;
-        e = 0;
-        q_line = 0;
-        w_line = 0;
-        e_line = 0;
+        row = -1;
+        rowLength = 0;
+        key = 0;
+        keyInRow = 0;
+        pickedKey = 0;
+        litKey = 0;
         counter = 0;
         next = 0.0f;
         line_next = 0.0f;
@@ -156,10 +156,10 @@ public class ScanMode : MonoBehaviour
         }
 
         // Runs every frame while Reset stays true, roughly half a second, so the restart repeats;
-        // only the key that was last picked, w_line, is turned back to white.
+        // only the key that was last picked, pickedKey, is turned back to white.
         if(Reset == true)
         {
-            hiragana_image[w_line].color = new Color(1.0f,1.0f,1.0f);
+            hiragana_image[pickedKey].color = new Color(1.0f,1.0f,1.0f);
             first();
             line_flag = false;
             scanmodeData_flag = true;
@@ -175,32 +175,32 @@ public class ScanMode : MonoBehaviour
     }
 
     /// <summary>
-    /// Highlights row q and turns the row before it back to white; for row 0 the row before is row
+    /// Highlights the given row and turns the row before it back to white; for row 0 the row before is row
     /// 9, which closes the loop over ten rows.
     /// </summary>
-    void TestScan(int q)
+    void TestScan(int row)
     {
-        if(q > 0)
+        if(row > 0)
         {
-            int Ini_1 = InitialData[q];
-            int Data_1 = Data[q];
+            int Ini_1 = InitialData[row];
+            int Data_1 = Data[row];
             for(int i = Ini_1; i < Ini_1 + Data_1; i++)
             {
                 hiragana_image[i].color = new Color(1.0f,247.0f/255.0f,0.0f);
             }
 
-            int Ini_2 = InitialData[q-1];
-            int Data_2 = Data[q-1];
+            int Ini_2 = InitialData[row-1];
+            int Data_2 = Data[row-1];
             for(int i = Ini_2; i < Ini_2 + Data_2; i++)
             {
                 hiragana_image[i].color = new Color(1.0f,1.0f,1.0f);
             }
         }
 
-        if(q == 0)
+        if(row == 0)
         {
-            int Ini_1 = InitialData[q];
-            int Data_1 = Data[q];
+            int Ini_1 = InitialData[row];
+            int Data_1 = Data[row];
 
             for(int i = Ini_1; i < Ini_1 + Data_1; i++)
             {
@@ -230,33 +230,33 @@ public class ScanMode : MonoBehaviour
                 next += Time.deltaTime;
                 if(next > interbal)
                 {
-                    if(q < 9)
+                    if(row < 9)
                     {
-                        q++;
+                        row++;
                     }else{
-                        q = 0;
+                        row = 0;
                     }
-                    TestScan(q);
+                    TestScan(row);
                     next = 0;
                 }
 
-                if(q >= 0 && (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich")))
+                if(row >= 0 && (Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich")))
                 {
                     line_flag = true;
-                    int Ini_1 = InitialData[q];
-                    w = Data[q];
-                    e = Ini_1;
-                    while(e < Ini_1 + w)
+                    int Ini_1 = InitialData[row];
+                    rowLength = Data[row];
+                    key = Ini_1;
+                    while(key < Ini_1 + rowLength)
                     {
-                        hiragana_image[e].color = new Color(1.0f,1.0f,1.0f);
-                        e++;
+                        hiragana_image[key].color = new Color(1.0f,1.0f,1.0f);
+                        key++;
                     }
                     // The whole row is cleared first and then only its first key is highlighted,
                     // so key scanning starts at the left end.
-                    Ini_1 = InitialData[q];
+                    Ini_1 = InitialData[row];
                     hiragana_image[Ini_1].color = new Color(1.0f,247.0f/255.0f,0.0f);
                     ScanButton = Ini_1;
-                    e_line = Ini_1;
+                    litKey = Ini_1;
                 }
             }
             
@@ -265,25 +265,25 @@ public class ScanMode : MonoBehaviour
                 line_next += Time.deltaTime;
                 if(line_next > interbal)
                 {
-                    if(q_line < Data[q] - 1)
+                    if(keyInRow < Data[row] - 1)
                     {
-                        q_line++;
-                        e_line = InitialData[q] + q_line;
-                        hiragana_image[e_line].color = new Color(1.0f,247.0f/255.0f,0.0f);
-                        hiragana_image[e_line - 1].color = new Color(1.0f,1.0f,1.0f);
+                        keyInRow++;
+                        litKey = InitialData[row] + keyInRow;
+                        hiragana_image[litKey].color = new Color(1.0f,247.0f/255.0f,0.0f);
+                        hiragana_image[litKey - 1].color = new Color(1.0f,1.0f,1.0f);
                     }else{
-                        q_line = 0;
-                        e_line = InitialData[q] + q_line;
+                        keyInRow = 0;
+                        litKey = InitialData[row] + keyInRow;
                         // The last key is cleared before the first is lit, so a row of one key stays lit.
-                        hiragana_image[e_line - q_line + (Data[q] - 1)].color = new Color(1.0f,1.0f,1.0f); 
-                        hiragana_image[e_line].color = new Color(1.0f,247.0f/255.0f,0.0f);
+                        hiragana_image[litKey - keyInRow + (Data[row] - 1)].color = new Color(1.0f,1.0f,1.0f); 
+                        hiragana_image[litKey].color = new Color(1.0f,247.0f/255.0f,0.0f);
                         counter++;       
                     }
-                    ScanButton = e_line;
-                    Debug.Log("q " + q);
-                    Debug.Log("InitialData" + InitialData[q]);
-                    Debug.Log("Data" + Data[q]);
-                    Debug.Log("e_line" + e_line);
+                    ScanButton = litKey;
+                    Debug.Log("q " + row);
+                    Debug.Log("InitialData" + InitialData[row]);
+                    Debug.Log("Data" + Data[row]);
+                    Debug.Log("e_line" + litKey);
 
                     // counter counts wraps, so after the row has been passed twice with no press,
                     // scanning drops back to row stepping.
@@ -300,7 +300,7 @@ public class ScanMode : MonoBehaviour
                 // the one-switch button.
                 if(Input.GetKeyDown(KeyCode.Space) || Input.GetButtonDown("Oneswich") || Input.GetMouseButtonDown(0))
                 {
-                    w_line = e_line;
+                    pickedKey = litKey;
                     This = true;
                     scanmodeData_flag = false;
 
@@ -315,8 +315,8 @@ public class ScanMode : MonoBehaviour
     {
         if(line_flag == true)
         {
-            TestScan(q);
-            q_line = 0;
+            TestScan(row);
+            keyInRow = 0;
             next = 0;
             line_flag = false;
         }
@@ -430,7 +430,7 @@ public class ScanMode : MonoBehaviour
             hiragana_image[line_k].color = new Color(1.0f,1.0f,1.0f);
             line_j = 0;
             line_next = 0;
-            TestScan(q);
+            TestScan(row);
             line_flag = false;
         }
     }
