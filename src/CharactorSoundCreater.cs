@@ -11,7 +11,7 @@ public class CharactorSoundCreater : MonoBehaviour
     public static AudioClip[] charactor;
     private string key;
     public static bool AudioDownload_flag = false;
-    private int j = 0;
+    private int nextClip = 0;
 
     void Start()
     {
@@ -25,31 +25,31 @@ public class CharactorSoundCreater : MonoBehaviour
         if(WordInputer.Download_flag && AudioDownload_flag == false)
         {
             charactor = new AudioClip[WordInputer.Initial.Count];
-            StartCoroutine(col());
+            StartCoroutine(LoadClips());
             Debug.Log("Audio_End");
             AudioDownload_flag = true;
         }
         // Plays nothing before the clips are set up or once every syllable has played.
-        if (Input.GetKeyDown(KeyCode.A) && charactor != null && j < charactor.Length)
+        if (Input.GetKeyDown(KeyCode.A) && charactor != null && nextClip < charactor.Length)
         {
-            CharactorSound.PlayOneShot(charactor[j]);
-            Debug.Log(j);
-            j++;
+            CharactorSound.PlayOneShot(charactor[nextClip]);
+            Debug.Log(nextClip);
+            nextClip++;
         }
         if (Input.GetKeyDown(KeyCode.N))
         {
             Debug.Log("sound" + charactor.Length);
         }
     }
-    IEnumerator col()
+    IEnumerator LoadClips()
     {
         for (int i = 0; i < WordInputer.Initial.Count; i++)
         {
             key = WordInputer.Initial[i];
-            yield return StartCoroutine(colcol(i));
+            yield return StartCoroutine(LoadClip(i));
         }
     }
-    IEnumerator colcol(int i)
+    IEnumerator LoadClip(int i)
     {
         WWW www = new WWW("file://" + Application.dataPath + "\\..\\YOUR_RESOURCES\\50on\\" + key + ".wav");
         yield return www;
