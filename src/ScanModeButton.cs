@@ -5,7 +5,7 @@ public class ScanModeButton : MonoBehaviour
 {
     
 
-    private int num;
+    private int shownDwellImage;
     private float gre = 0.4f;
 
     /// <summary>
@@ -13,8 +13,8 @@ public class ScanModeButton : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        num = OptionManager.DwellImage_num;
-        if(num == 3)
+        shownDwellImage = OptionManager.DwellImage_num;
+        if(shownDwellImage == 3)
         {
             GetComponent<Image>().color = new Color(1.0f,1.0f,1.0f,1.0f);
         }else{
@@ -30,14 +30,14 @@ public class ScanModeButton : MonoBehaviour
     void Update()
     {
         // Polls the setting every frame and recolours only when the value has changed.
-        if(num != OptionManager.DwellImage_num)
+        if(shownDwellImage != OptionManager.DwellImage_num)
         {
             if(OptionManager.DwellImage_num == 3)
             {
-                num = OptionManager.DwellImage_num;
+                shownDwellImage = OptionManager.DwellImage_num;
                 GetComponent<Image>().color = new Color(1.0f,1.0f,1.0f,1.0f);
             }else{
-                num = OptionManager.DwellImage_num;
+                shownDwellImage = OptionManager.DwellImage_num;
                 GetComponent<Image>().color = new Color(gre,gre,gre,1.0f);
             }
         }
