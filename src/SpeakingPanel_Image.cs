@@ -4,13 +4,13 @@ using UnityEngine.UI;
 public class SpeakingPanel_Image : MonoBehaviour
 {
     Image image;
-    float fills;
+    float startFill;
     [SerializeField] private float fill_speedchange;
     // Start is called before the first frame update
     void Start()
     {
         image = GetComponent<Image>();
-        fills = image.fillAmount;
+        startFill = image.fillAmount;
 
 
     }
@@ -28,7 +28,7 @@ public class SpeakingPanel_Image : MonoBehaviour
             }
             else
             {
-                image.fillAmount = fills;
+                image.fillAmount = startFill;
             }
     }
 }
