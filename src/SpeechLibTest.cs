@@ -89,9 +89,7 @@ public class SpeechLibTest : MonoBehaviour
         yield return new WaitForSeconds(0.3f);
         WWW www = new WWW(path);
         yield return www;
-        AudioClip clip = www.GetAudioClip(false, true);
-
-        audiosource.clip = clip;
+        audiosource.clip = www.GetAudioClip(false, true);
         audiosource.Play();
         wav_number++;
 
