@@ -63,7 +63,7 @@ public class ConcentrationGameCreater : MonoBehaviour
     [SerializeField]
     GameObject ConcentrationUI_Canvas;
     bool save;
-    int check;
+    int card_count;
     bool change;
 
     [SerializeField]
@@ -91,7 +91,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         once = false;
         // Total number of cards on the board. It is written to the results record when the game is
         // cleared.
-        check = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
+        card_count = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
         Concentration_flag = false;
         first_flag = false;
         DataInput_flag = false;
@@ -126,7 +126,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         timecount_flag = false;
         time = 0;
         once = false;
-        check = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
+        card_count = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
         first_flag = false;
         DataInput_flag = false;
         YourNum = -1;
@@ -159,7 +159,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         if (!first_flag && WordInputer.Download_flag && Concentration_flag)
         {
             first_flag = true;
-            check = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
+            card_count = (OptionManager.Shinkei_x * OptionManager.Shinkei_y);
             StartCoroutine(SerchWaits());
         }
 
@@ -235,10 +235,10 @@ public class ConcentrationGameCreater : MonoBehaviour
     }
 
     /// <summary>
-    /// Works out the number of pairs and fills d with every card index. With an odd card count
+    /// Works out the number of pairs and fills cards_left with every card index. With an odd card count
     /// serch_num stays unchanged, so no pairing is set up.
     /// </summary>
-    private IEnumerator Math()
+    private IEnumerator CountPairs()
     {
         if ((OptionManager.Shinkei_x * OptionManager.Shinkei_y) % 2 == 0)
         {
@@ -249,17 +249,17 @@ public class ConcentrationGameCreater : MonoBehaviour
             Debug.Log("奇数は作れない");
         }
 
-        d = new List<int>();
+        cards_left = new List<int>();
         for (int i = 0; i < serch_num * 2; i++)
         {
-            d.Add(i);
+            cards_left.Add(i);
         }
         yield return null;
     }
 
     private IEnumerator SerchWaits()
     {
-        yield return StartCoroutine(Math());
+        yield return StartCoroutine(CountPairs());
 
         yield return StartCoroutine(Serch());
 
@@ -540,10 +540,10 @@ public class ConcentrationGameCreater : MonoBehaviour
             if (word_enter[0] == word_enter[1])
             {
                 Debug.Log("一致");
-                // Both matched cards leave d: this one here, the first one in Check_C through
+                // Both matched cards leave cards_left: this one here, the first one in Check_C through
                 // num_enter. Their word is dropped from memory because they can no longer be
                 // picked.
-                d.Remove(num);
+                cards_left.Remove(num);
                 cpu_check.Remove(word_enter[0]);
                 FindObjectOfType<KarutaAudio>().PlayAudio(0);
                 foreach (ParticleSystem item in correct_particle)//正解パーティクル
@@ -583,7 +583,7 @@ public class ConcentrationGameCreater : MonoBehaviour
 
         if (!save_enable)
         {
-            d.Remove(num_enter);
+            cards_left.Remove(num_enter);
             if (cpu_check.ContainsKey(word_enter[1]))
             {
                 cpu_check.Remove(word_enter[1]);
@@ -591,7 +591,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         }
         else
         {
-            d.Remove(num_enter);
+            cards_left.Remove(num_enter);
             if (cpu_check.ContainsKey(word_enter[1]))
             {
                 cpu_check.Remove(word_enter[1]);
@@ -644,7 +644,7 @@ public class ConcentrationGameCreater : MonoBehaviour
         yield return new WaitForSeconds(4);
         // The record holds the card count, the elapsed time, and the miss count (Miss_list takes
         // two entries for each miss).
-        string[] write_word = { check.ToString("F0"), time.ToString("F2")+"s", (shiritori_ClearManager.Miss_list.Count / 2).ToString("F0") };
+        string[] write_word = { card_count.ToString("F0"), time.ToString("F2")+"s", (shiritori_ClearManager.Miss_list.Count / 2).ToString("F0") };
         OP.Write_CSV(write_word);
         StartCoroutine(Delay());
     }
@@ -728,7 +728,7 @@ public class ConcentrationGameCreater : MonoBehaviour
     /// <summary>
     /// Card indices still on the board. CPU_ only picks from these.
     /// </summary>
-    static List<int> d;
+    static List<int> cards_left;
     static int first_hit = 0;
     static int second_hit = 0;
     bool handmove_flag = false;
@@ -737,15 +737,15 @@ public class ConcentrationGameCreater : MonoBehaviour
     const float wait_times = 5.5f;
     public IEnumerator CPU_()
     {
-        for (int i = 0; i < d.Count; i++)
+        for (int i = 0; i < cards_left.Count; i++)
         {
-            Debug.Log("d[" + i + "] : " + d[i]);
+            Debug.Log("d[" + i + "] : " + cards_left[i]);
         }
-        int input_sum = d.Count;
+        int input_sum = cards_left.Count;
         Debug.Log("sum::"+input_sum);
         Vector3 position = defalt_;
 
-        // Picks two different positions in d. This needs at least two cards left, or the loop
+        // Picks two different positions in cards_left. This needs at least two cards left, or the loop
         // never ends.
         first_hit = Random.Range(0,input_sum);
             second_hit = first_hit;
@@ -755,39 +755,39 @@ public class ConcentrationGameCreater : MonoBehaviour
             }
         
         yield return new WaitForSeconds(wait_times+ OptionManager.waittime_concent);
-        yield return StartCoroutine(CPU_HandMoving(d[first_hit], position));
+        yield return StartCoroutine(CPU_HandMoving(cards_left[first_hit], position));
 
-        ButtonCreate.ConcentrationPanel[d[first_hit]].GetComponent<Button>().onClick.Invoke();
-        Debug.Log("first:"+d[first_hit]);
+        ButtonCreate.ConcentrationPanel[cards_left[first_hit]].GetComponent<Button>().onClick.Invoke();
+        Debug.Log("first:"+cards_left[first_hit]);
 
         
         // Uses memory only with a chance of (COM_Strong+1) out of 4, when the first card's word
         // has been seen before.
         var cheice = Random.Range(0, 4);
         Debug.Log("cheice:::::::::::::--"+cheice + " <  " + OP.COM_Strong);
-        if (cpu_check.ContainsKey(WordList[RandNumber[d[first_hit]]]))
+        if (cpu_check.ContainsKey(WordList[RandNumber[cards_left[first_hit]]]))
         {
             if (cheice < OP.COM_Strong + 1)
             {
                 // The first card is not in memory for this word, so the card that is remembered is
                 // its partner.
-                if (!cpu_check[WordList[RandNumber[d[first_hit]]]].Contains(d[first_hit]))
+                if (!cpu_check[WordList[RandNumber[cards_left[first_hit]]]].Contains(cards_left[first_hit]))
                 {
-                    second_hit = cpu_check[WordList[RandNumber[d[first_hit]]]][0];
-                    Debug.Log("Got it! :" + WordList[RandNumber[d[first_hit]]] + " -- " + cpu_check[WordList[RandNumber[d[first_hit]]]]);
+                    second_hit = cpu_check[WordList[RandNumber[cards_left[first_hit]]]][0];
+                    Debug.Log("Got it! :" + WordList[RandNumber[cards_left[first_hit]]] + " -- " + cpu_check[WordList[RandNumber[cards_left[first_hit]]]]);
                 }
-                else if (cpu_check[WordList[RandNumber[d[first_hit]]]].Count > 1)
+                else if (cpu_check[WordList[RandNumber[cards_left[first_hit]]]].Count > 1)
                 {
                     // The first card itself is remembered, so the other remembered position of the
                     // word is picked.
-                    if (d[first_hit] == cpu_check[WordList[RandNumber[d[first_hit]]]][0])
+                    if (cards_left[first_hit] == cpu_check[WordList[RandNumber[cards_left[first_hit]]]][0])
                     {
-                        second_hit = cpu_check[WordList[RandNumber[d[first_hit]]]][1];
+                        second_hit = cpu_check[WordList[RandNumber[cards_left[first_hit]]]][1];
 
                     }
                     else
                     {
-                        second_hit = cpu_check[WordList[RandNumber[d[first_hit]]]][0];
+                        second_hit = cpu_check[WordList[RandNumber[cards_left[first_hit]]]][0];
                     }
                     
                 }
@@ -795,18 +795,18 @@ public class ConcentrationGameCreater : MonoBehaviour
                 {
                     // Memory has no partner for this word, so the random second position is turned
                     // into a card index.
-                    second_hit = d[second_hit];
+                    second_hit = cards_left[second_hit];
                 }
                 
             }
             else
             {
-                second_hit = d[second_hit];
+                second_hit = cards_left[second_hit];
             }
         }
         else
         {
-            second_hit = d[second_hit];
+            second_hit = cards_left[second_hit];
         }
         Debug.Log("second:" + second_hit);
         
@@ -855,9 +855,9 @@ public class ConcentrationGameCreater : MonoBehaviour
 
         float x = Random.Range(leftSide, rightSide);
         float y = Random.Range(topSide, botSide);
-        Vector3 pos_to_sweat = new Vector3(x, y, pos_cpu_hands.z);
+        Vector3 target = new Vector3(x, y, pos_cpu_hands.z);
 
-        yield return StartCoroutine(HandMove(pos_cpu_hands, pos_to_sweat));
+        yield return StartCoroutine(HandMove(pos_cpu_hands, target));
         ButtonCreate.ConcentrationPanel[hit].GetComponent<Animator>().SetBool("OverMouse", true);
         ButtonCreate.ConcentrationPanel[hit].GetComponent<Animator>().SetTrigger("Highlighted");
         ButtonCreate.ConcentrationPanel[hit].transform.SetAsLastSibling();// パネル描画を一番上にします
