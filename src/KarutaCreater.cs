@@ -56,7 +56,7 @@ public class KarutaCreater: MonoBehaviour
     private bool vs_cpu_flag;
     public bool CPU_Flag { get { return vs_cpu_flag; }set { vs_cpu_flag = value; } }
 
-    private bool flag;
+    private bool dealt_flag;
 
     [SerializeField]
     private GameObject WordTextLinkPanel_Karuta;
@@ -111,7 +111,7 @@ public class KarutaCreater: MonoBehaviour
     FreeTTS ftts;
 
 
-    float m = 1.2f;
+    float sway = 1.2f;
 
 
     public int PlayerSelect_Num { private get; set; }
@@ -129,7 +129,7 @@ public class KarutaCreater: MonoBehaviour
         hit_num_y = new float[2];
         PlayerSelect_Num = -1;
         COMSelect_Num = -1;
-        flag = false;
+        dealt_flag = false;
         panel_num = 0;
     }
 
@@ -158,7 +158,7 @@ public class KarutaCreater: MonoBehaviour
         hit_num_y = new float[2];
         PlayerSelect_Num = -1;
         COMSelect_Num = -1;
-        flag = false;
+        dealt_flag = false;
         panel_num = 0;
 
     }
@@ -174,9 +174,9 @@ public class KarutaCreater: MonoBehaviour
         {
             // The flag latches so the list build and UI activation happen once per play;
             // Game_RePlay clears it to allow a rebuild.
-            if (WordInputer.Download_flag && !flag)//WordInputのダウンロードが終了してから
+            if (WordInputer.Download_flag && !dealt_flag)//WordInputのダウンロードが終了してから
             {
-                flag = true;
+                dealt_flag = true;
                 //quest_list
                 quest_list = new List<int>();
 
@@ -242,14 +242,12 @@ public class KarutaCreater: MonoBehaviour
 
         // Only the first 46 entries of WordInputer.Initial are checked, so Initial must hold at
         // least that many keys.
-        int a = 46;
-
-        IEnumerator coroutine = CheckImageDataList_Coroutine(a);
+        IEnumerator coroutine = CheckImageDataList_Coroutine(46);
         yield return StartCoroutine(coroutine);
         // The helper coroutine yields its result object as its last value, so Current holds that
         // object after it finishes.
-        CheckImageDataList c = (CheckImageDataList)coroutine.Current;
-        Debug.Log("checkList:" + c.existImageDataList.Count);
+        CheckImageDataList checkList = (CheckImageDataList)coroutine.Current;
+        Debug.Log("checkList:" + checkList.existImageDataList.Count);
 
         int created = 0;
         while (CreateNumber != created)
@@ -257,13 +255,13 @@ public class KarutaCreater: MonoBehaviour
             string str;
             // Initials that have images are drawn from while the list is shorter than the total
             // number of their profiles; after that, draws come from initials without images.
-            if (wordlist.Count < c.existImageDataList_Length)
+            if (wordlist.Count < checkList.existImageDataList_Length)
             {
-                str = c.existImageDataList[UnityEngine.Random.Range(0, c.existImageDataList.Count)];
+                str = checkList.existImageDataList[UnityEngine.Random.Range(0, checkList.existImageDataList.Count)];
             }
             else
             {
-                str = c.notExistImageDataList[UnityEngine.Random.Range(0, c.notExistImageDataList.Count)];
+                str = checkList.notExistImageDataList[UnityEngine.Random.Range(0, checkList.notExistImageDataList.Count)];
             }
 
             WordInputer.WordProfile wp;
@@ -779,9 +777,9 @@ public class KarutaCreater: MonoBehaviour
         // The sway curve starts and ends at 1, so the hand starts and lands true while the middle
         // keys scale x by up to ±1.2.
         frame[0] = (new Keyframe(time * 0 / (frame.Length - 1), 1));
-        frame[1] = (new Keyframe(time * 1 / (frame.Length - 1), UnityEngine.Random.Range(-m,m)));
-        frame[2] = (new Keyframe(time * 2 / (frame.Length - 1), UnityEngine.Random.Range(-m, m)));
-        frame[3] = (new Keyframe(time * 3 / (frame.Length - 1), UnityEngine.Random.Range(-m, m)));
+        frame[1] = (new Keyframe(time * 1 / (frame.Length - 1), UnityEngine.Random.Range(-sway,sway)));
+        frame[2] = (new Keyframe(time * 2 / (frame.Length - 1), UnityEngine.Random.Range(-sway, sway)));
+        frame[3] = (new Keyframe(time * 3 / (frame.Length - 1), UnityEngine.Random.Range(-sway, sway)));
         frame[4] = (new Keyframe(time * 4 / (frame.Length - 1), 1));
 
         return new AnimationCurve(frame);
