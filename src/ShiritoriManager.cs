@@ -111,8 +111,8 @@ public class ShiritoriManager : MonoBehaviour
         {
             // The draw covers indices 0 to 45 of WordInputer.Initial.
             Key = WordInputer.Initial[UnityEngine.Random.Range(0, 46)];
-            int ccc = 0;
-            while (ccc < 1)
+            int drawn = 0;
+            while (drawn < 1)
             {
                 if (OptionManager.Random_S_flag)
                 {
@@ -125,7 +125,7 @@ public class ShiritoriManager : MonoBehaviour
                     }
                     else
                     {
-                        ccc = 1;
+                        drawn = 1;
                         first_flag = true;
                     }
                 }
@@ -133,20 +133,20 @@ public class ShiritoriManager : MonoBehaviour
                 {
                     // With a fixed layout, only indices that are not in OptionManager.Layout are
                     // accepted as a replacement key.
-                    int rr = UnityEngine.Random.Range(0, 46);
-                    if (!OptionManager.Layout.Contains(rr))
+                    int index = UnityEngine.Random.Range(0, 46);
+                    if (!OptionManager.Layout.Contains(index))
                     {
 
                         // This branch tests the current Key and assigns the new index only when
                         // Key is "を" or "ん", so an allowed first draw is kept as it is.
                         if (Key == "を" || Key == "ん")
                         {
-                            Key = WordInputer.Initial[rr];
+                            Key = WordInputer.Initial[index];
                             continue;
                         }
                         else
                         {
-                            ccc = 1;
+                            drawn = 1;
                             first_flag = true;
 
                         }
@@ -609,8 +609,7 @@ public class ShiritoriManager : MonoBehaviour
             var key_flg = false;
             while (true)
             {
-                int qq = UnityEngine.Random.Range(0, Choice);
-                key_list = WordInputer.Initial[qq];
+                key_list = WordInputer.Initial[UnityEngine.Random.Range(0, Choice)];
                 // Fillers never use the current key, so they cannot be correct answers; "を" and
                 // "ん" are skipped as well.
                 if (key_list != Key)
