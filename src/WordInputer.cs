@@ -189,7 +189,7 @@ public class WordInputer : MonoBehaviour
             if (profile.use_flag)
             {
                 Debug.Log("profile_path::" + profile.path);
-                await Task.Run(new System.Action(() => { Test0_Async(profile.path); })); //画像から単語取得
+                await Task.Run(new System.Action(() => { ImageWordSerch_Async(profile.path); })); //画像から単語取得
 
 
             }
@@ -228,7 +228,7 @@ public class WordInputer : MonoBehaviour
             if (profile.use_flag)
             {
                 Debug.Log("profile_path::" + profile.path);
-                await Task.Run(new System.Action(() => { Test0_Async(profile.path); })); //画像から単語取得
+                await Task.Run(new System.Action(() => { ImageWordSerch_Async(profile.path); })); //画像から単語取得
             }
         }
 
@@ -294,10 +294,10 @@ public class WordInputer : MonoBehaviour
     /// Scans image files recursively. The file name minus its extension is the word, and the name
     /// of the file's parent folder is stored as directory_name.
     /// </summary>
-    private void Test0_Async(string path)
+    private void ImageWordSerch_Async(string path)
     {
         bool a = ShiritoriManager.Shiritori_flag;//しりとりゲームかどうか
-        string folda;
+        string file_name;
         //フォルダー情報取得
         var info = new DirectoryInfo(path);
 
@@ -307,24 +307,24 @@ public class WordInputer : MonoBehaviour
         foreach (var item in info.EnumerateFiles("*", SearchOption.AllDirectories))
         {
             string[] p = item.DirectoryName.Split('\\', '/');
-            string t1 = p[p.Length-1];
-            folda = item.Name;
+            string folder_name = p[p.Length-1];
+            file_name = item.Name;
             //出力する文字列から拡張子を除く
             string[] file = item.Name.Split('.');
-            folda = file[0];
+            file_name = file[0];
             string word;
             //画像のみを検索
             if (file.Length == 2 && extensions.Contains(file[1].ToLowerInvariant()))
             {
-                int kazu = folda.Length; //文字数
-                word = folda;
+                int kazu = file_name.Length; //文字数
+                word = file_name;
                 for (int i = 0; i < kazu; i++)
                 {
                     // Drops every character found in neither Initial nor Table. Replace also
                     // removes later copies of the same character, for example "あ1い1" becomes "あい".
-                    if (!Initial.Contains(folda.Substring(i, 1)) && !Table.ContainsKey(folda.Substring(i, 1)))
+                    if (!Initial.Contains(file_name.Substring(i, 1)) && !Table.ContainsKey(file_name.Substring(i, 1)))
                     {//読み込み文字・変換データファイルに含まががれていない場合
-                        word = word.Replace(folda.Substring(i, 1), "");//文中から削除
+                        word = word.Replace(file_name.Substring(i, 1), "");//文中から削除
                     }
                 }
 
@@ -332,17 +332,17 @@ public class WordInputer : MonoBehaviour
                 {//呼び込みファイル中の文字が1字以上の場合
                     // The first character must be a Dic key, so a word starting with a Table-only
                     // character is left out.
-                    Dic[word.Substring(0, 1)].Add(new WordProfile(word, t1));//始めの1文字で辞書を検索し、格納
+                    Dic[word.Substring(0, 1)].Add(new WordProfile(word, folder_name));//始めの1文字で辞書を検索し、格納
                     if (word.Length > 1) { //呼び込みファイル中の文字が2文字以上の場合
                         // Also files the word under a two-character initial when one exists, so
                         // such words are listed twice.
                         if (Initial.Contains(word.Substring(0, 2)))
                         {//始めの2文字が読み込み文字リストに含まれる場合
-                            Dic[word.Substring(0, 2)].Add(new WordProfile(word,t1));//始めの2文字で辞書検索、格納
+                            Dic[word.Substring(0, 2)].Add(new WordProfile(word,folder_name));//始めの2文字で辞書検索、格納
                         }
                     }
                 }
-                Debug.Log("Load" + word+":"+t1);
+                Debug.Log("Load" + word+":"+folder_name);
             }
         }
     }
