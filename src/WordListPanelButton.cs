@@ -9,7 +9,7 @@ using UnityEngine.EventSystems;
 public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerExitHandler
 {
     int whatme;
-    WordInputer.WordProfile text;
+    WordInputer.WordProfile myword;
     public TextMeshProUGUI TMP;
     public Image image;
     private int num;
@@ -27,7 +27,7 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
     string path;
 
     /// <summary>
-    /// Takes its word from shiritori_ClearManager. If neither branch runs, text stays null and the
+    /// Takes its word from shiritori_ClearManager. If neither branch runs, myword stays null and the
     /// TMP.text line throws.
     /// </summary>
     void Awake()
@@ -36,16 +36,16 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
 
         if (ShiritoriManager.Shiritori_flag) {
             whatme = shiritori_ClearManager.WhatMe();
-            text = shiritori_ClearManager.WhatText(whatme);
+            myword = shiritori_ClearManager.WhatText(whatme);
             scaler(0);
         }else if(ConcentrationGameCreater.Concentration_flag||FindObjectOfType<KarutaCreater>().DataInput==6)
         {
             whatme = shiritori_ClearManager.WhatMe();
-            text = shiritori_ClearManager.WhatText(whatme);
+            myword = shiritori_ClearManager.WhatText(whatme);
         }
 
         tts = GameObject.Find("OpenJtalk").GetComponent<FreeTTS>();
-        TMP.text = text.word;
+        TMP.text = myword.word;
         
         dwelltime = OptionManager.DwellTime;
         
@@ -62,18 +62,18 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
     void scaler(int w)
     {
        
-        Vector2 a = wordpanel.GetComponent<RectTransform>().sizeDelta;
+        Vector2 size = wordpanel.GetComponent<RectTransform>().sizeDelta;
         //しりとり用
         if (w == 0)
         {
-            float x = a.x;
-            float y = a.y;
+            float x = size.x;
+            float y = size.y;
             wordlistpanel.GetComponent<RectTransform>().sizeDelta = new Vector2(x, y);
         }
         else
         {
-            float x = a.x / 2;
-            float y = a.y;
+            float x = size.x / 2;
+            float y = size.y;
             wordlistpanel.GetComponent<RectTransform>().sizeDelta = new Vector2(x, y);
             GetComponent<RectTransform>().localScale = new Vector3(0.5f, 0.5f, 1);
         }
@@ -90,10 +90,10 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
                 time += Time.deltaTime;
                 // Fills the ring from 0 to 1 over dwelltime seconds. For example, with dwelltime
                 // 2, after 1 second fillAmount is 0.5.
-                site.fillAmount = time / (float)dwelltime;
+                site.fillAmount = time / dwelltime;
                 // once stops a repeat Push while the pointer stays. Delay resets it after 2
                 // seconds, so a long gaze speaks again.
-                if (time > (float)dwelltime && !once)
+                if (time > dwelltime && !once)
                 {
                     site.enabled = false;
                     Push();
@@ -112,7 +112,7 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
     }
     IEnumerator Image()
     {
-        if (text.directory_name == null)
+        if (myword.directory_name == null)
         {
             WWW loadImage = new WWW(Application.streamingAssetsPath + @"\None.png");
             yield return loadImage;
@@ -125,12 +125,12 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
         }
 
         yield return StartCoroutine(S());
-        WWW a = new WWW(path);
-        yield return a;
+        WWW www = new WWW(path);
+        yield return www;
         // Any error, such as the folder path left when no file matched, falls back to None.png.
-        if (string.IsNullOrEmpty(a.error))
+        if (string.IsNullOrEmpty(www.error))
         {
-            Texture2D texture = a.textureNonReadable;
+            Texture2D texture = www.textureNonReadable;
             Rect rect = new Rect(0f, 0f, texture.width, texture.height);
             image.sprite = Sprite.Create(texture, rect, Vector3.zero);
             image.color = new Color(1, 1, 1, 1);
@@ -139,9 +139,9 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
         {
            
             string pa = Application.streamingAssetsPath + @"\None.png";
-            a = new WWW(pa);
-            yield return a;
-            Texture2D texture = a.textureNonReadable;
+            www = new WWW(pa);
+            yield return www;
+            Texture2D texture = www.textureNonReadable;
             Rect rect = new Rect(0f, 0f, texture.width, texture.height);
             image.sprite = Sprite.Create(texture, rect, Vector3.zero);
             Debug.Log("画像がありません");
@@ -154,14 +154,14 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
     IEnumerator S()
     {
 
-        path = @".\" + "YOUR_RESOURCES" + @"\" + text.directory_name +@"\";
+        path = @".\" + "YOUR_RESOURCES" + @"\" + myword.directory_name +@"\";
 
         var info = new DirectoryInfo(path);
         if (info.Exists)
-            foreach (var item in info.EnumerateFiles("*" + text.word + "*"))
+            foreach (var item in info.EnumerateFiles("*" + myword.word + "*"))
             {
             string[] p = item.Name.Split('.');
-            if (p[0] == text.word)
+            if (p[0] == myword.word)
             {
                 path += item.Name;
                 Debug.Log("p[0]" + p[0]);
@@ -183,7 +183,7 @@ public class WordListPanelButton : MonoBehaviour,IPointerEnterHandler,IPointerEx
 
     public void Push()
     {
-        tts.Talk(text.word);
+        tts.Talk(myword.word);
         StartCoroutine(Delay());
     }
     public void OnPointerEnter(PointerEventData eventData)
