@@ -85,7 +85,7 @@ public class KeyManager : MonoBehaviour
                 {
                     // The half-second delay gives the click sound time to play before the
                     // application quits.
-                    StartCoroutine(Delay3());
+                    StartCoroutine(QuitDelay());
                 }
                 else if (process == 1)
                 {
@@ -102,7 +102,7 @@ public class KeyManager : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.E))
             {
                 OptionSE.Click_SE();
-                StartCoroutine(Delay3());
+                StartCoroutine(QuitDelay());
             }
 
         }
@@ -221,8 +221,7 @@ public class KeyManager : MonoBehaviour
             }
             else
             {
-                float abc = Time.deltaTime;
-                time += abc;
+                time += Time.deltaTime;
             }
         }
        
@@ -271,7 +270,7 @@ public class KeyManager : MonoBehaviour
             ShiritoriManager.Your_Num = -1;
             WordMemory.Re();
             StartCoroutine(ObjectDestroy());
-            StartCoroutine(Delay2());
+            StartCoroutine(ReloadDelay());
         }
     }
 
@@ -335,10 +334,10 @@ public class KeyManager : MonoBehaviour
     public void ExitButton()
     {
         OptionSE.Click_SE();
-        StartCoroutine(Delay3());
+        StartCoroutine(QuitDelay());
     }
 
-    IEnumerator Delay2()
+    IEnumerator ReloadDelay()
     {
         yield return new WaitForSeconds(0.5f);
 
@@ -346,7 +345,7 @@ public class KeyManager : MonoBehaviour
 
     }
 
-    IEnumerator Delay3()
+    IEnumerator QuitDelay()
     {
         yield return new WaitForSeconds(0.5f);
         Application.Quit();
