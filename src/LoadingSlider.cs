@@ -12,7 +12,7 @@ public class LoadingSlider : OptionManager
     Slider slider;
 
     float time;
-    float s_time;
+    float progress_rate;
 
     /// <summary>
     /// Static so creators can call Progress without a reference; Awake resets it to 0 for each
@@ -52,7 +52,7 @@ public class LoadingSlider : OptionManager
     void Awake()
     {
         time = 0f;
-        s_time = 0f;
+        progress_rate = 0f;
 
         progress = 0;
 
@@ -167,21 +167,21 @@ public class LoadingSlider : OptionManager
         //------
         if (!stop && WordInputer.activeSelf)
         {
-            // With 23 of 46 done, s_time is 0.5, giving a value of 50 and the text "50 %".
+            // With 23 of 46 done, progress_rate is 0.5, giving a value of 50 and the text "50 %".
             if (progress < all_key)
             {
                 time += Time.deltaTime;
 
                 // An all_key of 0 or less never enters here, so max is set at once.
-                s_time = (float)progress / (float)all_key;
+                progress_rate = (float)progress / (float)all_key;
 
                 //---------
 
                 slider.maxValue = 100f;
 
-                slider.value = s_time * 100f;
+                slider.value = progress_rate * 100f;
 
-                ProgressTime_text.text = ((int)(s_time * 100f)).ToString() + " %";
+                ProgressTime_text.text = ((int)(progress_rate * 100f)).ToString() + " %";
 
                 //---------
             }
