@@ -40,7 +40,7 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
     float delta;
 
-    int b;
+    int last_page;
 
     Keyframe keyframe1;
 
@@ -63,21 +63,21 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
         dwelltime = OptionManager.DwellTime;
 
-        // b is the last page index: pairs halve the list for memory games, shiritori uses every
-        // entry; e.g. 10 entries gives b 4, delta 0.25. With one page or none the bar stays at 0.
+        // last_page is the last page index: pairs halve the list for memory games, shiritori uses every
+        // entry; e.g. 10 entries gives last_page 4, delta 0.25. With one page or none the bar stays at 0.
         if(ConcentrationGameCreater.Concentration_flag == true || FindObjectOfType<KarutaCreater>().DataInput == 6)//神経衰弱
         {
             //割り算は右端に行くタイミングが1手多い
-            b = shiritori_ClearManager.ex_list.Count / 2 - 1;
+            last_page = shiritori_ClearManager.ex_list.Count / 2 - 1;
         }
         if (ShiritoriManager.Shiritori_flag == true)
         {
-            b = shiritori_ClearManager.ex_list.Count - 1;
+            last_page = shiritori_ClearManager.ex_list.Count - 1;
         }
 
-        delta = b > 0 ? 1f / b : 0;
+        delta = last_page > 0 ? 1f / last_page : 0;
 
-        text.text = "単語 一覧( " + (process + 1).ToString() + " / " + (b + 1) + " ) >> " + shiritori_ClearManager.ex_dic[process];
+        text.text = "単語 一覧( " + (process + 1).ToString() + " / " + (last_page + 1) + " ) >> " + shiritori_ClearManager.ex_dic[process];
 
         go = false;
 
@@ -142,11 +142,11 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
                 // Old position is captured before process changes, so the curve moves from it to
                 // the new one; at either end both match.
-                float temp = delta * process;
+                float from = delta * process;
 
                 if (right)
                 {
-                    if (process < b)
+                    if (process < last_page)
                     {
                         process++;
                     }
@@ -161,9 +161,9 @@ public class TouchSliderMove : MonoBehaviour, IPointerEnterHandler, IPointerExit
 
                 //exlistのDictionaryを参照
 
-                text.text = "単語 一覧( " + (process + 1).ToString() + " / " + (b + 1) + " ) >> " + shiritori_ClearManager.ex_dic[process];
+                text.text = "単語 一覧( " + (process + 1).ToString() + " / " + (last_page + 1) + " ) >> " + shiritori_ClearManager.ex_dic[process];
 
-                keyframe1 = new Keyframe(0, temp, 0, 0);
+                keyframe1 = new Keyframe(0, from, 0, 0);
                 // Key time 0.5 matches movetime; e.g. process 1 to 2 with delta 0.25 slides 0.25
                 // to 0.5.
                 keyframe2 = new Keyframe(0.5f, delta * process, 0, 0);
