@@ -222,17 +222,17 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
             }
         }
         // flager is a small state machine: 1 and 2 are results from Enter, 3 asks for a result
-        // chosen through def_c and def_n, 10 and 11 mark that Pink has already been started so it
+        // chosen through def_c and def_n, 10 and 11 mark that ShowResult has already been started so it
         // is never started twice.
         if (flager == 1)
         {
             flager = 10;
-            StartCoroutine(Pink(true,false));
+            StartCoroutine(ShowResult(true,false));
         }
         else if (flager == 2)
         {
             flager = 11;
-            StartCoroutine(Pink(false,false));
+            StartCoroutine(ShowResult(false,false));
         }
         else if(flager == 3)
         {
@@ -246,7 +246,7 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
                 def_c = 607;
                 UnityEngine.Debug.Log("defc");
                 #endregion
-                StartCoroutine(Pink(true,true));
+                StartCoroutine(ShowResult(true,true));
             }
             if (mynum == def_n)
             {
@@ -254,7 +254,7 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
                 #region 追加分
                 def_n = 607;
                 #endregion
-                StartCoroutine(Pink(false,true));
+                StartCoroutine(ShowResult(false,true));
                 UnityEngine.Debug.Log("defn");
             }
         }
@@ -272,7 +272,7 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
     /// while the normal path reports the result through Check_C or Check_N and zooms to an offset
     /// of (-10, 10).
     /// </summary>
-    private IEnumerator Pink(bool correct,bool first)
+    private IEnumerator ShowResult(bool correct,bool first)
     {
         if (first)
         {
