@@ -188,24 +188,24 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
 
         Vector3 scl = new Vector3();
         Vector2 rect = GetComponent<RectTransform>().sizeDelta;
-        // Both axes lose the same absolute margin, 5% of the shorter side. For 200x100: space 10
-        // and real 5, so y scales to 0.95 and x to (200-5)/200 = 0.975.
-        float space = rect.x * 0.05f;
-        float real = rect.y * 0.05f;
+        // Both axes lose the same absolute margin, 5% of the shorter side. For 200x100: x_border 10
+        // and y_border 5, so y scales to 0.95 and x to (200-5)/200 = 0.975.
+        float x_border = rect.x * 0.05f;
+        float y_border = rect.y * 0.05f;
 
 
         scl.z = 1;
-        if (real < space)
+        if (y_border < x_border)
         {
             scl.y = 1 - 0.05f;
-            float x = rect.x - real;
+            float x = rect.x - y_border;
             scl.x = x / rect.x;
         }
         else
         {
             scl.x = 1 - 0.05f;
-            float x = rect.y - space;
-            scl.y = x / rect.y;
+            float y = rect.y - x_border;
+            scl.y = y / rect.y;
         }
         Panel.GetComponent<RectTransform>().localScale = scl;
 
