@@ -191,7 +191,7 @@ public class ConcentrationGameCreater : MonoBehaviour
             {
                 time += Time.deltaTime;
             }
-            time_text.text = ((int)(time / 1f)).ToString("F0");
+            time_text.text = ((int)time).ToString("F0");
         }
 
 

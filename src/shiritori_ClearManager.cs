@@ -76,7 +76,7 @@ public class shiritori_ClearManager : MonoBehaviour
                 else if (ConcentrationGameCreater.Concentration_flag)
                 {
                     Wordpanel = new GameObject[c + Miss_list.Count];
-                    Score_Text.text = "とくてん : " + (c/1).ToString();
+                    Score_Text.text = "とくてん : " + c.ToString();
                     // In card matching each pair is recorded twice, so the miss count and the
                     // panel count are halved.
                     Miss_Text.text = "まちがい :" + (Miss_list.Count/2).ToString();
