@@ -38,8 +38,8 @@ public class ShiritoriManager : MonoBehaviour
     private static bool answered;
     private int combo;
     private static List<WordInputer.WordProfile> WordList;
-    private string key_list;
-    private WordInputer.WordProfile value_list;
+    private string filler_key;
+    private WordInputer.WordProfile filler_word;
     public static List<int> Use_Num;
     public static int Your_Num;
     public static int Your_Num_M;
@@ -595,55 +595,55 @@ public class ShiritoriManager : MonoBehaviour
         // 3 chosen gives 47 fillers.
         int miss_count = panel_num - selectCount;
         int Choice = 46;
-        bool Key_flag = true;
+        bool unique_flag = true;
         // When too few words exist outside this key to fill every panel without repeats, the draw
         // is narrowed to the first 44 initials and duplicates are allowed.
         if (WordInputer.a_to_wa_word_count - WordInputer.Dic[Key].Count()  < miss_count)
         {
             Choice = 44;
-            Key_flag = false;
+            unique_flag = false;
         }
 
         for (int i = 0; i < miss_count; i++)
         {
-            var key_flg = false;
+            var filled = false;
             while (true)
             {
-                key_list = WordInputer.Initial[UnityEngine.Random.Range(0, Choice)];
+                filler_key = WordInputer.Initial[UnityEngine.Random.Range(0, Choice)];
                 // Fillers never use the current key, so they cannot be correct answers; "を" and
                 // "ん" are skipped as well.
-                if (key_list != Key)
+                if (filler_key != Key)
                 {
-                    if (key_list != "を" && key_list != "ん")
+                    if (filler_key != "を" && filler_key != "ん")
                     {
-                        int x = WordInputer.Dic[key_list].Count;
+                        int x = WordInputer.Dic[filler_key].Count;
                         for (int k = 0; k < x; k++)
                         {
                             int j = UnityEngine.Random.Range(0, x);
-                            value_list = WordInputer.Dic[key_list][j];
-                            if (Key_flag)
+                            filler_word = WordInputer.Dic[filler_key][j];
+                            if (unique_flag)
                             {
-                                if (!WordList.Contains(value_list))
+                                if (!WordList.Contains(filler_word))
                                 {
-                                    WordList.Add(value_list);
-                                    Debug.Log("Data[" + (i + (correct_num + miss_num)) + "]: " + WordInputer.Dic[key_list][k]);
-                                    key_flg = true;
+                                    WordList.Add(filler_word);
+                                    Debug.Log("Data[" + (i + (correct_num + miss_num)) + "]: " + WordInputer.Dic[filler_key][k]);
+                                    filled = true;
                                     break;
 
                                 }
                             }
                             else
                             {
-                                WordList.Add(value_list);
-                                Debug.Log("Data[" + (i + (correct_num + miss_num)) + "]: " + WordInputer.Dic[key_list][k]);
-                                key_flg = true;
+                                WordList.Add(filler_word);
+                                Debug.Log("Data[" + (i + (correct_num + miss_num)) + "]: " + WordInputer.Dic[filler_key][k]);
+                                filled = true;
                                 break;
                             }
                         }
                     }
 
                 }
-                if (key_flg)
+                if (filled)
                     break;
             }
         }
