@@ -325,14 +325,14 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         m_stream.Write(fmt, 0, 4);
         byte[] subChunk1 = BitConverter.GetBytes(16);
         m_stream.Write(subChunk1, 0, 4);
-        UInt16 one = 1;
+        UInt16 audioFormat = 1;
 
-        // Despite its name this value is the channel count, 2 for stereo; the format field written
+        // This value is the channel count, 2 for stereo; the format field written
         // below is 1, meaning PCM.
-        UInt16 audioFormat = 2;
-        byte[] audioFormatBytes = BitConverter.GetBytes(one);
+        UInt16 channelCount = 2;
+        byte[] audioFormatBytes = BitConverter.GetBytes(audioFormat);
         m_stream.Write(audioFormatBytes, 0, 2);
-        byte[] numChannels = BitConverter.GetBytes(audioFormat);
+        byte[] numChannels = BitConverter.GetBytes(channelCount);
         m_stream.Write(numChannels, 0, 2);
         byte[] sampleRate = BitConverter.GetBytes(this.m_outputRate);
         // These four bytes are 44100 little-endian, the same value as m_outputRate.
@@ -342,14 +342,14 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         m_stream.Write(byteRate, 0, 4);
         // Block align is 2 channels × 2 bytes = 4 bytes per sample frame.
         UInt16 blockAlign = 4;
-        byte[] bitPerSample = BitConverter.GetBytes(blockAlign);
+        byte[] blockAlignBytes = BitConverter.GetBytes(blockAlign);
+        m_stream.Write(blockAlignBytes, 0, 2);
+        byte[] bitPerSample = BitConverter.GetBytes((UInt16)16);
         m_stream.Write(bitPerSample, 0, 2);
-        byte[] bitPerSample2 = BitConverter.GetBytes((UInt16)16);
-        m_stream.Write(bitPerSample2, 0, 2);
 
         byte[] dataString = System.Text.Encoding.UTF8.GetBytes("data");
         m_stream.Write(dataString, 0, 4);
-        byte[] subChunk2 = BitConverter.GetBytes(m_stream.Length - 44);
+        byte[] subChunk2 = BitConverter.GetBytes(m_stream.Length - m_headerSize);
         m_stream.Write(subChunk2, 0, 4);
         m_stream.Flush();
         m_stream.Close();
@@ -381,10 +381,10 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         foreach (byte v in byteRate){
             Debug.Log($"byteRate : {v}");
         }
-        foreach (byte v in bitPerSample){
+        foreach (byte v in blockAlignBytes){
             Debug.Log($"blockAlign : {v}");
         }
-        foreach (byte v in bitPerSample2){
+        foreach (byte v in bitPerSample){
             Debug.Log($"bitPerSample : {v}");
         }
         foreach (byte v in dataString){
