@@ -52,7 +52,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     private int audio_async_end = 0;
     // The last block's write; each new block's write is chained after it.
     private Task audio_write = Task.CompletedTask;
-    private int num = 0;
+    private int frame_num = 0;
     
     int callback_num = 0;
     private Camera _camera;
@@ -137,7 +137,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     public void StartManager(string day_string,int res_x,int res_y)
     {
         
-        num = callback_num = 0;
+        frame_num = callback_num = 0;
         countphoto = 0;
         // Callers must set use_recording_flag before calling this, or nothing is recorded and
         // EndManager also does nothing.
@@ -408,15 +408,15 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         string path =  @".\YOUR_RECORD\" + date + @"\";
         while (true)
         {
-            // Each capture gets the current num as its frame index before the increment, so PNG
+            // Each capture gets the current frame_num as its frame index before the increment, so PNG
             // names run 00000, 00001, and so on.
-            TestAscnc(num, path, CorutineCallback);
-            System.Threading.Interlocked.Increment(ref num);
+            TakeScreenShotAsync(frame_num, path, CorutineCallback);
+            System.Threading.Interlocked.Increment(ref frame_num);
             yield return new WaitForSeconds(fps_wait);
         }
     }
 
-    async void TestAscnc(int num, string path, UnityAction<int> callback)
+    async void TakeScreenShotAsync(int num, string path, UnityAction<int> callback)
     {
         // Five-digit zero padding matches the %05d pattern passed to ffmpeg.
         path = path + $"{num:00000}" + @".png";
@@ -531,22 +531,22 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
     //これはスクリーンショットを制作したときの値を撮るために使用しています。
     //↑の説明の通りenumeratorで返している為、これがないと同期する前にファイルを投げてしまい、
     //転送ができるファイルが消えたりしておかしなことになるのでこの処理を入れています。
-    private void CorutineCallback(int callback)
+    private void CorutineCallback(int frame)
     {
         Interlocked.Increment(ref callback_num);
     }
     
     IEnumerator WaitCallback()
     {
-        // Stopping capture first fixes num, so num - 1 is the last frame index that was requested.
+        // Stopping capture first fixes frame_num, so frame_num - 1 is the last frame index that was requested.
         StopCoroutine(screenshot_corutine);
         
         for (;; )
         {
-            Debug.Log(("collback_num:"+callback_num.ToString())+ (" num:" + (num - 1).ToString()));
+            Debug.Log(("collback_num:"+callback_num.ToString())+ (" num:" + (frame_num - 1).ToString()));
             // Waits until every requested frame has called back (they finish out of order) before
             // encoding begins.
-            if (callback_num == num )
+            if (callback_num == frame_num )
             {
                 yield return CountScreenShotData();
                 Weltalix_Converter();
@@ -635,7 +635,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         var framerate = (float)countphoto / total_time;
         Debug.Log(total_time);
    
-        var option_yokg = " -y";
+        var option_overwrite = " -y";
         var option_v = " -v error";
         var option_frame = " -framerate " + framerate.ToString("F2");
         var option_format = " -f mp4";
@@ -651,7 +651,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
 
         var option_resolution = " " + $"-s {res.x.ToString()}x{res.y.ToString()}";
 
-        var option = option_yokg + option_v + option_frame + option_countpng + option_pngpath + option_wavepath +
+        var option = option_overwrite + option_v + option_frame + option_countpng + option_pngpath + option_wavepath +
                      option_format + option_videocodec + option_soundrate +
                      option_fremeRate + option_resolution + option_ppf + option_output;
         
