@@ -404,7 +404,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         _camera = Camera.main;
         // 1/30 s ≈ 0.033 s between capture requests; the real count depends on frame timing and is
         // measured again later.
-        var fps_wait = (float)1/fps;
+        var fps_wait = 1/fps;
         string path =  @".\YOUR_RECORD\" + date + @"\";
         while (true)
         {
@@ -632,7 +632,7 @@ public class AudioCreateAndMakeMovie : MonoBehaviour
         total_time = FindObjectOfType<_GazeView>().gametime;
         // Frame rate is the frame count over elapsed game time, e.g. 900 frames / 30 s = 30 fps,
         // so the video length matches the audio.
-        var framerate = (float)countphoto / total_time;
+        var framerate = countphoto / total_time;
         Debug.Log(total_time);
    
         var option_overwrite = " -y";
