@@ -29,9 +29,9 @@ public class GazeLinkLine_Create : MonoBehaviour
     /// Lines are grouped into buckets of this many seconds; each bucket is removed as a whole.
     /// </summary>
     private const float gazeLinkLineRejectTime = 0.50f;
-    private int loops;
+    private int lastRejectBucket;
 
-    private GameObject g_obj;
+    private GameObject gazePointer_Instance;
 
     IEnumerator traceCreateCoroutine;
 
@@ -71,14 +71,14 @@ public class GazeLinkLine_Create : MonoBehaviour
         gazeLinkLine_Obj.GetComponent<Image>().color = new Color(OptionManager.GazeTrace_Color.r, OptionManager.GazeTrace_Color.g, OptionManager.GazeTrace_Color.b, 1f);
         gazeLinkLineSize = OptionManager.GazeTrace_Width;
 
-        if (g_obj == null)
+        if (gazePointer_Instance == null)
         {
-            g_obj = Instantiate(gazePointer_Obj);
+            gazePointer_Instance = Instantiate(gazePointer_Obj);
         }
-        g_obj.GetComponent<SpriteRenderer>().enabled = false;
+        gazePointer_Instance.GetComponent<SpriteRenderer>().enabled = false;
 
         // -1 matches no bucket index, so the first expiry check always runs.
-        loops = -1;
+        lastRejectBucket = -1;
 
         if (gazeLinkLineObj_Dic == null)
         {
@@ -185,19 +185,19 @@ public class GazeLinkLine_Create : MonoBehaviour
                 // bucket (4.2 - 3) / 0.5 = 2 is removed.
                 int nowTime_INT = (int)((gazeLinkLineTimer - gazeLinkLineInterval) / gazeLinkLineRejectTime);
 
-                if (loops != nowTime_INT)
+                if (lastRejectBucket != nowTime_INT)
                 {
-                    loops = nowTime_INT;
+                    lastRejectBucket = nowTime_INT;
 
-                    if (gazeLinkLineObj_Dic.ContainsKey(loops))
+                    if (gazeLinkLineObj_Dic.ContainsKey(lastRejectBucket))
                     {
-                        foreach (GameObject deletObj in gazeLinkLineObj_Dic[loops])
+                        foreach (GameObject deletObj in gazeLinkLineObj_Dic[lastRejectBucket])
                         {
                             Destroy(deletObj);
                         }
                         // Removed only when the bucket index changes, so each bucket is cleared
                         // once.
-                        gazeLinkLineObj_Dic.Remove(loops);
+                        gazeLinkLineObj_Dic.Remove(lastRejectBucket);
                     }
                 }
             }
@@ -209,7 +209,7 @@ public class GazeLinkLine_Create : MonoBehaviour
             {
                 // リセットする場合の処理
                 gazeLinkLineTimer = 0;
-                loops = -1;
+                lastRejectBucket = -1;
                 _oldGazePoint = new Vector2(-1.0f, -1.0f);
 
                 foreach (KeyValuePair<float, List<GameObject>> obj_list in gazeLinkLineObj_Dic)
@@ -230,23 +230,23 @@ public class GazeLinkLine_Create : MonoBehaviour
         float sa_y = vec_1.y - vec_2.y;
         float hypotenuse = Mathf.Sqrt(Mathf.Pow(sa_x, 2) + Mathf.Pow(sa_y, 2));
 
-        GameObject tmp = Instantiate(gazeLinkLine_Obj);
+        GameObject lineObj = Instantiate(gazeLinkLine_Obj);
 
-        tmp.name = time.ToString();
+        lineObj.name = time.ToString();
 
         // false keeps the prefab's local layout instead of its world position.
-        tmp.transform.SetParent(gazeLinkLineCanvas_Transform, false);
+        lineObj.transform.SetParent(gazeLinkLineCanvas_Transform, false);
         // Drawn behind the other children of the canvas.
-        tmp.transform.SetAsFirstSibling();
-        tmp.GetComponent<RectTransform>().sizeDelta = new Vector2(hypotenuse, gazeLinkLineSize);
+        lineObj.transform.SetAsFirstSibling();
+        lineObj.GetComponent<RectTransform>().sizeDelta = new Vector2(hypotenuse, gazeLinkLineSize);
 
         Debug.Log("Size:" + hypotenuse.ToString() + ":" + gazeLinkLineSize.ToString());
 
         // Centred at the midpoint: (0,0) to (10,0) puts it at (5,0) with width 10.
-        tmp.transform.position = new Vector3(vec_1.x - sa_x / 2, vec_1.y - sa_y / 2, 0);
+        lineObj.transform.position = new Vector3(vec_1.x - sa_x / 2, vec_1.y - sa_y / 2, 0);
 
         // Angle of the segment in degrees; it works either way because the line is symmetric.
-        tmp.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(sa_y, sa_x) * 360 / (Mathf.PI * 2));
+        lineObj.transform.localEulerAngles = new Vector3(0, 0, Mathf.Atan2(sa_y, sa_x) * 360 / (Mathf.PI * 2));
 
         // The int key is widened to float; equal whole numbers still match in the dictionary.
         if (!gazeLinkLineObj_Dic.ContainsKey(time))
@@ -254,7 +254,7 @@ public class GazeLinkLine_Create : MonoBehaviour
             gazeLinkLineObj_Dic.Add(time, new List<GameObject>());
         }
 
-        gazeLinkLineObj_Dic[time].Add(tmp);
+        gazeLinkLineObj_Dic[time].Add(lineObj);
 
         yield return null;
     }
