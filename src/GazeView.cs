@@ -266,8 +266,8 @@ public class GazeView : MonoBehaviour {
         
     }
 
-    public void GazeViewOpen_Close(bool a){
-        if(a){
+    public void GazeViewOpen_Close(bool open){
+        if(open){
             clearpanel.SetActive(true);
 
             close_button.SetActive(false);
@@ -280,7 +280,7 @@ public class GazeView : MonoBehaviour {
         }
     }
 
-    IEnumerator test(){
+    IEnumerator CreateHeatMapThenRead(){
         yield return StartCoroutine(CreateHeatMap());
         read_flag = true;
     }
@@ -307,7 +307,7 @@ public class GazeView : MonoBehaviour {
                 // Fixes the sample count before the lists go to the worker, so the log length no
                 // longer depends on later frames.
                 countend = count;
-                StartCoroutine(test());
+                StartCoroutine(CreateHeatMapThenRead());
             }
 
             

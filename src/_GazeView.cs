@@ -254,9 +254,9 @@ public class _GazeView : MonoBehaviour
 
 
 
-    public void GazeViewOpen_Close(bool a)
+    public void GazeViewOpen_Close(bool open)
     {
-        if (a)
+        if (open)
         {
             clearpanel.SetActive(true);
             close_button.SetActive(false);
@@ -613,21 +613,21 @@ public class _GazeView : MonoBehaviour
     {
         // The screenshot is the base, so the output keeps its size. The heatmap is drawn at the
         // top-left at its own size.
-        System.Drawing.Bitmap bmp1 = new System.Drawing.Bitmap(gazeViewSceenShot_1Second);
-        System.Drawing.Bitmap bmp2 = new System.Drawing.Bitmap(Application.dataPath + "/../YOUR_RECORD/" + playDate + "_HM.png");
+        System.Drawing.Bitmap screenshotBmp = new System.Drawing.Bitmap(gazeViewSceenShot_1Second);
+        System.Drawing.Bitmap heatmapBmp = new System.Drawing.Bitmap(Application.dataPath + "/../YOUR_RECORD/" + playDate + "_HM.png");
 
 
-        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp1);
+        System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(screenshotBmp);
 
-        Debug.Log("bmp1::" + bmp1.Width.ToString() + ",," + bmp1.Height.ToString());
-        Debug.Log("bmp2::" + bmp2.Width.ToString() + ",," + bmp2.Height.ToString());
+        Debug.Log("bmp1::" + screenshotBmp.Width.ToString() + ",," + screenshotBmp.Height.ToString());
+        Debug.Log("bmp2::" + heatmapBmp.Width.ToString() + ",," + heatmapBmp.Height.ToString());
         // Drawing blends by alpha, so the screenshot shows through the transparent parts of the
         // heatmap.
-        g.DrawImage(bmp2, 0, 0, bmp2.Width, bmp2.Height);
+        g.DrawImage(heatmapBmp, 0, 0, heatmapBmp.Width, heatmapBmp.Height);
         g.Dispose();
 
-        bmp1.Save(conbineSSAndHMPath + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
-        bmp1.Dispose();
-        bmp2.Dispose();
+        screenshotBmp.Save(conbineSSAndHMPath + playDate + "_SS_HM.png", System.Drawing.Imaging.ImageFormat.Png);
+        screenshotBmp.Dispose();
+        heatmapBmp.Dispose();
     }
 }
