@@ -5,18 +5,18 @@ using UnityEngine.UI;
 public class AngulerChange : MonoBehaviour{
 	[SerializeField]
 	private Camera maincam;
-	private int s_k = 5;
+	private int glide_quadrant = 5;
 	[SerializeField]
 	private AnimationCurve curve;
 	private AnimationCurve curves;
-	private float s;
+	private float glide_distance;
 	private bool go;
 	private float time;
 	private bool once;
 	private float mouse_x;
 	private float mouse_y;
-	private int k;
-	private int l_k;
+	private int quadrant;
+	private int last_quadrant;
 	private Vector3 pos;
 	public static float BasePosition_X;
 	public static float BasePosition_Y;
@@ -74,38 +74,38 @@ public class AngulerChange : MonoBehaviour{
 				// bottom-right.
 				if(MousePos.x < Screen.width/2){
 				if(MousePos.y < Screen.height/2){
-						k = 0;
+						quadrant = 0;
 					}
 					else{
-						k = 1;
+						quadrant = 1;
 					}
 				}
 
 				else{
 					if(MousePos.y < Screen.height/2){
-						k = 3;
+						quadrant = 3;
 					}
 					else{
-						k = 2;
+						quadrant = 2;
 					}
 				}
-				float ss = 200;
+				float dead_zone = 200;
 				// Pointers within 200 px of screen centre never start a new glide, so small moves
 				// near the middle keep the current view.
 				float dis = Mathf.Sqrt(Mathf.Pow(Screen.width/2f - MousePos.x,2) + Mathf.Pow(Screen.height/2f - MousePos.y,2));
 				
-				if(dis>ss){
+				if(dis>dead_zone){
 					// A glide restarts only on entering a different quadrant; start pose and
 					// pointer are frozen here for the whole glide.
-					if(s_k!=k){
-					l_k = s_k; 
-					s_k = k;
+					if(glide_quadrant!=quadrant){
+					last_quadrant = glide_quadrant; 
+					glide_quadrant = quadrant;
 					
 					go = false;
 					once = true;
 					if(!go){
 						
-						s = dis;
+						glide_distance = dis;
 						time = 0f;
 						mouse_x = MousePos.x;
 						mouse_y = MousePos.y;
@@ -128,7 +128,7 @@ public class AngulerChange : MonoBehaviour{
 					if(time < 1f){
 						// Horizontal move runs for the first glide and for left/right and diagonal
 						// quadrant changes.
-						if(l_k==5 || s_k==2&&l_k==1 || s_k==3&&l_k==0 || s_k==1&&l_k==2 || s_k==0&&l_k==3 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){
+						if(last_quadrant==5 || glide_quadrant==2&&last_quadrant==1 || glide_quadrant==3&&last_quadrant==0 || glide_quadrant==1&&last_quadrant==2 || glide_quadrant==0&&last_quadrant==3 || glide_quadrant==0&&last_quadrant==2 || glide_quadrant==1&&last_quadrant==3 || glide_quadrant==2&&last_quadrant == 0 || glide_quadrant==3&&last_quadrant == 1){
 								// Example: pointer 150 px right of centre gives p = 0.75, so x
 								// glides to base + 0.75, passing base + 0.6 at half time.
 								float p = 0 + (-1f * (Screen.width/2f) + mouse_x)/200f;
@@ -176,7 +176,7 @@ public class AngulerChange : MonoBehaviour{
 						
 						// Vertical move runs for the first glide and for up/down and diagonal
 						// changes; it uses the x written above, so it must come second.
-						if(l_k==5 || s_k==2&&l_k==3 || s_k==1&&l_k==0 || s_k==3&&l_k==2 || s_k==0&&l_k==1 || s_k==0&&l_k==2 || s_k==1&&l_k==3 || s_k==2&&l_k == 0 || s_k==3&&l_k == 1){					
+						if(last_quadrant==5 || glide_quadrant==2&&last_quadrant==3 || glide_quadrant==1&&last_quadrant==0 || glide_quadrant==3&&last_quadrant==2 || glide_quadrant==0&&last_quadrant==1 || glide_quadrant==0&&last_quadrant==2 || glide_quadrant==1&&last_quadrant==3 || glide_quadrant==2&&last_quadrant == 0 || glide_quadrant==3&&last_quadrant == 1){					
 								// Divides by 100 and clamps to ±0.5: 80 px above centre gives 0.8,
 								// clamped to 0.5.
 								float p = 0 + (-1f * (Screen.height/2f) + mouse_y)/100f;
