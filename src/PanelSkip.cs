@@ -84,12 +84,12 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                 for (int i = 0; i < Panel_image.Length; i++)
                 {
                     Panel_image[i].enabled = true;
-                    int a;
+                    int setting;
                     // Panel_image and Panel skip index 2 when asking FreeMoveBar_F, so images
                     // 0,1,2,3 map to settings 0,1,3,4.
-                    if (i < 2) { a = i; }
-                    else { a = i + 1; }
-                    if (OpMa.FreeMoveBar_F(a) == "0")
+                    if (i < 2) { setting = i; }
+                    else { setting = i + 1; }
+                    if (OpMa.FreeMoveBar_F(setting) == "0")
                     {
                         Panel[i].SetActive(false);
                     }
@@ -250,15 +250,15 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         {
                            // Integer division makes this 3 - 1 - 1 = 1, so the step size equals
                            // max_x or max_y.
-                           int aaa = 3 - 3 / 2 - 1;
+                           int max_step = 3 - 3 / 2 - 1;
                             if (!cross)
                             {
                                
-                                float a = max_x / aaa;
+                                float step_x = max_x / max_step;
                                
                                 // Start of the slide is the current step's position, taken before
                                 // process changes.
-                                float b = a * process;
+                                float start_x = step_x * process;
                          
                                 camera_pos = MainCamera.transform.position;
                                 if (!right)
@@ -281,11 +281,11 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                     }
                                 }
                                 Debug.Log("process-------------" + process);
-                                pos_x = a * process;
+                                pos_x = step_x * process;
                              
                           
-                                //x=a*数字
-                                Keyframe k = new Keyframe(0, b);
+                                //x=step_x*数字
+                                Keyframe k = new Keyframe(0, start_x);
                                 // The slide lasts 0.5 seconds; example with max_x 18.5 from step 0
                                 // to 1 the camera x goes from 0 to 18.5.
                                 Keyframe key = new Keyframe(0.5f, pos_x);
@@ -300,9 +300,9 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                             else
                             {
                               
-                                float a2 = max_y / aaa;
+                                float step_y = max_y / max_step;
                                
-                                float b2 = a2 * process_c;
+                                float start_y = step_y * process_c;
                           
                                 camera_pos = MainCamera.transform.position;
                                 if (!right)
@@ -322,10 +322,10 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                     }
                                 }
                                 Debug.Log("process-------------" + process_c);
-                                pos_y = a2 * process_c;
+                                pos_y = step_y * process_c;
                            
                              
-                                Keyframe k = new Keyframe(0, b2);
+                                Keyframe k = new Keyframe(0, start_y);
                                 Keyframe key = new Keyframe(0.5f, pos_y);
 
                                 curve = new AnimationCurve(k, key);
@@ -364,10 +364,10 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             {
                 if (!cross)
                 {
-                    int aaa = 3 - 3 / 2 - 1;                
-                    float a = max_x / aaa;
+                    int max_step = 3 - 3 / 2 - 1;                
+                    float step_x = max_x / max_step;
                    
-                    float b = a * process;
+                    float start_x = step_x * process;
                   
                     camera_pos = MainCamera.transform.position;
                     if (!right)
@@ -389,8 +389,8 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         Debug.Log("Here");
                     }
                     Debug.Log("process-------------" + process);
-                    pos_x = a * process;
-                      Keyframe k = new Keyframe(0, b);
+                    pos_x = step_x * process;
+                      Keyframe k = new Keyframe(0, start_x);
                         Keyframe key = new Keyframe(0.5f, pos_x);
                     curve = new AnimationCurve(k, key);
                     once = true;
@@ -401,11 +401,11 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                 {
                     
 
-                    int aaa = 3 - 3 / 2 - 1;
+                    int max_step = 3 - 3 / 2 - 1;
                 
-                    float a2 = max_y / aaa;
+                    float step_y = max_y / max_step;
                    
-                    float b2 = a2 * process_c;
+                    float start_y = step_y * process_c;
                    
                     camera_pos = MainCamera.transform.position;
                     if (!right)
@@ -429,10 +429,10 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                     Debug.Log("process-------------" + process_c);
 
                   
-                    pos_y = a2 * process_c;
+                    pos_y = step_y * process_c;
                 
                
-                        Keyframe k = new Keyframe(0, b2);
+                        Keyframe k = new Keyframe(0, start_y);
                         Keyframe key = new Keyframe(0.5f, pos_y);
                     curve = new AnimationCurve(k, key);
                     once = true;
@@ -493,9 +493,9 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
      }
     IEnumerator FrickMove()
     {
-        int aaa = 3 - 3 / 2 - 1;
+        int max_step = 3 - 3 / 2 - 1;
      
-        float a = max_x / aaa;
+        float step_x = max_x / max_step;
 
 
         camera_pos = MainCamera.transform.position;
@@ -503,21 +503,21 @@ public class PanelSkip : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
         {
             process--;
             // Unlike the clamped moves this wraps around, e.g. -2 becomes 1.
-            if (process < -aaa)
+            if (process < -max_step)
             {
-                process = aaa;
+                process = max_step;
             }
         }
         else
         {
             process++;
-            if (process > aaa)
+            if (process > max_step)
             {
-                process = -aaa;
+                process = -max_step;
             }
         }
-        float pos_x = a * process;
-        //x=a*数字
+        float pos_x = step_x * process;
+        //x=step_x*数字
         Keyframe k = new Keyframe(0, 0,0,0);
         Keyframe key = new Keyframe(1,1, 0,0);
 
