@@ -86,12 +86,12 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
     private void PositionImageCreate()
     {
-        int num = 5;
+        int positions = 5;
         Vector2 panel_size = PositionPanel.GetComponent<RectTransform>().sizeDelta;
 
-        float m = panel_size.x / num;
+        float m = panel_size.x / positions;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < positions; i++)
         {
             Vector3 pos = new Vector3(m - panel_size.x / 2, 0, 0);
 
@@ -162,11 +162,11 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
 
                             // Fixed glide of 0.025 units per physics step; the clamp to max_speed
                             // never bites at these values.
-                            float pos_x = 5f / dec;
+                            float speed = 5f / dec;
 
-                            pos_x = Mathf.Clamp(pos_x, 0f, max_speed);
+                            speed = Mathf.Clamp(speed, 0f, max_speed);
 
-                            MainCamera.transform.position = new Vector3(camera_pos.x - pos_x, camera_pos.y, camera_pos.z);
+                            MainCamera.transform.position = new Vector3(camera_pos.x - speed, camera_pos.y, camera_pos.z);
 
                             if (MainCamera.transform.position.x < -max_x)
                             {
@@ -190,11 +190,11 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         {
                             camera_pos = MainCamera.transform.position;
 
-                            float pos_x = 5f / dec;
+                            float speed = 5f / dec;
 
-                            pos_x = Mathf.Clamp(pos_x, 0f, max_speed);
+                            speed = Mathf.Clamp(speed, 0f, max_speed);
 
-                            MainCamera.transform.position = new Vector3(camera_pos.x + pos_x, camera_pos.y, camera_pos.z);
+                            MainCamera.transform.position = new Vector3(camera_pos.x + speed, camera_pos.y, camera_pos.z);
 
                             if (MainCamera.transform.position.x > max_x)
                             {
@@ -227,10 +227,10 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                             {
                                 if (!cross)
                                 {
-                                    int num = 5;
+                                    int positions = 5;
                                     // For 5 positions m is 2, so process runs -2..2 and each step
                                     // covers max_x/2.
-                                    int m = num - num / 2 - 1;
+                                    int m = positions - positions / 2 - 1;
                                     float n = max_x / m;
                                     // p is the position before stepping; the curve runs from it,
                                     // not from the camera's actual x.
@@ -273,10 +273,10 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                                 }
                                 else
                                 {
-                                    int num = 3;
+                                    int positions = 3;
                                     // For 3 positions m is 1, so process_c runs -1..1 and each
                                     // step covers max_y, which is 3.
-                                    int m = num - num / 2 - 1;
+                                    int m = positions - positions / 2 - 1;
                                     float n = max_y / m;
                                     float p = n * process_c;
 
@@ -419,11 +419,11 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         {
                             camera_pos = MainCamera.transform.position;
 
-                            float pos_x = 5f / dec;
+                            float speed = 5f / dec;
 
-                            pos_x = Mathf.Clamp(pos_x, 0f, max_speed);
+                            speed = Mathf.Clamp(speed, 0f, max_speed);
 
-                            MainCamera.transform.position = new Vector3(camera_pos.x - pos_x, camera_pos.y, camera_pos.z);
+                            MainCamera.transform.position = new Vector3(camera_pos.x - speed, camera_pos.y, camera_pos.z);
 
                             if (MainCamera.transform.position.x < -max_x)
                             {
@@ -447,11 +447,11 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         {
                             camera_pos = MainCamera.transform.position;
 
-                            float pos_x = 5f / dec;
+                            float speed = 5f / dec;
 
-                            pos_x = Mathf.Clamp(pos_x, 0f, max_speed);
+                            speed = Mathf.Clamp(speed, 0f, max_speed);
 
-                            MainCamera.transform.position = new Vector3(camera_pos.x + pos_x, camera_pos.y, camera_pos.z);
+                            MainCamera.transform.position = new Vector3(camera_pos.x + speed, camera_pos.y, camera_pos.z);
 
                             if (MainCamera.transform.position.x > max_x)
                             {
@@ -480,8 +480,8 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                     {
                         if (!cross)
                         {
-                            int num = 5;
-                            int m = num - num / 2 - 1;
+                            int positions = 5;
+                            int m = positions - positions / 2 - 1;
                             float n = max_x / m;
                             float p = n * process;
 
@@ -520,8 +520,8 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
                         }
                         else
                         {
-                            int num = 3;
-                            int m = num - num / 2 - 1;
+                            int positions = 3;
+                            int m = positions - positions / 2 - 1;
                             float n = max_y / m;
                             float p = n * process_c;
 
@@ -565,8 +565,8 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
     }
     IEnumerator FrickMove()
     {
-        int num = 5;
-        int m = num - num / 2 - 1;
+        int positions = 5;
+        int m = positions - positions / 2 - 1;
         float n = max_x / m;
 
         camera_pos = MainCamera.transform.position;
