@@ -96,7 +96,7 @@ public class MovePanel : MonoBehaviour, IPointerEnterHandler, IPointerExitHandle
             Vector3 pos = new Vector3(m - panel_size.x / 2, 0, 0);
 
             //1
-            GameObject position = Instantiate(position_image, pos, this.transform.rotation) as GameObject;
+            GameObject position = Instantiate(position_image, pos, this.transform.rotation);
 
             //2
             position.transform.SetParent(PositionPanel.transform, false);
