@@ -7,7 +7,7 @@ public class BasePositionButton : MonoBehaviour
     /// The static counter gives each button an index from 0 to 4 in Start order, then wraps to 0
     /// for the next group of five.
     /// </summary>
-    private static int num = 0;
+    private static int next_num = 0;
     private int mynum;
     [SerializeField] private TextMeshProUGUI text;
     /// <summary>
@@ -26,10 +26,10 @@ public class BasePositionButton : MonoBehaviour
     }
     void Start()
     {
-        mynum = num;
-        num++;
-        if(num > 4){
-            num =0;
+        mynum = next_num;
+        next_num++;
+        if(next_num > 4){
+            next_num =0;
         }
         text.text = OptionManager.Box(mynum);
         select_image[mynum] = GetComponent<Image>();
