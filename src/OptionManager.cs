@@ -253,7 +253,7 @@ public class OptionManager : MonoBehaviour
     private TextMeshProUGUI time_record;
     public TMP_Dropdown[] Title_dropdown;
 
-    private static TMP_Dropdown[] TD;
+    private static TMP_Dropdown[] title_dropdowns;
     public static List<int> Layout = new List<int>();
     public static List<int> Layout_S = new List<int>();
     public static bool Create_Left = false;
@@ -359,7 +359,7 @@ public class OptionManager : MonoBehaviour
     private Sprite[] strong_image;
     [SerializeField]
     private Image[] strong_i;
-    private bool strongs;
+    private bool strong_dropdown_built;
 
 
     public static List<ImageProfile> ImageFile_Profile_List;
@@ -414,11 +414,11 @@ public class OptionManager : MonoBehaviour
             {
                 // The last part after a separator is the folder name, which is both key and
                 // display text.
-                string[] _dir_ = dir.Split('\\', '/');
-                if (!reject_file.Contains(_dir_[_dir_.Length - 1]))
+                string[] dir_parts = dir.Split('\\', '/');
+                if (!reject_file.Contains(dir_parts[dir_parts.Length - 1]))
                 {
-                    dic.Add(_dir_[_dir_.Length - 1], ".\\YOUR_RESOURCES\\" + _dir_[_dir_.Length - 1]);
-                    LoadSubDirectry(".\\YOUR_RESOURCES\\" + _dir_[_dir_.Length - 1], dic);
+                    dic.Add(dir_parts[dir_parts.Length - 1], ".\\YOUR_RESOURCES\\" + dir_parts[dir_parts.Length - 1]);
+                    LoadSubDirectry(".\\YOUR_RESOURCES\\" + dir_parts[dir_parts.Length - 1], dic);
                 }
 
             }
@@ -432,11 +432,11 @@ public class OptionManager : MonoBehaviour
 
             foreach (string dir in dirs)
             {
-                string[] _dir_ = dir.Split('\\', '/');
-                if (!reject_file.Contains(_dir_[_dir_.Length - 1]))
+                string[] dir_parts = dir.Split('\\', '/');
+                if (!reject_file.Contains(dir_parts[dir_parts.Length - 1]))
                 {
-                    dic.Add(_dir_[_dir_.Length - 1], path + "\\" + _dir_[_dir_.Length - 1]);
-                    LoadSubDirectry(path + "\\" + _dir_[_dir_.Length - 1], dic);
+                    dic.Add(dir_parts[dir_parts.Length - 1], path + "\\" + dir_parts[dir_parts.Length - 1]);
+                    LoadSubDirectry(path + "\\" + dir_parts[dir_parts.Length - 1], dic);
                 }
 
             }
@@ -466,7 +466,7 @@ public class OptionManager : MonoBehaviour
     void Start()
     {
         // Kept in a static so Title_DropDown_C1 can find the title dropdowns by index.
-        TD = Title_dropdown;
+        title_dropdowns = Title_dropdown;
 
         DefaltSettingValue();
 
@@ -503,23 +503,23 @@ public class OptionManager : MonoBehaviour
         //flag
         for (int i = 0; i < Color.Length; i++)
         {
-            int u;
+            int choice;
 
             // Any colour that is neither pure white nor pure black marks the third button.
             if (Color[i] == new Color(1f, 1f, 1f, 1f))
             {
-                u = 0;
+                choice = 0;
             }
             else if (Color[i] == new Color(0f, 0f, 0f, 1f))
             {
-                u = 1;
+                choice = 1;
             }
             else
             {
-                u = 2;
+                choice = 2;
             }
 
-            colorButton[3 * i + u].color = new Color(241f / 255f, 185f / 255f, 20f / 255f);
+            colorButton[3 * i + choice].color = new Color(241f / 255f, 185f / 255f, 20f / 255f);
         }
 
         if (PanelImage_flag == false)
@@ -644,14 +644,14 @@ public class OptionManager : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.I))
         {
-            float master_v = SaveGame.Load<float>("mastervolume", 0f);
-            Debug.Log("mastervolume :" + master_v);
-            master_v = SaveGame.Load<float>("bgmvolume", 50f);
-            Debug.Log("bgmvolume :" + master_v);
-            master_v = SaveGame.Load<float>("sevolume", 50f);
-            Debug.Log("sevolume :" + master_v);
-            master_v = SaveGame.Load<float>("voicevolume", 50f);
-            Debug.Log("voicevolume :" + master_v);
+            float saved_volume = SaveGame.Load<float>("mastervolume", 0f);
+            Debug.Log("mastervolume :" + saved_volume);
+            saved_volume = SaveGame.Load<float>("bgmvolume", 50f);
+            Debug.Log("bgmvolume :" + saved_volume);
+            saved_volume = SaveGame.Load<float>("sevolume", 50f);
+            Debug.Log("sevolume :" + saved_volume);
+            saved_volume = SaveGame.Load<float>("voicevolume", 50f);
+            Debug.Log("voicevolume :" + saved_volume);
 
             Debug.Log("Vol_Slider[0].value :" + Vol_Slider[0].value);
             Debug.Log("Vol_Slider[1].value :" + Vol_Slider[1].value);
@@ -760,22 +760,22 @@ public class OptionManager : MonoBehaviour
 
         for (int i = 0; i < Color.Length; i++)
         {
-            int u;
+            int choice;
 
             if (Color[i] == new Color(1f, 1f, 1f, 1f))
             {
-                u = 0;
+                choice = 0;
             }
             else if (Color[i] == new Color(0f, 0f, 0f, 1f))
             {
-                u = 1;
+                choice = 1;
             }
             else
             {
-                u = 2;
+                choice = 2;
             }
 
-            colorButton[3 * i + u].color = new Color(241f / 255f, 185f / 255f, 20f / 255f);
+            colorButton[3 * i + choice].color = new Color(241f / 255f, 185f / 255f, 20f / 255f);
         }
     }
 
@@ -1460,11 +1460,11 @@ public class OptionManager : MonoBehaviour
     public static int LayoutChange_S(int num)
     {
         OptionSE.Click_SE();
-        int third = 2;
+        int status = 2;
         if (Layout_S.Contains(num))
         {
             Layout_S.Remove(num);
-            third = 0;
+            status = 0;
         }
         else
         {
@@ -1473,15 +1473,15 @@ public class OptionManager : MonoBehaviour
             {
                 Layout_S.Add(num);
                 Layout_S = Layout_S.OrderBy((x) => x).ToList<int>();
-                third = 1;
+                status = 1;
             }
             else
             {
-                third = 2;
+                status = 2;
             }
         }
         SaveGame.Save<List<int>>("layouts", Layout_S);
-        return third;
+        return status;
     }
     /// <summary>
     /// Returns 0 when a full row or column was removed, 1 when cells were added, and 2 when the
@@ -1805,7 +1805,7 @@ public class OptionManager : MonoBehaviour
     /// </summary>
     public void ShinkeiLayoutValue(int num)
     {
-        int beging;
+        int changed_axis;
         if (num < 3)
         {
             if (num == 0)
@@ -1855,7 +1855,7 @@ public class OptionManager : MonoBehaviour
                     Shinkei_x = (int)Shinkei_layout_slider[0].value;
                 }
             }
-            beging = 0;
+            changed_axis = 0;
         }
         else if (num < 6)
         {
@@ -1902,19 +1902,19 @@ public class OptionManager : MonoBehaviour
                     Shinkei_y = (int)Shinkei_layout_slider[1].value;
                 }
             }
-            beging = 1;
+            changed_axis = 1;
         }
         else
         {
-            beging = 2;
+            changed_axis = 2;
         }
-        if(beging == 0)
+        if(changed_axis == 0)
         {
             Shinkei_layout_slider[0].value = Shinkei_x;
             Shinkei_layout_text[0].text = Shinkei_x.ToString("F0");
             SaveGame.Save<int>("shinkeilayoutw", Shinkei_x);
         }
-        else if(beging == 1)
+        else if(changed_axis == 1)
         {
             Shinkei_layout_slider[1].value = Shinkei_y;
             Shinkei_layout_text[1].text = Shinkei_y.ToString("F0");
@@ -1948,9 +1948,9 @@ public class OptionManager : MonoBehaviour
     public void Shinke_DropDown_C(TMP_Dropdown dropdown)
     {
         // Dropdown index to card count. It must match the option order in Shinke_DropDown.
-        int[] seiou = new int[7] { 4, 6, 8, 12, 18, 20, 24 };
+        int[] card_counts = new int[7] { 4, 6, 8, 12, 18, 20, 24 };
         //タイム表示部分
-        string time = Read_CSV(seiou[dropdown.value].ToString());
+        string time = Read_CSV(card_counts[dropdown.value].ToString());
         string[] array = time.Split(',');
 
         // When no record file exists, time_record keeps its current text.
@@ -1963,42 +1963,42 @@ public class OptionManager : MonoBehaviour
 
     public void Title_DropDown_C1(int num)
     {
-        Debug.Log("TitleDropDown" + TD[num].value);
-        TMP_Dropdown dropdown = TD[num];
-        int[] seiou = new int[7] { 4, 6, 8, 12, 18, 20, 24 };
+        Debug.Log("TitleDropDown" + title_dropdowns[num].value);
+        TMP_Dropdown dropdown = title_dropdowns[num];
+        int[] card_counts = new int[7] { 4, 6, 8, 12, 18, 20, 24 };
 
         // Card count to grid: 4=2x2, 6=3x2, 8=4x2, 12=4x3, 18=6x3, 20=5x4, 24=6x4.
-        if (seiou[dropdown.value] == 4)
+        if (card_counts[dropdown.value] == 4)
         {
             Shinkei_x = 2;
             Shinkei_y = 2;
         }
-        else if (seiou[dropdown.value] == 6)
+        else if (card_counts[dropdown.value] == 6)
         {
             Shinkei_x = 3;
             Shinkei_y = 2;
         }
-        else if (seiou[dropdown.value] == 8)
+        else if (card_counts[dropdown.value] == 8)
         {
             Shinkei_x = 4;
             Shinkei_y = 2;
         }
-        else if (seiou[dropdown.value] == 12)
+        else if (card_counts[dropdown.value] == 12)
         {
             Shinkei_x = 4;
             Shinkei_y = 3;
         }
-        else if (seiou[dropdown.value] == 18)
+        else if (card_counts[dropdown.value] == 18)
         {
             Shinkei_x = 6;
             Shinkei_y = 3;
         }
-        else if (seiou[dropdown.value] == 20)
+        else if (card_counts[dropdown.value] == 20)
         {
             Shinkei_x = 5;
             Shinkei_y = 4;
         }
-        else if (seiou[dropdown.value] == 24)
+        else if (card_counts[dropdown.value] == 24)
         {
             Shinkei_x = 6;
             Shinkei_y = 4;
@@ -2027,21 +2027,21 @@ public class OptionManager : MonoBehaviour
     /// <summary>
     /// The first call builds the options with icons and loads the saved level. Later calls come
     /// from the dropdown and save the choice. strong_image needs no more than four sprites, to
-    /// match the labels in b.
+    /// match the labels in level_labels.
     /// </summary>
     public void COM_Strong_DropDown(TMP_Dropdown dropdown)
     {
-        if (!strongs)
+        if (!strong_dropdown_built)
         {
 
-            strongs = true;
+            strong_dropdown_built = true;
 
             dropdown.ClearOptions();
             List<TMP_Dropdown.OptionData> options = new List<TMP_Dropdown.OptionData>();
-            List<string> b = new List<string> { " (Lv.1)", " (Lv.2)", " (Lv.3)", " (Lv.4)" };
+            List<string> level_labels = new List<string> { " (Lv.1)", " (Lv.2)", " (Lv.3)", " (Lv.4)" };
             for (int i = 0; i < strong_image.Length; i++)
             {
-                TMP_Dropdown.OptionData option = new TMP_Dropdown.OptionData(strong_image[i].name + b[i], strong_image[i]);
+                TMP_Dropdown.OptionData option = new TMP_Dropdown.OptionData(strong_image[i].name + level_labels[i], strong_image[i]);
                 options.Add(option);
             }
             dropdown.AddOptions(options);
@@ -2087,15 +2087,15 @@ public class OptionManager : MonoBehaviour
             sw = new StreamWriter(filePath, true, Encoding.GetEncoding("UTF-8"));
         }
         //保存データ作成
-        string temp = Save_Date;
+        string row = Save_Date;
         for (int i = 0; i < data.Length; i++)
         {
             // Each entry of data becomes one column after the date, so callers pass count, time
             // and miss in that order.
-            temp += "," + data[i];
+            row += "," + data[i];
         }
         //一行毎に書き込みできるように最後にどっかーん
-        sw.WriteLine(temp);
+        sw.WriteLine(row);
         //ファイルを閉じる
         sw.Close();
     }
