@@ -163,7 +163,7 @@ public class GetPlayerBGM : MonoBehaviour
     //ドロップダウンリストの作成
     private IEnumerator CreateBGMEntry(){
 
-        List<string> num_list = sceneBGMEntry.ToList();
+        List<string> sceneEntry_list = sceneBGMEntry.ToList();
 
         for(int i = 0; i < bgmDropdownObj_List.Count; i++){
 
@@ -182,11 +182,11 @@ public class GetPlayerBGM : MonoBehaviour
             yield return null;
 
             //前加工で終了していた場合呼び出す。
-            string true_bgmname_list = SaveGame.Load<string>(bgm_name_data + name, "Defalt_BGM");
+            string saved_bgmname = SaveGame.Load<string>(bgm_name_data + name, "Defalt_BGM");
 
             //bgmを探索して、あればその値に。
-            if(bgmname_list.Contains(true_bgmname_list)){
-                drp.value = bgmname_list.IndexOf(true_bgmname_list);
+            if(bgmname_list.Contains(saved_bgmname)){
+                drp.value = bgmname_list.IndexOf(saved_bgmname);
             }else{
                 drp.value = 0;
                 // A missing saved file reverts the scene to the default entry and saves that
@@ -199,11 +199,11 @@ public class GetPlayerBGM : MonoBehaviour
             {
                 //保存
                 SaveGame.Save<string>(bgm_name_data + name, drp.captionText.text);
-                Debug.Log("bgm_name_data-> " + drp.captionText.text + ":" + num_list.IndexOf(name));
+                Debug.Log("bgm_name_data-> " + drp.captionText.text + ":" + sceneEntry_list.IndexOf(name));
 
                 // Uses the index of the scene name in sceneBGMEntry, so duplicate names always
                 // resolve to the first one.
-                StartCoroutine(TestBGM_Play(num_list.IndexOf(name), drp.value));
+                StartCoroutine(TestBGM_Play(sceneEntry_list.IndexOf(name), drp.value));
             });
 
             // Entries are appended in dropdown order, so index i here matches scene i in
