@@ -118,7 +118,7 @@ public class TitleManager : MonoBehaviour
         }
         else
         {
-            StartCoroutine(push_else(go));
+            StartCoroutine(SelectMode(go));
 
         }
 
@@ -130,7 +130,7 @@ public class TitleManager : MonoBehaviour
     /// go names the mode: "true" Shiritori (level 1), "false" level 0, Shinkei_* (level 2), Karuta*
     /// (level 3); other strings change nothing.
     /// </summary>
-    IEnumerator push_else(string go)
+    IEnumerator SelectMode(string go)
     {
         switch (go)
         {
