@@ -44,7 +44,7 @@ public class Credit : MonoBehaviour
     {
         yield return new WaitForEndOfFrame();
 
-        Texture2D texture = new Texture2D((int)Screen.width, (int)Screen.height);
+        Texture2D texture = new Texture2D(Screen.width, Screen.height);
         texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
         texture.Apply();
         yield return MainImage.sprite = Sprite.Create(texture, new Rect(0, 0, Screen.width, Screen.height), Vector2.zero);
