@@ -16,7 +16,7 @@ public class VibemanManager_20200826 : MonoBehaviour
     //IDフィールド
     [SerializeField]
     private TextMeshProUGUI text_tmp;
-    private int StringCoumt = 0;
+    private int commaCount = 0;
     private int vibeFoundFlag = 0;
     private int number = 0;
     private int number_save = 0;
@@ -215,18 +215,18 @@ public class VibemanManager_20200826 : MonoBehaviour
                 port.ReadTimeout = 2000;
                 port.RtsEnable = true;
                 port.DtrEnable = true;
-                StringCoumt = 0;
+                commaCount = 0;
                 port.Open();
 
                 // β1 check: the port matches if 5 bytes of value 44 (',' in ASCII) arrive within
                 // the first 255 bytes.
-                for (int i2 = 0; i2 < 255; i2++)
+                for (int i = 0; i < 255; i++)
                 {
                     if (port.ReadByte() == 44)
                     {
-                        StringCoumt++;
+                        commaCount++;
                     }
-                    if (StringCoumt == 5)       // 送られてきた文字列から,の数が5個じゃない場合は違うポート誤認識した？
+                    if (commaCount == 5)       // 送られてきた文字列から,の数が5個じゃない場合は違うポート誤認識した？
                     {
                         Debug.Log("Arduino Find");
 
@@ -269,7 +269,7 @@ public class VibemanManager_20200826 : MonoBehaviour
                     port.WriteTimeout = 500;
                     port.RtsEnable = true;
                     port.DtrEnable = true;
-                    StringCoumt = 0;
+                    commaCount = 0;
                     port.NewLine = "\n";
 
                     // The β2 query is sent 1.5 s after the β1 scan on the same open port.
@@ -512,16 +512,16 @@ public class VibemanManager_20200826 : MonoBehaviour
             port.ReadTimeout = 2000;
             port.RtsEnable = true;
             port.DtrEnable = true;
-            StringCoumt = 0;
+            commaCount = 0;
             port.Open();
 
-            for (int i2 = 0; i2 < 255; i2++)
+            for (int i = 0; i < 255; i++)
             {
                 if (port.ReadByte() == 44)
                 {
-                    StringCoumt++;
+                    commaCount++;
                 }
-                if (StringCoumt == 5)       // 送られてきた文字列から,の数が5個じゃない場合は違うポート誤認識した？
+                if (commaCount == 5)       // 送られてきた文字列から,の数が5個じゃない場合は違うポート誤認識した？
                 {
                     Debug.Log("Arduino Find");
 
@@ -560,7 +560,7 @@ public class VibemanManager_20200826 : MonoBehaviour
             port.WriteTimeout = 500;
             port.RtsEnable = true;
             port.DtrEnable = true;
-            StringCoumt = 0;
+            commaCount = 0;
             port.NewLine = "\n";
 
             await Task.Delay(1500);
