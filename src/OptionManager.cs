@@ -1611,14 +1611,14 @@ public class OptionManager : MonoBehaviour
             if (array[p] == "0")
             {
                 array[p] = "1";
-                int q = p;
-                if(q != 2)
+                int panel_index = p;
+                if(panel_index != 2)
                 {
-                    if (q > 2)
+                    if (panel_index > 2)
                     {
-                        q -= 1;
+                        panel_index -= 1;
                     }
-                    FreeMovePanels[q].SetActive(true);
+                    FreeMovePanels[panel_index].SetActive(true);
                 }
                 
                    
@@ -1629,14 +1629,14 @@ public class OptionManager : MonoBehaviour
             else
             {
                 array[p] = "0";
-                int q = p;
-                if (q != 2)
+                int panel_index = p;
+                if (panel_index != 2)
                 {
-                    if (q > 2)
+                    if (panel_index > 2)
                     {
-                        q -= 1;
+                        panel_index -= 1;
                     }
-                    FreeMovePanels[q].SetActive(false);
+                    FreeMovePanels[panel_index].SetActive(false);
                 }
             }
 
@@ -1659,19 +1659,19 @@ public class OptionManager : MonoBehaviour
             {
                 if(i != 2)
                 {
-                    int q = i;
-                    if (q > 2)
+                    int panel_index = i;
+                    if (panel_index > 2)
                     {
-                        q -= 1;
+                        panel_index -= 1;
                     }
                     if (array[i] == "1")
                     {
-                        FreeMovePanels[q].SetActive(true);
-                        Debug.Log("FreeMovePanels::" + q);
+                        FreeMovePanels[panel_index].SetActive(true);
+                        Debug.Log("FreeMovePanels::" + panel_index);
                     }
                     else
                     {
-                        FreeMovePanels[q].SetActive(false);
+                        FreeMovePanels[panel_index].SetActive(false);
                     }
                 }
                 
