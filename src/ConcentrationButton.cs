@@ -406,9 +406,9 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
             return;
         }
         var p = @".\YOUR_RESOURCES\" + myword.directory_name + @"\";
-        path = await Task.Run(() => { return Directory.Exists(p) ? S_Async(p) : p; });
-        // The bare directory is kept when it does not exist or S_Async finds no file matching,
-        // which File.Exists rejects, so None.png is used then as well.
+        path = await Task.Run(() => { return S_Async(p); });
+        // S_Async returns the bare directory when it does not exist or no file matches, which
+        // File.Exists rejects, so None.png is used then as well.
         if (File.Exists(path))
         {
             await Task.Run(() => { ImageSerch_Async(path, main_thread); });
@@ -424,12 +424,13 @@ public class ConcentrationButton : MonoBehaviour, IPointerEnterHandler, IPointer
     /// <summary>
     /// Picks the first file in the directory whose name before its first dot equals the word
     /// exactly; "cat.png" matches "cat", but "cats.png" does not, even though the search pattern
-    /// lists it.
+    /// lists it. A directory that does not exist is returned as it is.
     /// </summary>
     private String  S_Async(String pa)
     {
         var p = pa;
         DirectoryInfo d = new DirectoryInfo(p);
+        if (d.Exists)
         foreach (var file in d.EnumerateFiles("*"+myword.word+"*"))
         {
             string[] s = file.Name.Split('.');

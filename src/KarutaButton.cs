@@ -336,9 +336,9 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
         string s_path = ".\\YOUR_RESOURCES\\" + myword.directory_name + "\\";
         path = await Task.Run<string>(() =>
          {
-           return  Directory.Exists( s_path ) ? S_Async( s_path ) : s_path;
+           return  S_Async( s_path );
          });
-        // The bare directory is kept when it does not exist or S_Async matched no file, so
+        // S_Async returns the bare directory when it does not exist or no file matched, so
         // File.Exists fails and the None.png fallback is used.
         if (File.Exists(path)) 
         {
@@ -355,7 +355,9 @@ public class KarutaButton : MonoBehaviour, IPointerEnterHandler, IPointerExitHan
     // Async使用時は条件でreturn使用禁止
     string S_Async( string pa)
     {
-        // If no file matches, pa is returned unchanged as the directory path.
+        // If the directory does not exist or no file matches, pa is returned unchanged as the
+        // directory path.
+        if ( System.IO.Directory.Exists( pa ) )
         foreach ( System.IO.FileInfo f in new System.IO.DirectoryInfo(pa).EnumerateFiles( "*" + myword.word + "*" ) )
         {
             string[] p = f.Name.Split( '.' );
