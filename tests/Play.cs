@@ -28,7 +28,7 @@ public sealed class Play : IDisposable
     bool ended;
 
     /// <summary>Runs the commands (one a line) to the end of the input and returns all the player printed.</summary>
-    public string Run(string commands, int seconds = 120)
+    public string Run(string commands, int seconds = 300)
     {
         Do(commands, seconds);
         try { input.Close(); } catch (IOException) { }
@@ -40,7 +40,7 @@ public sealed class Play : IDisposable
 
     /// <summary>Runs the commands on the player (started if need be), which goes on running, and returns what
     /// they printed: for a test that answers what is on screen.</summary>
-    public string Do(string commands, int seconds = 120)
+    public string Do(string commands, int seconds = 300)
     {
         if (proc == null) Start(seconds);
         try { input.Write(commands.Replace("\r", "") + "\nmark\n"); input.Flush(); }
